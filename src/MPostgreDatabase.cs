@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Devart.Data.Universal;
+
+namespace RenmeTo
+{
+    // class MPostgreDatabase
+    sealed class MPostgreDatabase : MDatabase
+    {
+        internal MPostgreDatabase(MConnection conn) : base(conn) { }
+
+        // -- Query ----------------------------------------
+        public override DataTable Query(string db, string query)
+        {
+            MTimer timer = new MTimer().Start();
+            string connstr = "";
+
+            try
+            {
+                // Query
+                connstr = _conn.GetConnString(Duration.Long, db);
+                // Goes through the Devart universal provider rather than Npgsql.
+                UniCommand cmd = new UniCommand(query, new UniConnection(connstr));
+                cmd.CommandTimeout = MConnection.GetTimeout(Duration.Long);
+                
+                UniDataAdapter adapt = new UniDataAdapter(cmd);
+                DataSet dset = new DataSet();
+                int filled = adapt.Fill(dset);
+
+                // Only the first result set is returned to the caller.
+                return dset.Tables[0];
+            }
+            catch (System.Exception ex)
+            {
+                string message = string.Format(
+                    "Error while executing query.{0}{0}Query:{0} {1}{0}{0}Time elapsed: {2}.{0}{0}Connection: {3}",
+                    System.Environment.NewLine, query, MTimer.TimeString(timer.Stop()), connstr);
+                WinMessage error = new WinMessage(message, ex);
+                error.ShowDialog();
+
+                // Null after the error dialog; callers must handle it.
+                return null;
+            }
+        }
+
+        // -- Get Databases -----------------------------------
+        public override string[] GetDatabases()
+        {
+            // Query
+            string query = "select datname from pg_database";
+            // PostgreSQL needs a database to connect to, so the first configured one is used, or
+            // null if none is set.
+            DataTable dset = (DataTable)Query((_conn.Databases != null && _conn.Databases.Length > 0) ? _conn.Databases[0] : null, query);
+
+            List<string> dbs = base.GetColumnValues(dset, 0);
+            return dbs.ToArray();
+        }
+
+        // -- Get Tables --------------------------------------
+        public override string[] GetTables(string db)
+        {
+            // Query
+            string query = "SELECT table_name from information_schema.tables WHERE table_schema = 'public' and table_type = 'BASE TABLE';";
+            DataTable dset = (DataTable)Query(db, query);
+            return base.GetColumnValues(dset, 0).ToArray();
+        }
+
+        // -- Get Structure ------------------------------------------
+        public override MTable[] GetTableObj(string db)
+        {
+            List<MPostgreTable> tables = new List<MPostgreTable>();
+
+            string[] alltables = GetTables(db);
+            for (int i = 0; i < alltables.Length; i += 1)
+            {
+                string tableName = alltables[i];
+
+                MPostgreTable node = new MPostgreTable(db, tableName);
+                node.Connection = _conn;
+                node.Database = db;
+                tables.Add(node);
+            }
+
+            return tables.ToArray();
+        }
+
+    }
+}
