@@ -26,7 +26,7 @@ namespace RenmeTo {
         /// Required method for Designer support
         /// </summary>
         private void InitializeComponent() {
-            DevExpress.XtraEditors.Controls.TreeMenu treeMenu1 = new DevExpress.XtraEditors.Controls.TreeMenu();
+            TreeMenu treeMenu1 = new TreeMenu();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ComAggregate));
             this.kryptonPanel1 = new ComponentFactory.Krypton.Toolkit.KryptonPanel();
             this.tree = new ComBsonTree();

@@ -985,19 +985,19 @@ namespace RenmeTo {
             if(this.InlineEditNewView != null) {
                 // Each Send To entry passes the whole root document as JSON, not just the selected
                 // node.
-                this.InlineEditNewView(sender, new KeyValueEventArg(null, Commands.Update, new object[] { (_selNodeRoot.Tag as MTreeData).Data.ToJson(MongoDB.Bson.BsonExtensionMethods.VueJson) }));
+                this.InlineEditNewView(sender, new KeyValueEventArg(null, Commands.Collection_Update, new object[] { (_selNodeRoot.Tag as MTreeData).Data.ToJson(MongoDB.Bson.BsonExtensionMethods.VueJson) }));
             }
         }
 
         private void kSendFindView_Click(object sender, EventArgs e) {
             if(this.InlineEditNewView != null) {
-                this.InlineEditNewView(sender, new KeyValueEventArg(null, Commands.Find, new object[] { (_selNodeRoot.Tag as MTreeData).Data.ToJson(MongoDB.Bson.BsonExtensionMethods.VueJson) }));
+                this.InlineEditNewView(sender, new KeyValueEventArg(null, Commands.Collection_Find, new object[] { (_selNodeRoot.Tag as MTreeData).Data.ToJson(MongoDB.Bson.BsonExtensionMethods.VueJson) }));
             }
         }
 
         private void kSendRemoveView_Click(object sender, EventArgs e) {
             if(this.InlineEditNewView != null) {
-                this.InlineEditNewView(sender, new KeyValueEventArg(null, Commands.Remove, new object[] { (_selNodeRoot.Tag as MTreeData).Data.ToJson(MongoDB.Bson.BsonExtensionMethods.VueJson) }));
+                this.InlineEditNewView(sender, new KeyValueEventArg(null, Commands.Collection_Remove, new object[] { (_selNodeRoot.Tag as MTreeData).Data.ToJson(MongoDB.Bson.BsonExtensionMethods.VueJson) }));
             }
         }
         #endregion

@@ -334,7 +334,7 @@ namespace RenmeTo {
         #endregion
 
         private void BuildGui() {
-            _usesCollection = true;
+            _usesCollection = false;
             kryptonPanel1.Dock = DockStyle.Fill;
             gridInfo.Dock = DockStyle.Fill;
         }

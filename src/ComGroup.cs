@@ -143,7 +143,7 @@ namespace RenmeTo
 
             tree.BsonDocuments = _result;
 
-            long ll = t.Stop();
+            TimeSpan ll = t.Stop();
             StatusBar.FinishRenderView(tree, ll);
 
             bExec.Enabled = true; // re-enable

@@ -795,7 +795,7 @@ namespace RenmeTo
         protected override void ShowComputeResults_()
         {
             if (_mrException != null)
-                new WinMessage(this.Title, _mrException);
+                new WinMessage(this.Title, _mrException).ShowDialog(this);
             else
             {
                 // Paired with FinishRenderView below. It is only reached on the success path.

@@ -345,7 +345,7 @@ namespace RenmeTo
 				case MongoTreeItem.Collection:
 					if (this.TreeNodeCommand != null)
 					{
-						this.TreeNodeCommand(mTreeNode, Commands.BrowseToRecords, null);
+						this.TreeNodeCommand(mTreeNode, Commands.Collection_View, null);
 					}
 					break;
 				case MongoTreeItem.JavaScript:
@@ -354,11 +354,11 @@ namespace RenmeTo
 						this.TreeNodeCommand(mTreeNode, Commands.JavaScript_Edit, null);
 					}
 					break;
-				case MongoTreeItem.FSNamespace:
+				case MongoTreeItem.GridNS:
 				case MongoTreeItem.FolderUsers:
 					if (this.TreeNodeCommand != null)
 					{
-						this.TreeNodeCommand(mTreeNode, Commands.Utility_Overview, null);
+						this.TreeNodeCommand(mTreeNode, mTreeNode.Type == MongoTreeItem.GridNS ? Commands.Grid_ViewNS : Commands.DB_Users, null);
 					}
 					break;
 				case MongoTreeItem.Server:
@@ -370,7 +370,7 @@ namespace RenmeTo
 				case MongoTreeItem.Database:
 					if (this.TreeNodeCommand != null)
 					{
-						this.TreeNodeCommand(mTreeNode, Commands.Database_Overview, null);
+						this.TreeNodeCommand(mTreeNode, Commands.DB_Overview, null);
 					}
 					break;
 				}
@@ -465,7 +465,7 @@ namespace RenmeTo
         private void dbOverview_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-			if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Database_Overview, null);
+			if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.DB_Overview, null);
         }
         private void statsDatabase_Click(object sender, EventArgs e)
         {
@@ -476,7 +476,7 @@ namespace RenmeTo
         private void dbImportMySQL_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-            WinImportDB winImportDB = new WinImportDB(DBServer.MySQL);
+            WinImportDB winImportDB = new WinImportDB(DBServer.MySql);
             winImportDB.Connection = mTreeNode.Connection;
             winImportDB.Database = mTreeNode.Text;
             DialogResult dialogResult = winImportDB.ShowDialog(this);
@@ -484,7 +484,7 @@ namespace RenmeTo
         }
         private void dbImportSQLServer_Click(object sender, EventArgs e)
         {
-            DBServer server = DBServer.SQLServer;
+            DBServer server = DBServer.SqlServer;
             // Starter edition shows the upgrade prompt and then continues with the MySQL import
             // instead of cancelling.
             if (MLicense.GetEdition() == ProductEdition.Starter)
@@ -492,7 +492,7 @@ namespace RenmeTo
                 WinPleasePay winPleasePay = new WinPleasePay(WinPleasePay.RightsToRestrict.ImportExportSQLServer);
                 DialogResult dialogResult = winPleasePay.ShowDialog(this);
                 winPleasePay.Dispose();
-                server = DBServer.MySQL;
+                server = DBServer.MySql;
             }
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
             WinImportDB winImportDB = new WinImportDB(server);
@@ -503,14 +503,14 @@ namespace RenmeTo
         }
         private void dbImportPostgre_Click(object sender, EventArgs e)
         {
-            DBServer server = DBServer.PostgreSQL;
+            DBServer server = DBServer.Postgre;
             // Starter edition falls back to MySQL import after the upgrade prompt.
             if (MLicense.GetEdition() == ProductEdition.Starter)
             {
                 WinPleasePay winPleasePay = new WinPleasePay(WinPleasePay.RightsToRestrict.ImportExportSQLServer);
                 DialogResult dialogResult = winPleasePay.ShowDialog(this);
                 winPleasePay.Dispose();
-                server = DBServer.MySQL;
+                server = DBServer.MySql;
             }
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
             WinImportDB winImportDB = new WinImportDB(server);
@@ -521,14 +521,14 @@ namespace RenmeTo
         }
         private void dbImportPostgre2_Click(object sender, EventArgs e)
         {
-            DBServer server = DBServer.PostgreSQL2;
+            DBServer server = DBServer.NPostgre;
             // Starter edition falls back to MySQL import after the upgrade prompt.
             if (MLicense.GetEdition() == ProductEdition.Starter)
             {
                 WinPleasePay winPleasePay = new WinPleasePay(WinPleasePay.RightsToRestrict.ImportExportSQLServer);
                 DialogResult dialogResult = winPleasePay.ShowDialog(this);
                 winPleasePay.Dispose();
-                server = DBServer.MySQL;
+                server = DBServer.MySql;
             }
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
             WinImportDB winImportDB = new WinImportDB(server);
@@ -557,7 +557,7 @@ namespace RenmeTo
                 }
                 // Listeners are told before the node is detached, while the node still has its
                 // parent and place in the tree.
-                if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Database_Delete, null);
+                if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.DB_Drop, null);
                 mTreeNode.Parent.Nodes.Remove(mTreeNode);
                 
             }
@@ -785,22 +785,22 @@ namespace RenmeTo
         private void colView_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Collection_Browse, null);
+            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Collection_View, null);
         }
         private void collectionFindAll_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.BrowseToRecords, null);
+            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Collection_Find, null);
         }
         private void collectionFind2_Click(object sender, EventArgs e)
         {
             MTreeNode targetNode = tree.SelectedNode as MTreeNode;
-			if (TreeNodeCommand != null) TreeNodeCommand(targetNode, Commands.Utility_Overview, null);
+			if (TreeNodeCommand != null) TreeNodeCommand(targetNode, Commands.Collection_Find2, null);
         }
         private void collectionUpdate_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.UpdateToRecords, null);
+            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Collection_Update, null);
         }
         private void collectionDuplicate_Click(object sender, EventArgs e)
         {
@@ -837,22 +837,22 @@ namespace RenmeTo
         private void collectionRemove_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.BrowseToRecords, null);
+            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Collection_Remove, null);
         }
         private void collectionGroup_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Query_GroupBy, null);
+            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Collection_Group, null);
         }
         private void collectionMapReduce_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Query_MapReduce, null);
+            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Collection_MapReduce, null);
         }
         private void collectionAggregate_Click(object sender, EventArgs e)
         {
             MTreeNode mTreeNode = this.tree.SelectedNode as MTreeNode;
-            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Query_Aggregate, null);
+            if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Collection_Aggregate, null);
         }
         private void collectionAddIndex_Click(object sender, EventArgs e)
         {
@@ -949,7 +949,7 @@ namespace RenmeTo
             try
             {
                 // Listeners close what belongs to this server before its node is removed.
-                if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Server_Close, null);
+                if (this.TreeNodeCommand != null) this.TreeNodeCommand(mTreeNode, Commands.Server_Disconnect, null);
                 // Only connections that use an SSH tunnel have one to take down.
                 if (mTreeNode.Connection.SshUseTunnel)
                 {

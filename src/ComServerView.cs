@@ -499,10 +499,9 @@ namespace RenmeTo
 
         private void BuildGui()
         {
-			// Both flags are set so the base MDI class treats this view as depending on a database
-			// and a collection.
-			_usesCollection = true;
-			_usesDatabase   = true;
+			// Both flags are cleared: a server view depends on neither a database nor a collection.
+			_usesCollection = false;
+			_usesDatabase   = false;
 			
 			// PANEL STATUS
 			IMTreeView t = treeStatus;

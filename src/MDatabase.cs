@@ -27,10 +27,10 @@ namespace RenmeTo
 
 		public static MDatabase Create(MConnection conn)
 		{
-			if (conn.DBType == DatabaseItem.MySQL) return new MMySqlDatabase(conn);
-			if (conn.DBType == DatabaseItem.MSAccess) return new MMSADatabase(conn);
-			if (conn.DBType == DatabaseItem.PostgreSQL) return new MPostgreDatabase(conn);
-			if (conn.DBType == DatabaseItem.NpgSQL) return new MNPGDatabase(conn);
+			if (conn.DBType == DBServer.MySql) return new MMySqlDatabase(conn);
+			if (conn.DBType == DBServer.SqlServer) return new MSqlServerDatabase(conn);
+			if (conn.DBType == DBServer.Postgre) return new MPostgreDatabase(conn);
+			if (conn.DBType == DBServer.NPostgre) return new MNPGDatabase(conn);
 			return null;
 		}
 

@@ -55,7 +55,7 @@ namespace RenmeTo
             string query = "SHOW DATABASES;";
             DataTable dset = (DataTable)Query("information_schema", query);
             // Column 0 is the only column SHOW DATABASES returns.
-            List<string> dbs = base.GetColumnValues(dset, 0);
+            List<string> dbs = base.GetColumn(dset, 0);
             
             // Remove Schema
             dbs.Remove("information_schema");
@@ -73,7 +73,7 @@ namespace RenmeTo
             // Backslashes are doubled before quotes, as MySQL treats backslash as an escape inside
             // string literals.
             DataTable dset = (DataTable)Query("information_schema", query);
-            return base.GetColumnValues(dset, 0).ToArray();
+            return base.GetColumn(dset, 0).ToArray();
         }
 
         // -- Get Structure ------------------------------------------

@@ -59,7 +59,7 @@ namespace RenmeTo
             DataTable dset = (DataTable)Query((_conn.Databases != null && _conn.Databases.Length > 0) ? _conn.Databases[0] : null, query);
 
             // Get Values
-            List<string> dbs = base.GetColumnValues(dset, 0);
+            List<string> dbs = base.GetColumn(dset, 0);
             return dbs.ToArray();
         }
 
@@ -69,7 +69,7 @@ namespace RenmeTo
             // Query
             string query = "SELECT table_name from information_schema.tables WHERE table_schema = 'public' and table_type = 'BASE TABLE';";
             DataTable dset = (DataTable)Query(db, query);
-            return base.GetColumnValues(dset, 0).ToArray();
+            return base.GetColumn(dset, 0).ToArray();
         }
 
         // -- Get Structure ------------------------------------------

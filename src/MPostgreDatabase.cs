@@ -53,7 +53,7 @@ namespace RenmeTo
             // null if none is set.
             DataTable dset = (DataTable)Query((_conn.Databases != null && _conn.Databases.Length > 0) ? _conn.Databases[0] : null, query);
 
-            List<string> dbs = base.GetColumnValues(dset, 0);
+            List<string> dbs = base.GetColumn(dset, 0);
             return dbs.ToArray();
         }
 
@@ -63,7 +63,7 @@ namespace RenmeTo
             // Query
             string query = "SELECT table_name from information_schema.tables WHERE table_schema = 'public' and table_type = 'BASE TABLE';";
             DataTable dset = (DataTable)Query(db, query);
-            return base.GetColumnValues(dset, 0).ToArray();
+            return base.GetColumn(dset, 0).ToArray();
         }
 
         // -- Get Structure ------------------------------------------

@@ -50,7 +50,7 @@ namespace RenmeTo
             // sys.databases is read from master so it works before any database is chosen.
             DataTable dset = Query("master", query);
 
-            List<string> dbs = base.GetColumnValues(dset, 0);
+            List<string> dbs = base.GetColumn(dset, 0);
             return dbs.ToArray();
         }
 
@@ -61,7 +61,7 @@ namespace RenmeTo
             string query = "SELECT TABLE_SCHEMA + '.' + TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE = 'BASE TABLE'";
             // This query lists tables of the catalog given by the connection's db.
             DataTable dset = Query(db, query);
-            return base.GetColumnValues(dset, 0).ToArray();
+            return base.GetColumn(dset, 0).ToArray();
         }
 
         // -- Get Structure ------------------------------------------

@@ -689,7 +689,7 @@ namespace RenmeTo
             // and other fields, so the order of these blocks matters.
             this.tabAdv.Visible = false;
             
-            if( DBType == DBServer.MongoDB )
+            if( DBType == DBServer.Mongo )
             {
                 lblTitle.Text = "Connect to MongoDB";
                 this.txtPort.Text = "27017";
@@ -713,7 +713,7 @@ namespace RenmeTo
                 txtPort.Text = "5432";
                 this.tabSSH.Visible = true;
             }
-            else if (DBType == DBServer.MSSQL)
+            else if (DBType == DBServer.SqlServer)
             {
                 lblTitle.Text = "Connect to MS SQL Server";
                 txtPort.Text = "5432";
@@ -968,7 +968,7 @@ namespace RenmeTo
         private void txtServer_Enter(object sender, EventArgs e)
         {
             var args = new DevExpress.Utils.ToolTipControllerShowEventArgs();
-            if (DBType != DBServer.MongoDB)
+            if (DBType != DBServer.Mongo)
                 args.ToolTip = @"Server is a valid IPAddress of a MS SQL server, you can use '\' to specify the Server Instance, for example: 192.168.0.2\SQL2005.";
             else
                 args.ToolTip = "Server is a MongoDB name (such as mongo.mydomain.com) or an IP address that resolves to that name.";

@@ -18,16 +18,17 @@ namespace RenmeTo {
         /// cboType_SelectedIndexChanged resets any other choice back to it.
         /// </summary>
         private MKeyValue[] _supported = new []{
-            new MKeyValue("MongoDB", DBServer.MongoDB),
+            new MKeyValue("MongoDB", DBServer.Mongo),
             new MKeyValue("MySQL Server", DBServer.MySql),
-            new MKeyValue("PostgreSQL Server", DBServer.Pgsql),
-            new MKeyValue("Oracle/SQL Server (Dev)",DBServer.Oracle)
+            new MKeyValue("PostgreSQL Server", DBServer.NPostgre),
+            new MKeyValue("Oracle/SQL Server (Dev)",DBServer.SqlServer)
         };
         private int _typeIndex = 0;                                 // 记录cboType.SelectedIndex的上一个值。
         private MConnection _srcConn = null;                        // 源数据库服务器连接。
         private MTable[] _tables = null;
         private DBServer _first = DBServer.MySql;
-        private ActionMode _mode = ActionMode.Init;
+        private ActionMode _mode = ActionMode.Ready;
+        private bool _stop = false;
         private int _imported = 0;
         private int _multiplier = 1;                                // 进度条步进的数值。
 
@@ -253,7 +254,11 @@ namespace RenmeTo {
         
 
         private void btnImport_Click(object sender, EventArgs e) {
-            if (_srcConn == null) {
+            if (_mode == ActionMode.Executing) {
+                // The button reads Stop while importing: the import ends after the current table.
+                _stop = true;
+                kbImport.Enabled = false;
+            } else if (_srcConn == null) {
                 KryptonMessageBox.Show("源数据库服务器尚未连接！");
             } else if (cboDB.SelectedItem == null) {
                 DialogResult dr = KryptonMessageBox.Show("请选择要映射的数据库");
@@ -272,10 +277,9 @@ namespace RenmeTo {
 
                 long nums = 0;
                 foreach (MTable itm in _tables) {
-                    // A table counts toward the total only when Checked and FieldsChecked are both
-                    // false. DoImport uses the same rule, so the bar's maximum matches what is
-                    // written.
-                    if (itm.Checked || itm.FieldsChecked) continue;
+                    // A table counts toward the total when it or one of its fields is checked.
+                    // DoImport uses the same rule, so the bar's maximum matches what is written.
+                    if (!itm.Checked && !itm.FieldsChecked) continue;
                     nums += itm.GetNumRecords();
                 }
                 progress.Value = 0;
@@ -287,6 +291,7 @@ namespace RenmeTo {
 
                 _imported = 0;
                 _total = 0;
+                _stop = false;
                 this.whichTable.Text = "";
                 // DoImport runs on a thread-pool thread through the delegate's BeginInvoke.
                 // DoImport catches its own exceptions and reports them through ImportOver.
@@ -299,10 +304,11 @@ namespace RenmeTo {
             string tblName = "";
             try {
                 foreach (MTable tbl in _tables) {
-                    // Only tables with both flags false are imported, and they are imported in
-                    // array order. tblName holds the table in progress so an error message can
-                    // name it.
-                    if (!tbl.Checked && !tbl.FieldsChecked) {
+                    // Tables that are checked, or have a checked field, are imported in array
+                    // order until Stop is pressed. tblName holds the table in progress so an
+                    // error message can name it.
+                    if (_stop) break;
+                    if (tbl.Checked || tbl.FieldsChecked) {
                         tblName = tbl.Name;
                         long j = tbl.ImportTo(this.Connection, this.Database);
                     }

@@ -688,9 +688,9 @@ namespace RenmeTo
             UpdateWindowMenu(Mode.Select, kMdiTabs.SelectedPage);
             mnuWindowCloseAll.Enabled = mnuWindowClose.Enabled = true;
 
-            // The file buttons are enabled according to the window's SaveAsKey, and are
+            // The file buttons are enabled only for a window with a SaveAsKey, and are
             // re-evaluated each time a window is shown.
-            barSaveAs.Enabled = barSave.Enabled = barOpen.Enabled = string.IsNullOrEmpty(mdiCtl.SaveAsKey);
+            barSaveAs.Enabled = barSave.Enabled = barOpen.Enabled = !string.IsNullOrEmpty(mdiCtl.SaveAsKey);
 
             pnlMain.ResumeLayout();
         }

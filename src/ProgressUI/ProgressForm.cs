@@ -114,7 +114,7 @@ namespace RenmeTo {
     }
     public enum ConnectWaitFor { All, AnySlaveOk, Primary }
     public enum DBServer {
-        Mongo, MySql, Postgre, NPostgre, SqlServer
+        Mongo, MySql, Postgre, NPostgre, SqlServer, Redis
     }
     public enum DatabaseItem {
         Server, Database, Table, Field, ForeignKey
