@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Text;
 using System.Web;
 using MongoDB.Bson;
-using MUtil;
+using static RenmeTo.MUtil;
 
 namespace RenmeTo
 {
@@ -43,7 +43,7 @@ namespace RenmeTo
             get { return dn; }
             set { dn = value; }
         }
-        public IMParent IMParent_0
+        public IMParent Parent
         {
             get { return dp; }
             set { dp = value; }
@@ -155,12 +155,12 @@ namespace RenmeTo
         {
             if (!String.IsNullOrEmpty(XKey))
             {
-                xData = Bson.Values(Dataset, XKey, XDefault);
+                xData = Bson.GetValues(Dataset, XKey, XDefault);
                 xDataJs = JSArray(xData);
             }
             if (!String.IsNullOrEmpty(YKey))
             {
-                yData = Bson.Values(Dataset, YKey, YDefault);
+                yData = Bson.GetValues(Dataset, YKey, YDefault);
                 ExpectNumeric(yData, YDefault);
                 yDataJs = JSArray(yData);
             }

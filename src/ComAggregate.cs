@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace RenmeTo
 {
-    public partial class ComAggregate : MdiChildBase
+    public partial class ComAggregate : ComMDI
     {
         public ComAggregate()
         {

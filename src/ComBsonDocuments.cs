@@ -10,7 +10,7 @@ namespace RenmeTo
     /// Base viewer that splits loading into an initial pass (may run on a pool thread) and a main
     /// pass run now or on wake-up.
     /// </summary>
-    public class ComBsonDocuments : ComDisposable, IMShowDocuments
+    public class ComBsonDocuments : ComDisposable, IMView
     {
         private IContainer components = null;
         protected BsonDocument[] _bsonDocs = null;

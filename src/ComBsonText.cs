@@ -1,4 +1,5 @@
 using System;
+using MongoDB.Bson;
 using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;

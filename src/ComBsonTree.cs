@@ -491,7 +491,7 @@ namespace RenmeTo {
                 this.kInsertKey.Enabled = mtreedata.Data.BsonType == BsonType.Document;
                 // A root document cannot be removed from this entry, and among other nodes only
                 // plain items can be removed.
-                this.kRemoveIt.Enabled = this._selIsRoot ? false : (mtreedata.ItemType == TreeData.Item);
+                this.kRemoveIt.Enabled = this._selIsRoot ? false : (mtreedata.ItemType == TreeItem.Key);
             } 
             #endregion
             #endregion
@@ -613,7 +613,7 @@ namespace RenmeTo {
                         }
                 }
                 else {
-                    if(node.ItemType == TreeData.Item) {
+                    if(node.ItemType == TreeItem.Key) {
                         string warn = string.Format("Are you sure you want to remove the [{0}] key?", node.CrumbKey);
 
                         if(KryptonMessageBox.Show(this, warn, "confirm", MessageBoxButtons.OKCancel) == DialogResult.OK) {
@@ -828,7 +828,7 @@ namespace RenmeTo {
                 if(this._origEditValue.Equals("_id") && root == parent)
                     throw new Exception("Cannot rename the _id key; It is required");
 
-                if(self.ItemType == TreeData.Array)
+                if(self.ItemType == TreeItem.ArrayItem)
                     throw new Exception("Cannot rename an array element");
 
 
@@ -917,11 +917,11 @@ namespace RenmeTo {
                     #region control .multi.updates
 
                     switch(self.ItemType) {
-                    case TreeData.Item:
+                    case TreeItem.Key:
                         self.SetData(bson, parent);
                         break;
 
-                    case TreeData.Array:
+                    case TreeItem.ArrayItem:
                         self.SetData(bson, parent);
                         break;
 
@@ -941,11 +941,11 @@ namespace RenmeTo {
                 // On failure, the previous value is put back into the node data, so the tree does
                 // not show a value that was never stored.
                 switch(self.ItemType) {
-                case TreeData.Item:
+                case TreeItem.Key:
                     self.SetData(restore, parent);
                     break;
 
-                case TreeData.Array:
+                case TreeItem.ArrayItem:
                     self.SetData(restore, parent);
                     break;
                 }

@@ -572,26 +572,26 @@ namespace RenmeTo {
 
 
             MTreeNode root = MGlobal.Get().Explorer.SearchNode(Connection);
-            RenmeTo.MTreeNode dbnode = MGlobal.Get().Explorer.SearchNode(root, MongoTreeItem.db, this.Database);
+            RenmeTo.MTreeNode dbnode = MGlobal.Get().Explorer.SearchNode(root, MongoTreeItem.Database, this.Database);
 
 
             RenmeTo.MTreeNode usenode = null;
 
             // Suffixes in the row name decide which kind of explorer node is searched for, after
-            // the suffix is removed.
+            // the suffix is removed. The tree has no data-file or free-list nodes: those find none.
             if (child.EndsWith(".ns"))  {
                 child = child.Substring(0, child.Length - 3);
-                usenode = MGlobal.Get().Explorer.SearchNode(dbnode, MongoTreeItem.collection, child);
+                usenode = MGlobal.Get().Explorer.SearchNode(dbnode, MongoTreeItem.Collection, child);
             }
             else if (child.EndsWith(".0")) {
                 child = child.Substring(0, child.Length - 2);
-                usenode = MGlobal.Get().Explorer.SearchNode(dbnode, MongoTreeItem.datafile, child);
+                usenode = MGlobal.Get().Explorer.SearchNode(dbnode, MongoTreeItem.Placeholder, child);
             }
             else if (child == "$freelist.1") {
-                usenode = MGlobal.Get().Explorer.SearchNode(dbnode, MongoTreeItem.xfreelist, null);
+                usenode = MGlobal.Get().Explorer.SearchNode(dbnode, MongoTreeItem.Placeholder, null);
             }
             else {
-                usenode = MGlobal.Get().Explorer.SearchNode(dbnode, MongoTreeItem.index, child);
+                usenode = MGlobal.Get().Explorer.SearchNode(dbnode, MongoTreeItem.Index, child);
             }
 
             MGlobal.Get().Explorer.DoubleClickMe(usenode);

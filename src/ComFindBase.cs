@@ -160,7 +160,7 @@ namespace RenmeTo {
                     // For nested edits the value is changed inside the shown document and the
                     // whole document is saved against the match found above; only document
                     // containers can be edited this way.
-                    BsonValue value2 = MUtil.Bson.GetFromPath(doc, path);
+                    BsonValue value2 = MUtil.Bson.NavigatePath(doc, path);
                     if (value2.IsBsonDocument) {
                         value2[key] = value;
                         data.SaveTo(this, found[0]);

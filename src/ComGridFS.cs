@@ -10,7 +10,8 @@ using ComponentFactory.Krypton.Toolkit;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using RenmeTo.Properties;
-using MUtil;
+using static RenmeTo.MUtil;
+using Settings = RenmeTo.Properties.Settings;
 
 namespace RenmeTo
 {
@@ -390,7 +391,7 @@ namespace RenmeTo
 					}
                     F.Tag = file["_id"];
 					F.ImageIndex = GetExtensionIconIndex(IO.GetExtension(file["filename"].ToString()));
-					F.ToolTipText = file.ToJson(Bson.VueJson);
+					F.ToolTipText = file.ToJson(BsonExtensionMethods.VueJson);
 				}
 				listFiles.ResumeLayout();
 
@@ -559,7 +560,7 @@ namespace RenmeTo
 						if (options.FileExistsAction == GridFileAction.Skip) {
 							History.AddCommand(string.Format("SKIP: {0}, \"Skip\" selected in a conflict", name));
 						}
-						else if (options.FileExistsAction == GridFileAction.Cancel) {
+						else if (options.FileExistsAction == GridFileAction.Quit) {
 							History.AddCommand(string.Format("CANCEL: {0}, \"Cancel\" selected in a conflict", name));
 							break;
 						}

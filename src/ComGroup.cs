@@ -87,7 +87,7 @@ namespace RenmeTo
             try
             {
                 IEnumerable<BsonDocument> result = null;
-                using (MMongo mongo = new MMongo(Connection, Duration.Quick).Open())
+                using (MMongo mongo = new MMongo(Connection, Duration.Small).Open())
                 {
                     MongoCollection<BsonDocument> inst = mongo.Collections.Fetch(Database, Collection);
 

@@ -142,6 +142,20 @@ namespace RenmeTo
         public MTreeNode LaunchNode { get; set; }
 
         /// <summary>
+        /// The text of the window's tab.
+        /// </summary>
+        public string Title => (Tag as KryptonPage)?.Text;
+
+        /// <summary>
+        /// True when this window is of type which and shows the same connection and database, and
+        /// the same collection when coll is given.
+        /// </summary>
+        public bool IsEquivalent(MConnection con, string db, string coll, Type which)
+        {
+            return GetType() == which && Equals(Connection, con) && Database == db && (coll == null || Collection == coll);
+        }
+
+        /// <summary>
         /// Control for loading mdi child forms..
         /// </summary>
         ///

@@ -75,7 +75,7 @@ namespace RenmeTo {
         }
 
         private void ComputeDone() {
-            bool visible = MGlobal.Get().Explorer.SelectedMdiChild == this;
+            bool visible = MGlobal.Get().Parent.IMMdiChild == this;
 
             StatusBar.FinishExecution(this, _items, visible);
             SwitchGui(false);

@@ -8,7 +8,7 @@ using MongoDB.Bson;
 using MongoDB.Driver;
 using ComponentFactory.Krypton.Toolkit;
 using MongoDB.Driver.Builders;
-using MUtil;
+using static RenmeTo.MUtil;
 using MongoDB.Bson.Serialization;
 
 namespace RenmeTo
@@ -766,7 +766,7 @@ namespace RenmeTo
             items = 0;
             try
             {
-                using (MMongo m = new MMongo(Connection, Duration.Computation).Open())
+                using (MMongo m = new MMongo(Connection, Duration.XtraLong).Open())
                 {
                     MongoCollection all = m.Collections.Fetch(Database, Collection);
                     _mrResult = all.MapReduce(new MongoDB.Bson.BsonJavaScript(mapEditor.Text), new MongoDB.Bson.BsonJavaScript(reduceEditor.Text), _mrBuilder);
@@ -817,7 +817,7 @@ namespace RenmeTo
                 }
                 else
                 {
-                    m = new MMongo(Connection, Duration.Computation).Open();
+                    m = new MMongo(Connection, Duration.XtraLong).Open();
                     try
                     {
                         string databaseName;

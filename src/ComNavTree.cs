@@ -1,9 +1,8 @@
 using ComponentFactory.Krypton.Toolkit;
 using RenmeTo.Properties;
-using RenmeTo.Syntax;
 using MongoDB.Bson;
 using MongoDB.Driver;
-using MUtil;
+using static RenmeTo.MUtil;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
@@ -309,7 +308,7 @@ namespace RenmeTo
                         for (int i = 0; i < array2.Length; i++)
                         {
                             string text = array2[i];
-                            MTreeNode newnode = new MTreeNode(expand.Connection, text, MongoTreeItem.FSNamespace, expand.Database, expand.Text);
+                            MTreeNode newnode = new MTreeNode(expand.Connection, text, MongoTreeItem.GridNS, expand.Database, expand.Text);
                             int key = expand.Nodes.Add(newnode);
                         }
                         break;
@@ -485,9 +484,9 @@ namespace RenmeTo
         private void dbImportSQLServer_Click(object sender, EventArgs e)
         {
             DBServer server = DBServer.SqlServer;
-            // Starter edition shows the upgrade prompt and then continues with the MySQL import
+            // The free edition shows the upgrade prompt and then continues with the MySQL import
             // instead of cancelling.
-            if (MLicense.GetEdition() == ProductEdition.Starter)
+            if (MLicense.GetEdition() == Edition.Free)
             {
                 WinPleasePay winPleasePay = new WinPleasePay(WinPleasePay.RightsToRestrict.ImportExportSQLServer);
                 DialogResult dialogResult = winPleasePay.ShowDialog(this);
@@ -504,8 +503,8 @@ namespace RenmeTo
         private void dbImportPostgre_Click(object sender, EventArgs e)
         {
             DBServer server = DBServer.Postgre;
-            // Starter edition falls back to MySQL import after the upgrade prompt.
-            if (MLicense.GetEdition() == ProductEdition.Starter)
+            // The free edition falls back to MySQL import after the upgrade prompt.
+            if (MLicense.GetEdition() == Edition.Free)
             {
                 WinPleasePay winPleasePay = new WinPleasePay(WinPleasePay.RightsToRestrict.ImportExportSQLServer);
                 DialogResult dialogResult = winPleasePay.ShowDialog(this);
@@ -522,8 +521,8 @@ namespace RenmeTo
         private void dbImportPostgre2_Click(object sender, EventArgs e)
         {
             DBServer server = DBServer.NPostgre;
-            // Starter edition falls back to MySQL import after the upgrade prompt.
-            if (MLicense.GetEdition() == ProductEdition.Starter)
+            // The free edition falls back to MySQL import after the upgrade prompt.
+            if (MLicense.GetEdition() == Edition.Free)
             {
                 WinPleasePay winPleasePay = new WinPleasePay(WinPleasePay.RightsToRestrict.ImportExportSQLServer);
                 DialogResult dialogResult = winPleasePay.ShowDialog(this);
@@ -1226,21 +1225,21 @@ namespace RenmeTo
         /// </summary>
         public void kConnect_Click(object sender, EventArgs e)
         {
-            WinConnections winConnections = new WinConnections(SelectMode.AllowSelectAdd);
+            WinConnections winConnections = new WinConnections(SelectMode.Multiple);
             if (winConnections.ShowDialog(this) == DialogResult.OK)
             {
                 foreach (MConnection conn in winConnections.Connections)
                 {
                     // The limit is checked before each connection is added. Reselecting a server
                     // that is already connected still counts against the check but adds no node.
-                    if (this.NumServers < (int)MLicense.GetLimit(Limitation.ConcurrentServers))
+                    if (this.NumServers < (int)MLicense.GetLimit(Limitation.Num_server_connections))
                     {
                         this.Connection = conn;
                     }
                     else
                     {
                         WinPleasePay winPleasePay = new WinPleasePay(WinPleasePay.RightsToRestrict.NumberOfServersInExplorer);
-                        winPleasePay.Message += string.Format("\n\nNumber of allowed servers per session: {0}", MLicense.GetLimit(Limitation.ConcurrentServers));
+                        winPleasePay.Message += string.Format("\n\nNumber of allowed servers per session: {0}", MLicense.GetLimit(Limitation.Num_server_connections));
                         DialogResult dialogResult = winPleasePay.ShowDialog(this);
                         winPleasePay.Dispose();
                         // After the first rejection the remaining chosen connections are skipped,

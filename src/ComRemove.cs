@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
-using Mango.Properties;
+using RenmeTo.Properties;
 using MongoDB.Bson;
 using MongoDB.Driver;
 

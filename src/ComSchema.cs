@@ -16,7 +16,7 @@ using MongoDB.Bson;
 
 namespace RenmeTo
 {
-   public class ComSchema : MdiChildBase
+   public class ComSchema : ComMDI
    {
       private IContainer components;
       private ToolStrip bar;
@@ -433,7 +433,7 @@ namespace RenmeTo
             // included.
             settings["value"] = BsonArray.Create(cnodes);
    
-            w.Write(root.ToJson(MdiChildBase.FileSettings));
+            w.Write(root.ToJson(ComMDI.FileSettings));
             w.Close(); fs.Close();
          }
          catch(Exception ex)

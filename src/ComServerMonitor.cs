@@ -10,10 +10,6 @@ using DevExpress.XtraTreeList.Nodes;
 
 using MongoDB.Bson;
 
-using Organism;
-
-using Emky;
-
 namespace RenmeTo
 {
 public class ComServerMonitor : ComMDI
@@ -488,7 +484,7 @@ private void barAddServer_Click(object sender, EventArgs e)
     MConnection conn = null;
     BsonDocument feed = null;
 
-    WinConnections wcons = new WinConnections(SelectMode.Connection);
+    WinConnections wcons = new WinConnections(SelectMode.Single);
 
     if (wcons.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
     {

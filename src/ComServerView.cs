@@ -1,4 +1,5 @@
 using System;
+using MongoDB.Bson;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -6,7 +7,6 @@ using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using DevExpress.Utils;
 using ComponentFactory.Krypton.Navigator;
-using RenmeTo.Queries;
 
 namespace RenmeTo
 {

@@ -44,7 +44,7 @@ namespace RenmeTo
 
         private void Component_LostFocus(Object sender, EventArgs e)
         {
-            if (!HasFocus)
+            if (!ContainsFocus && !_editor.ContainsFocus)
             {
                 if (_showInt == true)
                     intError.HideTip();
@@ -66,11 +66,13 @@ namespace RenmeTo
         public bool ExpectJson
         {
             get { return _expectJson; }
+            set { _expectJson = value; }
         }
 
         public bool ExpectJavascript
         {
             get { return _expectJs; }
+            set { _expectJs = value; }
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace RenmeTo
     /// Collection it inherits. An empty Find editor always means an empty filter, which matches
     /// every document.
     /// </summary>
-    public class ComUpdate : MdiChildBase
+    public class ComUpdate : ComMDI
     {
 
         private IContainer components;
@@ -128,7 +128,7 @@ namespace RenmeTo
             {
                 // Returning before BeginExecution means the status bar never starts an execution
                 // it would have to finish.
-                DialogResult res = new WinMessage(PelvaZo.Properties.Resources.InvalidFind, ex).ShowDialog(this);
+                DialogResult res = new WinMessage(RenmeTo.Properties.Resources.InvalidFind, ex).ShowDialog(this);
                 return;
             }
 
@@ -156,7 +156,7 @@ namespace RenmeTo
                 IMHistorical history = MGlobal.Get().History;
                 // History is optional here. When it is null, the fetch still shows its results.
                 if (history != null)
-                    history.AddUnitCommand(String.Format(PelvaZo.Properties.Resources.CmdFindFetch,
+                    history.AddUnitCommand(String.Format(RenmeTo.Properties.Resources.CmdFindFetch,
                         Collection, editFind.Text));
             }
             catch (Exception ex)
@@ -199,7 +199,7 @@ namespace RenmeTo
             catch (Exception ex)
             {
                 // Tell the user why it didn't work out
-                DialogResult res = new WinMessage(PelvaZo.Properties.Resources.InvalidCountQuery, ex).ShowDialog(this);
+                DialogResult res = new WinMessage(RenmeTo.Properties.Resources.InvalidCountQuery, ex).ShowDialog(this);
                 return;
             }
 
@@ -256,7 +256,7 @@ namespace RenmeTo
             catch (Exception ex)
             {
                 // Tell the user why it didn't work out
-                DialogResult res = new WinMessage(PelvaZo.Properties.Resources.InvalidFindQuery, ex).ShowDialog(this);
+                DialogResult res = new WinMessage(RenmeTo.Properties.Resources.InvalidFindQuery, ex).ShowDialog(this);
                 return;
             }
 
@@ -268,7 +268,7 @@ namespace RenmeTo
             catch (Exception ex)
             {
                 // Tell the user why it didn't work out
-                DialogResult res = new WinMessage(PelvaZo.Properties.Resources.InvalidUpdateDoc, ex).ShowDialog(this);
+                DialogResult res = new WinMessage(RenmeTo.Properties.Resources.InvalidUpdateDoc, ex).ShowDialog(this);
                 return;
             }
 
@@ -276,7 +276,7 @@ namespace RenmeTo
             if (!(update.ElementCount == 1))
             {
                 // Tell the user we don't have one operation in the update document
-                DialogResult res = new WinMessage(PelvaZo.Properties.Resources.AUpdDocRequireSingleOp).ShowDialog(this);
+                DialogResult res = new WinMessage(RenmeTo.Properties.Resources.AUpdDocRequireSingleOp).ShowDialog(this);
                 // An empty Update editor gives zero elements, and {$set:{a:1}, $inc:{b:1}} gives
                 // two, so both stop here. This check comes before CommandBegin and BeginExecution,
                 // so neither is left open.
@@ -368,7 +368,7 @@ namespace RenmeTo
                         docs = mongo.Collections.Fetch(Database, Collection, new QueryDocument(query));
 
                         // Document the find command in the command history
-                        history.AddCommand(String.Format(PelvaZo.Properties.Resources.CmdFindFetch, Collection, editFind.Text));
+                        history.AddCommand(String.Format(RenmeTo.Properties.Resources.CmdFindFetch, Collection, editFind.Text));
                     }
                     else
                     {
@@ -382,7 +382,7 @@ namespace RenmeTo
                         docs = new BsonDocument[] { e.Response };
 
                         // Document the find command in the command history
-                        history.AddCommand(String.Format(PelvaZo.Properties.Resources.CmdFindLastErrUpdDoc));
+                        history.AddCommand(String.Format(RenmeTo.Properties.Resources.CmdFindLastErrUpdDoc));
                     }
 
                     // Let the user know the operation has completed
@@ -406,7 +406,7 @@ namespace RenmeTo
                     StatusBar.FinishExecution(this, 0);
 
                     // Tell the user why it didn't work out
-                    DialogResult res = new WinMessage(PelvaZo.Properties.Resources.CouldNotFetchUpdatedDocs, ex).ShowDialog(this);
+                    DialogResult res = new WinMessage(RenmeTo.Properties.Resources.CouldNotFetchUpdatedDocs, ex).ShowDialog(this);
                 }
                 finally
                 {
@@ -423,7 +423,7 @@ namespace RenmeTo
                 if (mongo != null) { mongo.Close(); mongo.Dispose(); mongo = null; }
 
                 // Tell the user why it didn't work out
-                DialogResult res = new WinMessage(PelvaZo.Properties.Resources.UpdCommandFailed, ex).ShowDialog(this);
+                DialogResult res = new WinMessage(RenmeTo.Properties.Resources.UpdCommandFailed, ex).ShowDialog(this);
                 // Leaving here skips CommandEnd, so only an update that got past the server call
                 // closes its history command.
                 return;

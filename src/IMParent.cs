@@ -5,7 +5,6 @@ namespace RenmeTo
         /// <summary>
         /// Settable, so the parent tracks which child window is active.
         /// </summary>
-        IMMdiChild ActiveChild { get; set; }
-        void ShowChild(IMMdiChild mdiCtl);
+        IMMdiChild IMMdiChild { get; set; }
     }
 }

@@ -61,7 +61,7 @@ namespace RenmeTo
 				mongo.Collections.Update(coll.Database, coll.Collection, _data as BsonDocument, rm);
 
 			// Update the value we may already have cached
-			BsonValue val = crumbs.Length == 0 ? _data : MUtil.Bson.FindValue(_data.AsBsonDocument, GetKeyCrumbs(crumbs, true));
+			BsonValue val = crumbs.Length == 0 ? _data : MUtil.Bson.GetValueByPath(_data.AsBsonDocument, GetKeyCrumbs(crumbs, true));
 			if (val != null && val.IsBsonDocument) val.AsBsonDocument.Remove(crumbs[crumbs.Length - 1].ToString());
 		}
 
@@ -280,7 +280,7 @@ namespace RenmeTo
 						{
 							int t = parsedVal.AsBsonDocument["t"].AsInt32;
 							BsonValue i2 = parsedVal.AsBsonDocument["i"];
-							BsonTimestamp bVal = BsonTimestamp.Create(t, i2.AsInt32);
+							BsonTimestamp bVal = new BsonTimestamp(t, i2.AsInt32);
 							newVal = bVal;
 						}
 					}

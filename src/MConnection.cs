@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using MySql.Data.MySqlClient;
 using MongoDB.Driver;
 using System.Xml.Serialization;
-using MUtil;
+using static RenmeTo.MUtil;
 using Npgsql;
 using System.Data.SqlClient;
 using Renci.SshNet;
@@ -48,6 +48,8 @@ namespace RenmeTo
             ChangeDefaultPort();
         }
 
+        public MConnection() : this(DBServer.Mongo) { }
+
         /// <summary>
         /// The explicit port is set after the base constructor has applied the type's default, so
         /// it wins over that default.
@@ -65,7 +67,7 @@ namespace RenmeTo
 
         public string GetConnString()
         {
-            return GetConnString(Duration.Medium);
+            return GetConnString(Duration.Long);
         }
 
         public string GetConnString(int life, int tout)
@@ -404,6 +406,10 @@ SSH Key File: {5}",
                       SshKeyFile,
                       Server,
                       Port);
+        }
+
+        public bool IsReplicaSet() {
+            return Server != null && Server.Contains(",");
         }
 
         /// <summary>

@@ -41,14 +41,14 @@ namespace RenmeTo
 
             HSSFWorkbook workbook = new HSSFWorkbook();
 
-            Sheet sheet1 = workbook.CreateSheet();
+            ISheet sheet1 = workbook.CreateSheet();
 
             int currentRow = 0;
             if (ColumnNames)
             {
-                Cell cell;
+                ICell cell;
                 // The header row takes row 0 and data rows shift down by one.
-                Row row = sheet1.CreateRow(currentRow++);
+                IRow row = sheet1.CreateRow(currentRow++);
 
                 for (int j = 0; j < _table.Columns.Count; j++)
                 {
@@ -59,11 +59,11 @@ namespace RenmeTo
 
             for (int i = 0; i < _table.Rows.Count; i++)
             {
-                Row row = sheet1.CreateRow(currentRow++);
+                IRow row = sheet1.CreateRow(currentRow++);
 
                 for (int j = 0; j < _table.Columns.Count; j++)
                 {
-                    Cell cell = row.CreateCell(j);
+                    ICell cell = row.CreateCell(j);
                     string element = FinalString(_table.Rows[i][j], true);
 
                     // Types are keyed by caption, which equals the column name set in

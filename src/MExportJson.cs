@@ -30,8 +30,7 @@ namespace RenmeTo
             this.NullRep = string.Empty;
             this.MissingRep = string.Empty;
             this.ColumnNames = false;
-            // The extension stays ".csv" even though the content is JSON lines.
-            this.FileExtn = ".csv";
+            this.FileExtn = ".json";
             this.UtcDates = !RenmeTo.Properties.Settings.Default.Views_UseLocalTimeZone;
         }
 

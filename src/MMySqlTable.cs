@@ -51,7 +51,7 @@ namespace RenmeTo
             MMySqlDatabase srcdb = new MMySqlDatabase(this.Connection);
 
             // Open connections
-            MySqlConnection sqlConn = new MySqlConnection(this.Connection.GetConnString(Duration.Short, this.Database));
+            MySqlConnection sqlConn = new MySqlConnection(this.Connection.GetConnString(Duration.Small, this.Database));
             // Backticks inside the name are doubled so the quoted identifier cannot end early.
             MySqlCommand sqlCmd = new MySqlCommand(String.Format("SELECT * FROM {0}", QuoteName(Name)), sqlConn);
             MySqlDataReader sqlReader = null;
@@ -60,7 +60,7 @@ namespace RenmeTo
             long passed = 0;
             long total = 0;
             // Uses the medium timeout for the whole batch of inserts.
-            MMongo mongo = new MMongo(mongoConn, Duration.Medium);
+            MMongo mongo = new MMongo(mongoConn, Duration.Long);
 
             // Collection Name
             string collname = (String.IsNullOrEmpty(this.NewName) ? Name : NewName);

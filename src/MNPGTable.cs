@@ -94,7 +94,7 @@ namespace RenmeTo
         public override long ImportTo(MConnection mongoConn, string dbname)
         {
             MNPGDatabase mdb = new MNPGDatabase(this.Connection);
-            NpgsqlConnection npgconn = new NpgsqlConnection(this.Connection.GetConnString(Duration.Short, this.Database));
+            NpgsqlConnection npgconn = new NpgsqlConnection(this.Connection.GetConnString(Duration.Small, this.Database));
             // The table name is inserted unquoted, so PostgreSQL folds it to lower case unless the
             // name carries its own quotes.
             NpgsqlCommand cmd = new NpgsqlCommand(string.Format("select * from {0}", this.Name), npgconn);
@@ -102,7 +102,7 @@ namespace RenmeTo
 
             long retval = 0;
             long pos = 0;
-            MMongo mongo = new MMongo(mongoConn, Duration.Medium);
+            MMongo mongo = new MMongo(mongoConn, Duration.Long);
             // The destination collection takes NewName when one is set, otherwise the source table
             // name.
             string colname = string.IsNullOrEmpty(this.NewName) ? this.Name : this.NewName;

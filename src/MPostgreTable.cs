@@ -49,7 +49,7 @@ namespace RenmeTo
             MPostgreDatabase srcdb = new MPostgreDatabase(this.Connection);
 
             // Open connections
-            UniConnection sqlConn = new UniConnection(this.Connection.GetConnString(Duration.Short, this.Database));
+            UniConnection sqlConn = new UniConnection(this.Connection.GetConnString(Duration.Small, this.Database));
             // The name is quoted, so case and special characters are kept as stored.
             UniCommand sqlCmd = new UniCommand(String.Format("SELECT * FROM {0}", QuoteName(Name)), sqlConn);
             UniDataReader sqlReader = null;
@@ -58,7 +58,7 @@ namespace RenmeTo
             long passed = 0;
             long total = 0;
             // Uses the medium timeout for the whole batch of inserts.
-            MMongo mongo = new MMongo(mongoConn, Duration.Medium);
+            MMongo mongo = new MMongo(mongoConn, Duration.Long);
 
             // Collection Name
             string collname = (String.IsNullOrEmpty(this.NewName) ? Name : NewName);

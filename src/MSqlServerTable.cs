@@ -69,14 +69,14 @@ namespace RenmeTo
             string table = Name.Substring(dot + 1);
 
             // Open connections
-            SqlConnection sqlConn = new SqlConnection(this.Connection.GetConnString(Duration.Short, this.Database));
+            SqlConnection sqlConn = new SqlConnection(this.Connection.GetConnString(Duration.Small, this.Database));
             SqlCommand sqlCmd = new SqlCommand(String.Format("SELECT * FROM {0}.{1}", QuoteName(schema), QuoteName(table)), sqlConn);
             SqlDataReader sqlReader = null;
 
             // Variables
             long passed = 0;
             long total = 0;
-            MMongo mongo = new MMongo(mongoConn, Duration.Medium);
+            MMongo mongo = new MMongo(mongoConn, Duration.Long);
 
             // Collection Name
             string collname = (String.IsNullOrEmpty(this.NewName) ? Name : NewName);

@@ -50,6 +50,7 @@ namespace RenmeTo
 
 		public abstract void LoadFields();
 		public abstract long ImportTo(MConnection mongoCon, string dbname);
+		public abstract event EventHandler DocumentImported;
 
 		protected override void AddChildren(TreeList grid, TreeListNode parent)
 		{

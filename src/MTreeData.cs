@@ -22,7 +22,7 @@ namespace RenmeTo
 			_crumbKey = null;
 			_items = null;
 			_items = new object[(int)TreeItem.Total];
-			ItemType = TreeItem.Unknown;
+			ItemType = TreeItem.None;
 		}
 		public MTreeData(IMTreeView tree, int index, BsonValue data)
 			: this(data)
@@ -95,7 +95,7 @@ namespace RenmeTo
 				if (value is System.Int32)
 				{
 					_crumbKey = value;
-					ItemType = TreeItem.Index;
+					ItemType = TreeItem.ArrayItem;
 					_items[(int)TreeItem.Key] = value.ToString();
 				}
 				else if (value is string)
@@ -107,7 +107,7 @@ namespace RenmeTo
 				else
 				{
 					_crumbKey = null;
-					ItemType = TreeItem.Unknown;
+					ItemType = TreeItem.None;
 					_items[(int)TreeItem.Key] = "";
 				}
 			}

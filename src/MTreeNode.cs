@@ -179,5 +179,25 @@ namespace RenmeTo
             }
             return null;
         }
+
+        /// <summary>
+        /// With deep set, first loads this node's children if they wait behind a placeholder, then
+        /// also searches (loading them the same way) the children whose kind can hold the kind sought.
+        /// </summary>
+        public MTreeNode GetMatchingChild(MongoTreeItem item, string text, bool deep)
+        {
+            if (deep && HasPlaceholder()) Expand();
+            MTreeNode found = GetMatchingChild(item, text);
+            if (found != null || !deep) return found;
+            foreach (var child in Nodes)
+            {
+                MTreeNode node = child as MTreeNode;
+                List<MongoTreeItem> kinds;
+                if (node != null && _expansions.TryGetValue(node.Type, out kinds) && kinds.Contains(item)
+                    && (found = node.GetMatchingChild(item, text, true)) != null)
+                    return found;
+            }
+            return null;
+        }
     }
 }

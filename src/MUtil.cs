@@ -77,7 +77,7 @@ namespace RenmeTo
             /// Short form for grid cells: arrays show only their count and long binary data is
             /// truncated.
             /// </summary>
-            public static object DisplayUI(BsonValue value, bool? isUtc)
+            public static object DisplayUI(BsonValue value, bool? isUtc = null)
             {
                 switch (value.BsonType)
                 {

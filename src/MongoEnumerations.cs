@@ -97,12 +97,16 @@ namespace RenmeTo
         GridNS
     }
     /// <summary>
-    /// None comes first, so it is the default value.
+    /// Key, Value and Type index the cells of a document tree row (Total counts them); Key,
+    /// ArrayItem and None are also the row's kind: a document key, an array element, neither.
     /// </summary>
     public enum TreeItem
     { 
+        Key,
+        Value,
+        Type,
+        Total,
         None,
-        ArrayItem,
-        Key
+        ArrayItem
     }
 }

@@ -124,7 +124,7 @@ namespace RenmeTo
                 LocalPort = MUtil.TcpIp.GetNextFreePort(27018);
                 
                 // Allocate connection object
-                if (conn.SshSecurityMethod == SshMode.Basic)
+                if (conn.SshSecurityMethod == SshSecurity.Password)
                 {
                     SshObject = new SshClient(conn.SshHost, conn.SshPort, conn.SshUsername,
                                               conn.SshPass);
@@ -158,10 +158,12 @@ namespace RenmeTo
                     foreach (string ip in addr.Keys)
                         server = ip;
                     
-                    PortObject = SshObject.AddForwardedPort<ForwardedPortLocal>((uint)LocalPort, server, (uint)addr[server]);
+                    PortObject = new ForwardedPortLocal("127.0.0.1", (uint)LocalPort, server, (uint)addr[server]);
                 }
                 else
-                    PortObject = SshObject.AddForwardedPort<ForwardedPortLocal>((uint)LocalPort, conn.Server, (uint)conn.Port);
+                    PortObject = new ForwardedPortLocal("127.0.0.1", (uint)LocalPort, conn.Server, (uint)conn.Port);
+
+                SshObject.AddForwardedPort((ForwardedPort)PortObject);
 
                 // Start the port
                 ((ForwardedPort)PortObject).Start();

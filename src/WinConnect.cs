@@ -658,7 +658,7 @@ namespace RenmeTo
 
         private void BuildGui()
         {
-            this.sshSecurity.Items.AddRange( new object[] { SshSecurity.Password, SshSecurity.PrivateKey } );
+            this.sshSecurity.Items.AddRange( new object[] { SshSecurity.Password, SshSecurity.PublicKey } );
             // This is called directly, before any event can fire. The checkbox starts unchecked,
             // so every SSH control except the checkbox is disabled, and the SSH port is set to 22.
             sshUseTunnel_CheckedChanged(null, null);
@@ -820,10 +820,10 @@ namespace RenmeTo
 
                 // A password is required for every method except PrivateKey. With a key, the
                 // passphrase may stay empty.
-                if ((SshSecurity)sshSecurity.SelectedItem != SshSecurity.PrivateKey && String.IsNullOrEmpty(sshPass.Text.Trim()))
+                if ((SshSecurity)sshSecurity.SelectedItem != SshSecurity.PublicKey && String.IsNullOrEmpty(sshPass.Text.Trim()))
                     messages.Add("* SSH password has not been set, this is required for both Password and Private-key authentication.");
 
-                if ((SshSecurity)sshSecurity.SelectedItem == SshSecurity.PrivateKey)
+                if ((SshSecurity)sshSecurity.SelectedItem == SshSecurity.PublicKey)
                 {
                     if (String.IsNullOrEmpty(sshKey.Text.Trim()))
                         messages.Add("* SSH Private Key file has not been specified");

@@ -43,7 +43,7 @@ namespace RenmeTo
 		{
 			this._mode = mode;
 			// MULTIPLE allows extended multi-select, and every other mode allows a single entry.
-			this.lstConnections.SelectionMode = ((_mode == SelectMode.MULTIPLE) ? SelectionMode.MultiExtended : SelectionMode.One);
+			this.lstConnections.SelectionMode = ((_mode == SelectMode.Multiple) ? SelectionMode.MultiExtended : SelectionMode.One);
 		}
 
 		protected override void Dispose(bool disposing)

@@ -64,7 +64,7 @@ namespace RenmeTo
 			// extension of the format currently selected.
 			MExport expo = comExport1.GetExportObject();
 			SaveFileDialog dlg = new SaveFileDialog();
-			dlg.Filter = $"All available strict format (*.{expo.FileExtn})|*.{expo.FileExtn}";
+			dlg.Filter = $"All available strict format (*{expo.FileExtn})|*{expo.FileExtn}";
 			// Cancelling the save dialog exports nothing, but the form still closes because kFile
 			// has DialogResult.Yes.
 			if (dlg.ShowDialog(this) == DialogResult.OK)

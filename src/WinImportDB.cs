@@ -14,7 +14,7 @@ namespace RenmeTo {
         private string _dbname = null;
         private MConnection _mongo = null;                           // 目的Mongo服务器连接。
         /// <summary>
-        /// Index 0 (MongoDB) is the only type the Community edition may keep;
+        /// Index 0 (MongoDB) is the only type the free edition may keep;
         /// cboType_SelectedIndexChanged resets any other choice back to it.
         /// </summary>
         private MKeyValue[] _supported = new []{
@@ -124,7 +124,7 @@ namespace RenmeTo {
             // Setting SelectedIndex to 0 raises this handler again from inside itself. That nested
             // pass makes no payment prompt, because index 0 passes the check, and it does the
             // reset below.
-            if (MLicense.GetEdition() == LicenseType.Community && cboType.SelectedIndex > 0) {
+            if (MLicense.GetEdition() == Edition.Free && cboType.SelectedIndex > 0) {
                 WinPleasePay dlgPay = new WinPleasePay(2);
                 DialogResult drPay = dlgPay.ShowDialog(this);
                 dlgPay.Dispose(); dlgPay = null;

@@ -498,7 +498,8 @@ namespace RenmeTo
 
       private void kDownload_Click(object sender, EventArgs e)
       {
-         Process.Start("http://www.vendor.example/downloads/");
+         try { Process.Start("http://www.vendor.example/downloads/"); }
+         catch (Exception ex) { new WinMessage("Could not open the download page", ex).ShowDialog(this); }
       }
 
       private void kRequest_Click(object sender, EventArgs e)
@@ -550,13 +551,13 @@ namespace RenmeTo
          fopen.Filter = "MelleRix License (*.lic)|*.lic";
          if (fopen.ShowDialog(this) == DialogResult.OK)
          {
-            MLicense.StoreInRegistry(fopen.FileName);
-            Edition ed = MLicense.GetEdition();
-            if (ed != Edition.Unlicensed)
+            if (MLicense.StoreInRegistry(fopen.FileName))
             {
                DialogResult r = KryptonMessageBox.Show(this, "Mongo VUE activated successfully", "Success");
                this.Close();
             }
+            else
+               KryptonMessageBox.Show(this, "The license file could not be verified. The program stays unlicensed: trial, then the free edition.", "Not Activated");
          }
       }
 

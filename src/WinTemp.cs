@@ -154,7 +154,7 @@ namespace RenmeTo
             // The licence dialog is offered only outside development mode. Uninstall is offered
             // only when a non-free edition is installed.
             mnuHelpLicense.Enabled = MLicense.DevelopmentMode == false;
-            mnuHelpLicUninstall.Enabled = MLicense.GetEdition() != Editions.Free;
+            mnuHelpLicUninstall.Enabled = MLicense.GetEdition() != Edition.Free;
 
             MLog.Write.Info("WinTemp:BuildGui() --> welcome");
             _welcomeScreen = new ComWelcome(false);
@@ -391,10 +391,10 @@ namespace RenmeTo
 
                 // 0.NEW window mode
                 // Check that the user is not over their license limit
-                if (kMdiTabs.Pages.Count >= MLicense.GetLimit(Limitation.ViewWindows))
+                if (kMdiTabs.Pages.Count >= MLicense.GetLimit(Limitation.Num_mdi_views))
                 {
                     WinPleasePay dlg = new WinPleasePay(4);
-                    dlg.Message += string.Format("Only {0} windows allowed", MLicense.GetLimit(Limitation.ViewWindows));
+                    dlg.Message += string.Format("Only {0} windows allowed", MLicense.GetLimit(Limitation.Num_mdi_views));
                     dlg.ShowDialog(this);
                     dlg.Dispose();
                     return;
@@ -626,7 +626,7 @@ namespace RenmeTo
                         if (WinInfo.Instance.Visible == true)
                         {
                             WinInfo.Instance.LoadDetails(node.Connection, node.Database, node.Type,
-                                node.Text, node.Parent.Parent.Text, "Indexes");
+                                node.Text, node.Parent.Parent.Text, "Index details");
                         }
                         break;
                     case MongoTreeItem.JavaScript:
@@ -966,7 +966,7 @@ namespace RenmeTo
 
         private void mnuHelpLicUninstall_Click(object sender, EventArgs e)
         {
-            if (MLicense.GetEdition() == Editions.Free)
+            if (MLicense.GetEdition() == Edition.Free)
             {
                 DialogResult res = KryptonMessageBox.Show(this, "Thank you for your interest.\nA free license does not need to be removed",
                     "No License to Remove",

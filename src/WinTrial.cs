@@ -163,7 +163,8 @@ namespace RenmeTo
 
         private void kBuy_Click(object sender, EventArgs e)
         {
-            Process.Start("http://www.shop.example/buy.html");
+            try { Process.Start("http://www.shop.example/buy.html"); }
+            catch (Exception ex) { new WinMessage("Could not open the shop page", ex).ShowDialog(this); }
         }
     }
 }

@@ -122,7 +122,7 @@ namespace RenmeTo {
     public enum DbCommand { Any, Insert_Any, Find_Any }
     public enum Duration { Small, Long, XtraLong }
     public enum Edition {
-        Free, Standard, Professional, Enterprise
+        Free, Standard, Professional, Enterprise, Unlicensed
     }
     public interface ITreeItemActions : IMState {
         void AddChildNode();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using MangoVUE;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using ComponentFactory.Krypton.Toolkit;
