@@ -27,11 +27,14 @@ var __g=Object.getOwnPropertyNames(this);";
             catch (Exception e) { err = e.Message; return false; }
         }
 
+        // A script, or one expression such as an anonymous function.
         public static bool IsValidScript_MS(string code, out string err)
         {
             err = null;
             try { new JavaScriptParser().Parse(code); return true; }
-            catch (Exception e) { err = e.Message; return false; }
+            catch (Exception e) { err = e.Message; }
+            try { new JavaScriptParser().Parse("(" + code + "\n)"); err = null; return true; }
+            catch (Exception) { return false; }
         }
 
         // One JSON value (document, array or scalar); text after it is an error.

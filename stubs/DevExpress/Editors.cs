@@ -165,6 +165,7 @@ namespace DevExpress.XtraEditors
 		object _value;
 		Form _pop;
 		Control _home;
+		DateTime _closedAt;
 
 		public PopupContainerEdit()
 		{
@@ -213,7 +214,7 @@ namespace DevExpress.XtraEditors
 		{
 			Control pc = Properties.PopupControl;
 			if (_pop != null) { ClosePopup(); return; }
-			if (pc == null) return;
+			if (pc == null || (DateTime.Now - _closedAt).TotalMilliseconds < 300) return; // the click that closed it
 			if (_home == null) _home = pc.Parent;
 			Size min = Properties.PopupFormMinSize;
 			_pop = new Form { FormBorderStyle = FormBorderStyle.SizableToolWindow, ControlBox = false, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, KeyPreview = true };
@@ -240,6 +241,7 @@ namespace DevExpress.XtraEditors
 			pc.Parent = _home;
 			f.Close();
 			f.Dispose();
+			_closedAt = DateTime.Now;
 			Closed?.Invoke(this, new ClosedEventArgs());
 		}
 

@@ -207,7 +207,7 @@ namespace MongoDB.Driver
 							_dbs[to.Substring(0, b)].Colls.Remove(to.Substring(b + 1));
 						}
 						var nc = GetColl(to.Substring(0, b), to.Substring(b + 1), true);
-						nc.Docs = cl.Docs; nc.Options = cl.Options;
+						nc.SetAll(cl.Docs); nc.Options = cl.Options;
 						nc.Idx = cl.Idx.Select(i => { var x = (BsonDocument)i.DeepClone(); x["ns"] = to; return x; }).ToList();
 						_dbs[from.Substring(0, a)].Colls.Remove(from.Substring(a + 1));
 						return new BsonDocument();
@@ -218,7 +218,7 @@ namespace MongoDB.Driver
 						var res = Aggregation.Run(Snapshot(db, Str(arg, name)), pipe);
 						return new BsonDocument("result", new BsonArray(res.Select(d => d.DeepClone())));
 					}
-				case "mapreduce": return MapReduce(c, op, db, Str(arg, name), cmd);
+				case "mapreduce": return MapReduce(op, db, Str(arg, name), cmd);
 				case "group": return Group(op, db, arg as BsonDocument ?? throw new CmdError("group must be a document", 2));
 				case "$eval": case "eval": return Eval(c, op, db, arg, cmd.GetValue("args", new BsonArray()) as BsonArray ?? new BsonArray());
 				default: throw new CmdError("no such cmd: " + name, 59);

@@ -130,7 +130,7 @@ namespace MongoDB.Driver
 		int _tmp;
 
 		// query → sort → limit → map → reduce keys with several values → finalize → output.
-		BsonDocument MapReduce(MongoServer c, Op op, string db, string coll, BsonDocument cmd)
+		BsonDocument MapReduce(Op op, string db, string coll, BsonDocument cmd)
 		{
 			var sw = System.Diagnostics.Stopwatch.StartNew();
 			if (!cmd.Contains("map") || !cmd.Contains("reduce")) throw new CmdError("map and reduce are required", 9);
@@ -158,11 +158,7 @@ namespace MongoDB.Driver
 				else throw new CmdError("unknown out specifier [" + mode + "]", 13522);
 				if (od.Contains("db")) tdb = od["db"].AsString;
 			}
-			else
-			{
-				target = "tmp.mr." + coll + "_" + Interlocked.Increment(ref _tmp);
-				if (!cmd.GetValue("keeptemp", false).ToBoolean()) lock (c.Temps) c.Temps.Add(db + "." + target);
-			}
+			else target = "tmp.mr." + coll + "_" + Interlocked.Increment(ref _tmp);
 			if (target == null) r["results"] = new BsonArray(res);
 			else
 			{
@@ -178,8 +174,8 @@ namespace MongoDB.Driver
 				lock (_lock)
 				{
 					var cl = GetColl(tdb, target, true);
-					if (mode == "replace") cl.Docs = new List<BsonDocument>(res);
-					else foreach (var d in res) { int at = cl.Docs.FindIndex(x => Bson.Eq(x["_id"], d["_id"])); if (at >= 0) cl.Docs[at] = d; else cl.Docs.Add(d); }
+					if (mode == "replace") cl.SetAll(res);
+					else foreach (var d in res) cl.Put(d, cl.Ids.TryGetValue(d["_id"], out var old) ? old : null);
 					Add(ref _docsInserted, res.Count);
 				}
 				r["result"] = tdb == db ? (BsonValue)target : new BsonDocument { { "db", tdb }, { "collection", target } };

@@ -15,7 +15,22 @@ namespace MongoDB.Driver
 		internal static MemServer Get(string key) { lock (Registry) { if (!Registry.TryGetValue(key, out var s)) Registry[key] = s = new MemServer(key); return s; } }
 
 		sealed class Db { public Dictionary<string, Coll> Colls = new Dictionary<string, Coll>(); public int Profile; }
-		sealed class Coll { public List<BsonDocument> Docs = new List<BsonDocument>(); public List<BsonDocument> Idx = new List<BsonDocument>(); public BsonDocument Options = new BsonDocument(); }
+		sealed class Coll
+		{
+			public List<BsonDocument> Docs = new List<BsonDocument>(); public List<BsonDocument> Idx = new List<BsonDocument>(); public BsonDocument Options = new BsonDocument();
+			public Dictionary<BsonValue, BsonDocument> Ids = new Dictionary<BsonValue, BsonDocument>(Bson.Comparer.I);
+			public void Put(BsonDocument d, BsonDocument old)
+			{
+				if (old == null) Docs.Add(d); else { Ids.Remove(old["_id"]); Docs[Docs.FindIndex(x => ReferenceEquals(x, old))] = d; }
+				Ids[d["_id"]] = d;
+			}
+			public void SetAll(List<BsonDocument> l) { Docs = l; Ids = new Dictionary<BsonValue, BsonDocument>(Bson.Comparer.I); foreach (var d in l) Ids[d["_id"]] = d; }
+			public void Remove(List<BsonDocument> gone)
+			{
+				var ids = new HashSet<BsonValue>(gone.Select(d => d["_id"]), Bson.Comparer.I);
+				Docs.RemoveAll(d => ids.Contains(d["_id"])); foreach (var i in ids) Ids.Remove(i);
+			}
+		}
 		internal sealed class Op { public int Id; public string Name, Ns, Client; public int Conn; public BsonDocument Query; public DateTime Start = DateTime.UtcNow; public volatile bool Killed; }
 
 		readonly string _key;
@@ -39,8 +54,6 @@ namespace MongoDB.Driver
 		internal void Disconnect(MongoServer c)
 		{
 			Add(ref _conns, -1);
-			lock (_lock) foreach (var t in c.Temps) { int dot = t.IndexOf('.'); if (_dbs.TryGetValue(t.Substring(0, dot), out var d)) d.Colls.Remove(t.Substring(dot + 1)); }
-			c.Temps.Clear();
 		}
 
 		// Operations in progress: listed by currentOp, stopped by killOp, written to system.profile.
@@ -67,7 +80,7 @@ namespace MongoDB.Driver
 				if (info != null) p.AddRange(info);
 				p.AddRange(new BsonDocument { { "millis", ms }, { "ts", DateTime.UtcNow }, { "client", op.Client }, { "allUsers", new BsonArray() }, { "user", "" } });
 				p.InsertAt(0, new BsonElement("_id", ObjectId.GenerateNewId()));
-				GetColl(db, "system.profile", true).Docs.Add(p);
+				GetColl(db, "system.profile", true).Put(p, null);
 			}
 		}
 		void Check(Op op) { if (op.Killed) throw new CmdError("operation was interrupted", 11601); }
@@ -243,7 +256,12 @@ namespace MongoDB.Driver
 		{
 			foreach (var i in c.Idx)
 			{
-				if (i["name"].AsString != "_id_" && !i.GetValue("unique", false).ToBoolean()) continue;
+				if (i["name"].AsString == "_id_")
+				{
+					if (c.Ids.TryGetValue(d["_id"], out var o) && !ReferenceEquals(o, except)) throw new CmdError("E11000 duplicate key error index: " + ns + ".$_id_  dup key: { : " + d["_id"].ToJson() + " }", 11000);
+					continue;
+				}
+				if (!i.GetValue("unique", false).ToBoolean()) continue;
 				var key = i["key"].AsBsonDocument; var k = IndexKey(d, key);
 				if (i.GetValue("sparse", false).ToBoolean() && k.AsBsonArray.All(v => v.IsBsonNull)) continue;
 				if (c.Docs.Any(o => !ReferenceEquals(o, except) && Bson.Eq(IndexKey(o, key), k)))
@@ -253,7 +271,7 @@ namespace MongoDB.Driver
 		void Store(string db, string coll, Coll c, BsonDocument d, BsonDocument replacing)
 		{
 			CheckKeys(d, true); CheckUnique(db + "." + coll, c, d, replacing);
-			if (replacing == null) c.Docs.Add(d); else c.Docs[c.Docs.FindIndex(x => ReferenceEquals(x, replacing))] = d;
+			c.Put(d, replacing);
 		}
 
 		internal BsonDocument Insert(MongoServer c, string db, string coll, List<BsonDocument> docs)
@@ -302,7 +320,7 @@ namespace MongoDB.Driver
 					var cl = GetColl(db, coll, false);
 					if (cl == null) return new BsonDocument("n", 0);
 					var hits = Filter(op, cl.Docs.ToList(), q, justOne ? 1 : 0);
-					cl.Docs.RemoveAll(d => hits.Any(h => ReferenceEquals(h, d)));
+					cl.Remove(hits);
 					Add(ref _docsDeleted, hits.Count);
 					return new BsonDocument("n", hits.Count);
 				}

@@ -170,7 +170,6 @@ namespace MongoDB.Driver
 		internal BsonDocument LastError = new BsonDocument { { "n", 0 }, { "err", BsonNull.Value }, { "ok", 1.0 } };
 		internal string Client;
 		internal int ConnId;
-		internal readonly List<string> Temps = new List<string>();
 		public MongoServer(MongoServerSettings settings)
 		{
 			Settings = settings;
@@ -347,7 +346,6 @@ namespace MongoDB.Driver
 		public WriteConcernResult RemoveAll() => Remove(null);
 		WriteConcernResult Write(WriteConcern wc, BsonDocument gle)
 		{
-			Database.Server.LastError = gle;
 			var r = new WriteConcernResult { Response = (BsonDocument)gle.DeepClone() };
 			if (wc.Enabled && r.HasLastErrorMessage) throw new WriteConcernException(r.LastErrorMessage, r);
 			return r;
