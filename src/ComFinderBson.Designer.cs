@@ -11,6 +11,7 @@ namespace RenmeTo
     using ComponentFactory.Krypton.Docking;
     using Syncfusion.Windows.Forms.Diagram;
     using Syncfusion.Windows.Forms.Tools;
+    using MongoDB.Bson;
 
     public class ComFinderBson : ComFindBase
     {

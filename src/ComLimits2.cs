@@ -18,7 +18,9 @@ namespace RenmeTo
 
 		public ComLimits2()
 		{
-			var t = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 5 };
+			var t = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 5, RowCount = 3 };
+			for (int i = 0; i < 3; i++)
+				t.RowStyles.Add(new RowStyle(SizeType.Absolute, 25));
 			t.ColumnStyles.Add(new ColumnStyle());
 			t.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
 			t.ColumnStyles.Add(new ColumnStyle());
@@ -27,7 +29,9 @@ namespace RenmeTo
 				L("Fields"), _fields, L("Sort"), _sort, B("Count", () => CountRequested),
 				L("Skip"), _skip, _use, _limit, B("Remove", () => RemoveRequested) })
 			{
-				c.Dock = DockStyle.Fill;
+				c.Margin = new Padding(1);
+				if (!(c is Label))
+					c.Dock = DockStyle.Fill;
 				t.Controls.Add(c);
 			}
 			// Send To sets the find box's Text: it becomes the query.
@@ -35,7 +39,7 @@ namespace RenmeTo
 			Controls.Add(t);
 		}
 
-		static KryptonLabel L(string text) { return new KryptonLabel { Text = text, TextAlign = System.Drawing.ContentAlignment.MiddleLeft }; }
+		static KryptonLabel L(string text) { return new KryptonLabel { Text = text, Anchor = AnchorStyles.Left }; }
 
 		KryptonButton B(string text, Func<EventHandler> ev)
 		{

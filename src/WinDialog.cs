@@ -6,7 +6,7 @@ using ComponentFactory.Krypton.Toolkit;
 namespace RenmeTo
 {
 	// Base of the small dialogs: labelled inputs over OK / Cancel; OK runs Run() and closes when it answers true.
-	public abstract class WinDialog : KryptonForm, IMCollection
+	public abstract class WinDialog : KryptonForm
 	{
 		TableLayoutPanel _grid = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2, Padding = new Padding(8) };
 		FlowLayoutPanel _bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };

@@ -29,11 +29,7 @@ namespace RenmeTo
 			var keys = MJavaScript.ParseJsonDocument(_keys.Text);
 			IndexName = _name.Text.Trim().Length > 0 ? _name.Text.Trim() : string.Join("_", keys.Select(k => k.Name + "_" + k.Value));
 			using (var m = new MMongo(Connection, Duration.Long).Open())
-			{
-				var r = m.Collections.Fetch(Database, Collection).CreateIndex(new IndexKeysDocument(keys), new IndexOptionsDocument { { "name", IndexName }, { "unique", _unique.Checked } });
-				if (!r.Ok)
-					throw new MException(r);
-			}
+				m.Collections.Fetch(Database, Collection).CreateIndex(new IndexKeysDocument(keys), new IndexOptionsDocument { { "name", IndexName }, { "unique", _unique.Checked } });
 			return true;
 		}
 	}

@@ -37,6 +37,7 @@ namespace RenmeTo
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
             AcceptButton = CancelButton = kOk;
+            ActiveControl = kOk;
         }
     }
 }

@@ -424,7 +424,7 @@ namespace RenmeTo.Schema
         {
             DevExpress.XtraTreeList.Nodes.TreeListNode me = null;
             string typeName = "";
-            if (type == global::MongoDB.Bson.BsonType.BinaryData)
+            if (type == global::MongoDB.Bson.BsonType.Binary)
                 typeName = rpTypes.Items[0].ToString();
             else if (type == global::MongoDB.Bson.BsonType.DateTime)
                 typeName = rpTypes.Items[1].ToString();

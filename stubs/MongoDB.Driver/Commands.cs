@@ -162,7 +162,7 @@ namespace MongoDB.Driver
 						{
 							var key = spec.GetValue("key", null) as BsonDocument;
 							if (key == null || key.ElementCount == 0) throw new CmdError("index key must be a non-empty document", 67);
-							var i = new BsonDocument { { "v", 1 }, { "key", key }, { "name", spec.GetValue("name", string.Join("_", key.Select(e => e.Name + "_" + e.Value))) }, { "ns", db + "." + arg.AsString } };
+							var i = new BsonDocument { { "v", 1 }, { "key", key }, { "name", spec.GetValue("name", "").ToString() is var nm && nm.Length > 0 ? nm : string.Join("_", key.Select(e => e.Name + "_" + e.Value)) }, { "ns", db + "." + arg.AsString } };
 							foreach (var o in spec) if (!i.Contains(o.Name)) i[o.Name] = o.Value;
 							var same = cl.Idx.FirstOrDefault(x => x["name"] == i["name"]);
 							if (same != null) { if (!Bson.Eq(same["key"], key)) throw new CmdError("Index with name: " + i["name"] + " already exists with different options", 85); continue; }

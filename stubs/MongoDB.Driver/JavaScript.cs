@@ -28,7 +28,7 @@ Array.avg=function(a){ return a.length ? Array.sum(a)/a.length : undefined; };
 		internal Js(MemServer.Op op, bool debug = false)
 		{
 			_op = op;
-			_e = new Engine(o => { o.Culture(CultureInfo.InvariantCulture); if (debug) o.DebugMode(); });
+			_e = new Engine(o => { o.Culture(CultureInfo.InvariantCulture).LimitRecursion(200); if (debug) o.DebugMode(); });
 			if (debug) _e.Step += (s, i) => { Check(); return Jint.Runtime.Debugger.StepMode.Into; };
 			_e.SetValue("sleep", new Action<double>(ms => { var end = DateTime.UtcNow.AddMilliseconds(ms); while (DateTime.UtcNow < end) { Check(); System.Threading.Thread.Sleep(10); } }));
 			_e.Execute(Prelude);
@@ -118,7 +118,7 @@ Array.avg=function(a){ return a.length ? Array.sum(a)/a.length : undefined; };
 		{
 			if (e is Jint.Runtime.JavaScriptException je) return "JavaScript execution failed: " + je.Error + (je.LineNumber > 0 ? " near line " + je.LineNumber : "");
 			if (e is Jint.Parser.ParserException pe) return "JavaScript execution failed: SyntaxError: " + pe.Message;
-			return e.Message;
+			return (e.GetType().Namespace ?? "").StartsWith("Jint") ? "JavaScript execution failed: " + e.Message : e.Message;
 		}
 	}
 }
@@ -217,7 +217,7 @@ namespace MongoDB.Driver
 				"killOp:function(n){ return this.runCommand({killOp:1,op:n}); }, currentOp:function(){ return this.runCommand('currentOp'); }, serverStatus:function(){ return this.runCommand('serverStatus'); }," +
 				"stats:function(){ return this.runCommand('dbstats'); }, version:function(){ return this.serverStatus().version; }, getCollectionNames:function(){ return eval(__names()); } };");
 			var text = (code.IsBsonJavaScript ? code.AsBsonJavaScript.Code : code.ToString()).Trim();
-			var v = text.StartsWith("function") ? js.Run("(" + text + ").apply(null," + Js.Lit(args) + ")") : js.Run(text);
+			var v = text.StartsWith("function") && text.EndsWith("}") ? js.Run("(" + text + ").apply(null," + Js.Lit(args) + ")") : js.Run(text);
 			return new BsonDocument("retval", Js.ToBson(v));
 		}
 	}

@@ -334,11 +334,12 @@ namespace MongoDB.Driver
 			IOrderedEnumerable<BsonDocument> o = null;
 			foreach (var s in sort)
 			{
+				if (s.Name == "$natural") { if (s.Value.ToDouble() < 0) list.Reverse(); continue; }
 				bool asc = !s.Value.IsNumeric || s.Value.ToDouble() >= 0; string p = s.Name;
 				Func<BsonDocument, BsonValue> k = d => SortKey(d, p, asc);
 				o = o == null ? (asc ? list.OrderBy(k, Comparer.I) : list.OrderByDescending(k, Comparer.I)) : (asc ? o.ThenBy(k, Comparer.I) : o.ThenByDescending(k, Comparer.I));
 			}
-			return o.ToList();
+			return o?.ToList() ?? list;
 		}
 		internal static int Size(BsonDocument d) => d.ToBson<BsonDocument>().Length;
 	}
