@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using ComponentFactory.Krypton.Toolkit;
 using MongoDB.Driver;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
-using MongoDB.Driver;
 
 namespace RenmeTo
 {

@@ -1,6 +1,4 @@
-// Replacement for the legacy MongoDB C# driver 1.x builders the program calls (Query, Update, MapReduce options).
-using System.Collections.Generic;
-using System.Linq;
+// Replacement for the legacy MongoDB C# driver 1.x builders the program calls (Query.EQ, map/reduce options).
 using MongoDB.Bson;
 
 namespace MongoDB.Driver.Builders
@@ -8,16 +6,6 @@ namespace MongoDB.Driver.Builders
 	public static class Query
 	{
 		public static IMongoQuery EQ(string name, BsonValue value) => new QueryDocument(name, value);
-		public static IMongoQuery In(string name, IEnumerable<BsonValue> values) => new QueryDocument(name, new BsonDocument("$in", new BsonArray(values)));
-		public static IMongoQuery Where(BsonJavaScript javascript) => new QueryDocument("$where", javascript);
-		public static IMongoQuery And(params IMongoQuery[] queries) => new QueryDocument("$and", new BsonArray(queries.Cast<BsonDocument>()));
-	}
-
-	public static class Update
-	{
-		public static IMongoUpdate Set(string name, BsonValue value) => new UpdateDocument("$set", new BsonDocument(name, value));
-		public static IMongoUpdate Unset(string name) => new UpdateDocument("$unset", new BsonDocument(name, 1));
-		public static IMongoUpdate Replace(BsonDocument document) => new UpdateDocument(document);
 	}
 
 	public class MapReduceOutput
@@ -35,10 +23,8 @@ namespace MongoDB.Driver.Builders
 		public static MapReduceOutput Replace(string coll) => Make("replace", null, coll, false);
 		public static MapReduceOutput Replace(string coll, bool sharded) => Make("replace", null, coll, sharded);
 		public static MapReduceOutput Replace(string db, string coll, bool sharded) => Make("replace", db, coll, sharded);
-		public static MapReduceOutput Merge(string coll) => Make("merge", null, coll, false);
 		public static MapReduceOutput Merge(string coll, bool sharded) => Make("merge", null, coll, sharded);
 		public static MapReduceOutput Merge(string db, string coll, bool sharded) => Make("merge", db, coll, sharded);
-		public static MapReduceOutput Reduce(string coll) => Make("reduce", null, coll, false);
 		public static MapReduceOutput Reduce(string coll, bool sharded) => Make("reduce", null, coll, sharded);
 		public static MapReduceOutput Reduce(string db, string coll, bool sharded) => Make("reduce", db, coll, sharded);
 	}
@@ -54,9 +40,7 @@ namespace MongoDB.Driver.Builders
 		public MapReduceOptionsBuilder SetOutput(MapReduceOutput output) => Set("out", output.Value);
 		public MapReduceOptionsBuilder SetKeepTemp(bool keepTemp) => Set("keeptemp", keepTemp);
 		public MapReduceOptionsBuilder SetFinalize(BsonJavaScript finalize) => Set("finalize", finalize);
-		public MapReduceOptionsBuilder SetScope(BsonDocument scope) => Set("scope", scope);
 		public MapReduceOptionsBuilder SetJSMode(bool jsMode) => Set("jsMode", jsMode);
-		public MapReduceOptionsBuilder SetVerbose(bool verbose) => Set("verbose", verbose);
-		public BsonDocument ToBsonDocument() => (BsonDocument)_d.DeepClone();
+		internal BsonDocument ToBsonDocument() => (BsonDocument)_d.DeepClone();
 	}
 }

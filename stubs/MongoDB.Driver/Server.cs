@@ -191,7 +191,7 @@ namespace MongoDB.Driver
 			finally { End(op, r?.Sum(d => (long)Bson.Size(d)) ?? 0, new BsonDocument { { "ntoskip", skip }, { "ntoreturn", limit }, { "nreturned", r?.Count ?? 0 } }); }
 		}
 
-		internal BsonDocument Explain(MongoServer c, string db, string coll, BsonDocument q, BsonDocument sort, int skip, int limit, bool verbose)
+		internal BsonDocument Explain(MongoServer c, string db, string coll, BsonDocument q, BsonDocument sort, int skip, int limit)
 		{
 			var op = Begin(c, "query", db + "." + coll, new BsonDocument { { "query", q }, { "$explain", true } });
 			var sw = Stopwatch.StartNew();
@@ -213,11 +213,10 @@ namespace MongoDB.Driver
 				}
 				var res = Select(op, db, coll, q, sort, skip, limit);
 				bool sorted = sort != null && sort.ElementCount > 0;
-				var plan = new BsonDocument { { "cursor", cursor }, { "isMultiKey", false }, { "n", res.Count }, { "nscannedObjects", scanned.Count }, { "nscanned", scanned.Count }, { "scanAndOrder", sorted && !(idx != null && sort.GetElement(0).Name == idx["key"].AsBsonDocument.GetElement(0).Name) }, { "indexOnly", false }, { "nChunkSkips", 0 }, { "indexBounds", bounds } };
+				bool scanAndOrder = sorted && !(idx != null && sort.GetElement(0).Name == idx["key"].AsBsonDocument.GetElement(0).Name);
 				var r = new BsonDocument { { "cursor", cursor }, { "isMultiKey", false }, { "n", res.Count }, { "nscannedObjects", scanned.Count }, { "nscanned", scanned.Count },
-					{ "nscannedObjectsAllPlans", scanned.Count }, { "nscannedAllPlans", scanned.Count }, { "scanAndOrder", plan["scanAndOrder"] }, { "indexOnly", false }, { "nYields", 0 }, { "nChunkSkips", 0 },
+					{ "nscannedObjectsAllPlans", scanned.Count }, { "nscannedAllPlans", scanned.Count }, { "scanAndOrder", scanAndOrder }, { "indexOnly", false }, { "nYields", 0 }, { "nChunkSkips", 0 },
 					{ "millis", (int)sw.ElapsedMilliseconds }, { "indexBounds", bounds } };
-				if (verbose) r["allPlans"] = new BsonArray { plan };
 				r.AddRange(new BsonDocument { { "server", _key }, { "filterSet", false } });
 				return r;
 			}

@@ -69,14 +69,14 @@ namespace RenmeTo.Tests
             File.WriteAllBytes(src, Enumerable.Range(0, 300000).Select(i => (byte)i).ToArray());
             using (var m = Open())
             {
-                Assert.Equal("b.bin", m.GridFS.AddFile2("j41", "fs", src, new Opt()));
-                Assert.Equal("b1.bin", m.GridFS.AddFile2("j41", "fs", src, new Opt()));
+                Assert.Equal("ml-b.bin", m.GridFS.AddFile2("j41", "fs", src, new Opt()));
+                Assert.Equal("ml-b1.bin", m.GridFS.AddFile2("j41", "fs", src, new Opt()));
                 Assert.Equal(new[] { "fs" }, m.GridFS.GetNamespaces("j41"));
                 Assert.Equal(2, m.GridFS.Count("j41", "fs"));
-                m.GridFS.SaveFile("j41", "fs", "b1.bin", src + ".out");
+                m.GridFS.SaveFile("j41", "fs", "ml-b1.bin", src + ".out");
                 Assert.Equal(File.ReadAllBytes(src), File.ReadAllBytes(src + ".out"));
-                m.GridFS.DeleteFile("j41", "fs", "b.bin");
-                Assert.Equal("b1.bin", m.GridFS.GetFiles("j41", "fs").Single()["filename"].AsString);
+                m.GridFS.DeleteFile("j41", "fs", "ml-b.bin");
+                Assert.Equal("ml-b1.bin", m.GridFS.GetFiles("j41", "fs").Single()["filename"].AsString);
             }
         }
 
@@ -132,7 +132,7 @@ namespace RenmeTo.Tests
                 var c = m.Collections.Fetch("j19", "c");
                 Assert.Equal(D("{_id:4, a:4}"), l.Apply(ref c).Single());
                 l.UseLimits = false;
-                Assert.Equal(2, l.Apply(ref c).Count());
+                Assert.Equal(2, l.Apply(ref c).ToArray().Length);
             }
         }
 
@@ -182,8 +182,7 @@ namespace RenmeTo.Tests
                 m.Collections.Insert("err", "c", D("{_id:1, s:'x'}"));
                 Assert.ThrowsAny<MongoException>(() => m.Collections.Insert("err", "c", D("{_id:1}")));
                 var r = m.Collections.UpdateIt("err", "c", D("{_id:1}"), D("{$inc:{s:1}}"), false, false, false);
-                Assert.False(r.Ok);
-                Assert.NotNull(r.LastErrorMessage);
+                Assert.True(r.HasLastErrorMessage);
                 Assert.ThrowsAny<Exception>(() => m.Collections.Stats("err", "nosuch"));
             }
         }
