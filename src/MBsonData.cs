@@ -54,9 +54,8 @@ namespace RenmeTo
 		{
 			string key = GetKeyCrumbs(crumbs, false);
 
-			// The update document is keyed "_unset" as written; the key is the dotted path built
-			// from all crumbs.
-			BsonDocument rm = new BsonDocument("_unset", new BsonDocument(key, 1));
+			// The key is the dotted path built from all crumbs.
+			BsonDocument rm = new BsonDocument("$unset", new BsonDocument(key, 1));
 			using (MMongo mongo = new MMongo(coll.Connection).Open())
 				mongo.Collections.Update(coll.Database, coll.Collection, _data as BsonDocument, rm);
 

@@ -137,7 +137,7 @@ namespace RenmeTo
                     try
                     {
                         var doc = BsonSerializer.Deserialize<BsonDocument>(buf);
-                        if (safe) Insert(db, coll, doc); else Fetch(db, coll).Insert(doc);
+                        Fetch(db, coll).Insert(doc, safe ? SafeMode.True : SafeMode.False);
                         n++;
                     }
                     catch (Exception) { if (stopOnError) throw; }

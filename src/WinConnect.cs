@@ -1013,6 +1013,13 @@ namespace RenmeTo
         {
             ReviewButtonAvailability();
         }
+
+        private void txtServer_TextChanged(object sender, EventArgs e)
+        {
+            // A comma list of MongoDB hosts is a replica set: only then is the read preference asked.
+            lblRsConnectTo.Visible = moConnMode.Visible = DBType == DBServer.Mongo && txtServer.Text.Contains(",");
+            ReviewButtonAvailability();
+        }
         private void ReviewButtonAvailability()
         {
             ComponentFactory.Krypton.Toolkit.KryptonButton btn = this.kbTest;

@@ -190,7 +190,7 @@ namespace RenmeTo {
                     this.dbgrid.BeginUnboundLoad();
                     foreach (MTable itm in _tables) {
                         itm.LoadFields();
-                        itm.AddToGrid(this.dbgrid, null);
+                        itm.AddToGrid(this.dbgrid, null, true);
                     }
                     this.dbgrid.EndUnboundLoad();
                 } catch (Exception ex) {

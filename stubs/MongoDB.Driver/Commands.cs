@@ -83,12 +83,9 @@ namespace MongoDB.Driver
 		{
 			switch (name.ToLowerInvariant())
 			{
-				case "ping": return new BsonDocument();
 				case "ismaster":
 					return new BsonDocument { { "ismaster", true }, { "maxBsonObjectSize", 16777216 }, { "maxMessageSizeBytes", 48000000 }, { "maxWriteBatchSize", 1000 },
 						{ "localTime", DateTime.UtcNow }, { "maxWireVersion", 2 }, { "minWireVersion", 0 } };
-				case "buildinfo":
-					return new BsonDocument { { "version", Version }, { "versionArray", new BsonArray(Version.Split('.').Select(int.Parse).Concat(new[] { 0 })) }, { "bits", IntPtr.Size * 8 }, { "maxBsonObjectSize", 16777216 } };
 				case "serverstatus": return ServerStatus();
 				case "currentop": return CurrentOp(op);
 				case "killop": return KillOp(cmd.GetValue("op", -1).ToInt32());
@@ -128,13 +125,6 @@ namespace MongoDB.Driver
 						var q = DocOf(cmd, "query");
 						int skip = cmd.GetValue("skip", 0).ToInt32(), limit = cmd.GetValue("limit", 0).ToInt32();
 						return new BsonDocument("n", (double)Select(op, db, Str(arg, "count"), q, null, skip, limit).Count);
-					}
-				case "distinct":
-					{
-						var key = Str(cmd.GetValue("key", BsonNull.Value), "key");
-						var vals = Select(op, db, Str(arg, "distinct"), DocOf(cmd, "query"), null, 0, 0)
-							.SelectMany(d => Bson.Resolve(d, key).SelectMany(v => v is BsonArray a ? a : Enumerable.Repeat(v, 1))).Distinct(Bson.Comparer.I).Select(v => v.DeepClone());
-						return new BsonDocument("values", new BsonArray(vals));
 					}
 				case "create":
 					lock (_lock)
@@ -186,32 +176,8 @@ namespace MongoDB.Driver
 						cl.Idx.Remove(hit);
 						return new BsonDocument("nIndexesWas", was);
 					}
-				case "compact": case "validate": case "reindex":
-					lock (_lock)
-					{
-						var cl = GetColl(db, Str(arg, name), false) ?? throw new CmdError("ns does not exist", 26);
-						if (name.ToLowerInvariant() != "validate") return new BsonDocument();
-						var keys = new BsonDocument(); foreach (var i in cl.Idx) keys[db + "." + arg.AsString + ".$" + i["name"]] = cl.Docs.Count;
-						return new BsonDocument { { "ns", db + "." + arg.AsString }, { "nrecords", cl.Docs.Count }, { "nIndexes", cl.Idx.Count }, { "keysPerIndex", keys }, { "valid", true }, { "errors", new BsonArray() } };
-					}
-				case "renamecollection":
-					lock (_lock)
-					{
-						string from = Str(arg, name), to = Str(cmd.GetValue("to", BsonNull.Value), "to");
-						int a = from.IndexOf('.'), b = to.IndexOf('.');
-						if (a < 0 || b < 0) throw new CmdError("invalid collection name", 73);
-						var cl = GetColl(from.Substring(0, a), from.Substring(a + 1), false) ?? throw new CmdError("source namespace does not exist", 26);
-						if (GetColl(to.Substring(0, b), to.Substring(b + 1), false) != null)
-						{
-							if (!cmd.GetValue("dropTarget", false).ToBoolean()) throw new CmdError("target namespace exists", 48);
-							_dbs[to.Substring(0, b)].Colls.Remove(to.Substring(b + 1));
-						}
-						var nc = GetColl(to.Substring(0, b), to.Substring(b + 1), true);
-						nc.SetAll(cl.Docs); nc.Options = cl.Options;
-						nc.Idx = cl.Idx.Select(i => { var x = (BsonDocument)i.DeepClone(); x["ns"] = to; return x; }).ToList();
-						_dbs[from.Substring(0, a)].Colls.Remove(from.Substring(a + 1));
-						return new BsonDocument();
-					}
+				case "compact":
+					lock (_lock) return GetColl(db, Str(arg, name), false) != null ? new BsonDocument() : throw new CmdError("ns does not exist", 26);
 				case "aggregate":
 					{
 						var pipe = cmd.GetValue("pipeline", null) as BsonArray ?? throw new CmdError("exception: pipeline must be an array", 15978);

@@ -252,37 +252,19 @@ namespace MongoDB.Driver
 		{
 			if (fields == null || fields.ElementCount == 0) return doc;
 			bool? include = null; bool id = true;
-			var tree = new BsonDocument(); var special = new List<BsonElement>();
+			var tree = new BsonDocument();
 			foreach (var f in fields)
 			{
-				if (f.Value.IsBsonDocument) { special.Add(f); continue; }
+				if (f.Value.IsBsonDocument) throw new CmdError("BadValue Unsupported projection option: " + f.Name, 2);
 				bool on = f.Value.ToBoolean();
 				if (f.Name == "_id") { id = on; continue; }
 				if (include.HasValue && include != on) throw new CmdError("BadValue Projection cannot have a mix of inclusion and exclusion.", 2);
 				include = on; Put(tree, f.Name);
 			}
 			BsonDocument r;
-			if (include == null && special.Count == 0 && id) include = true;
+			if (include == null && id) include = true;
 			if (include == true) { if (id) Put(tree, "_id"); r = Keep(doc, tree); }
 			else { r = (BsonDocument)doc.DeepClone(); if (!id) r.Remove("_id"); if (include == false) Drop(r, tree); }
-			foreach (var s in special)
-			{
-				var sp = s.Value.AsBsonDocument.GetElement(0);
-				if (!(doc.GetValue(s.Name, null) is BsonArray a)) continue;
-				if (sp.Name == "$slice")
-				{
-					int skip = 0, n;
-					if (sp.Value.IsBsonArray) { skip = sp.Value[0].ToInt32(); n = sp.Value[1].ToInt32(); } else { n = sp.Value.ToInt32(); if (n < 0) { skip = n; n = -n; } }
-					if (skip < 0) skip = Math.Max(0, a.Count + skip);
-					r[s.Name] = new BsonArray(a.Skip(skip).Take(n).Select(x => x.DeepClone()));
-				}
-				else if (sp.Name == "$elemMatch")
-				{
-					var m = a.OfType<BsonDocument>().FirstOrDefault(x => Match(x, sp.Value.AsBsonDocument));
-					if (m != null) r[s.Name] = new BsonArray { m.DeepClone() }; else r.Remove(s.Name);
-				}
-				else throw new CmdError("BadValue Unsupported projection option: " + s.Name, 2);
-			}
 			return r;
 		}
 		static void Put(BsonDocument tree, string path)

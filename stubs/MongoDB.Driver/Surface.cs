@@ -211,11 +211,14 @@ namespace MongoDB.Driver
 		internal static BsonDocument Doc(object o) => o == null ? new BsonDocument() : (BsonDocument)o;
 
 		public long Count(IMongoQuery query) => Database.RunCommand(new CommandDocument { { "count", Name }, { "query", Doc(query) } }).Response["n"].ToInt64();
+		public CommandResult CreateIndex(params string[] keyNames) => CreateIndex(new IndexKeysDocument(new BsonDocument(keyNames.Select(k => new BsonElement(k, 1)))), null);
 		public CommandResult CreateIndex(IMongoIndexKeys keys, IMongoIndexOptions options)
 			=> Database.RunCommand(new CommandDocument { { "createIndexes", Name }, { "indexes", new BsonArray { new BsonDocument("key", Doc(keys)).AddRange(Doc(options)) } } });
 		public CommandResult DropIndexByName(string name) => Database.RunCommand(new CommandDocument { { "dropIndexes", Name }, { "index", name } });
 		public List<IndexInfo> GetIndexes() => Mem.Indexes(Database.Name, Name).Select(d => new IndexInfo { Name = d["name"].AsString }).ToList();
 
+		public bool Exists() => Database.GetCollectionNames().Contains(Name);
+		public WriteConcernResult Insert(BsonDocument doc) => Insert(doc, SafeMode.False);
 		public WriteConcernResult Insert(BsonDocument doc, SafeMode safeMode) => InsertBatch(new[] { doc }, safeMode);
 		public WriteConcernResult InsertBatch(IEnumerable<BsonDocument> docs, SafeMode safeMode)
 		{
@@ -301,7 +304,8 @@ namespace MongoDB.Driver
 	{
 		public long DocumentsAffected => Response.GetValue("n", 0).ToInt64();
 		public bool UpdatedExisting => Response.GetValue("updatedExisting", false).ToBoolean();
-		public string LastErrorMessage => Response.GetValue("err", BsonNull.Value).IsBsonNull ? null : Response["err"].ToString();
+		public bool HasLastErrorMessage => !Response.GetValue("err", BsonNull.Value).IsBsonNull;
+		public string LastErrorMessage => HasLastErrorMessage ? Response["err"].ToString() : null;
 		public override string ErrorMessage => LastErrorMessage ?? base.ErrorMessage;
 	}
 	public class SafeModeResult : GetLastErrorResult { }

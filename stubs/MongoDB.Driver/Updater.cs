@@ -34,8 +34,8 @@ namespace MongoDB.Driver
 				if (!op.Value.IsBsonDocument) throw new CmdError("Modifier " + op.Name + " allowed for objects only", 9);
 				foreach (var f in op.Value.AsBsonDocument)
 				{
-					if (f.Name == "_id" && !inserting && op.Name != "$setOnInsert") throw new CmdError("Mod on _id not allowed", 10148);
-					One(d, op.Name, f.Name, f.Value, inserting);
+					if (f.Name == "_id" && !inserting) throw new CmdError("Mod on _id not allowed", 10148);
+					One(d, op.Name, f.Name, f.Value);
 				}
 			}
 			return d;
@@ -80,20 +80,19 @@ namespace MongoDB.Driver
 			return v as BsonArray ?? throw new CmdError("Cannot apply " + op + " modifier to non-array", 10141);
 		}
 
-		static BsonValue Add(BsonValue a, BsonValue b, bool mul)
+		static BsonValue Add(BsonValue a, BsonValue b)
 		{
-			if (a.IsDouble || b.IsDouble) return mul ? a.ToDouble() * b.ToDouble() : a.ToDouble() + b.ToDouble();
+			if (a.IsDouble || b.IsDouble) return a.ToDouble() + b.ToDouble();
 			long x = a.ToInt64(), y = b.ToInt64(), r;
-			try { r = checked(mul ? x * y : x + y); } catch (OverflowException) { return mul ? a.ToDouble() * b.ToDouble() : a.ToDouble() + b.ToDouble(); }
+			try { r = checked(x + y); } catch (OverflowException) { return a.ToDouble() + b.ToDouble(); }
 			return a.IsInt64 || b.IsInt64 || r > int.MaxValue || r < int.MinValue ? (BsonValue)r : (int)r;
 		}
 
-		static void One(BsonDocument d, string op, string path, BsonValue v, bool inserting)
+		static void One(BsonDocument d, string op, string path, BsonValue v)
 		{
 			string k;
 			switch (op)
 			{
-				case "$setOnInsert": if (!inserting) return; goto case "$set";
 				case "$set": SetAt(Parent(d, path, true, out k), k, v.DeepClone(), path); return;
 				case "$unset":
 					{
@@ -101,39 +100,23 @@ namespace MongoDB.Driver
 						if (c is BsonDocument cd) cd.Remove(k); else if (c is BsonArray ca && int.TryParse(k, out int n) && n < ca.Count) ca[n] = BsonNull.Value;
 						return;
 					}
-				case "$inc": case "$mul":
+				case "$inc":
 					{
 						if (!v.IsNumeric) throw new CmdError("Cannot increment with non-numeric argument", 14);
 						var c = Parent(d, path, true, out k); var old = GetAt(c, k);
-						if (old == null) { SetAt(c, k, op == "$mul" ? (BsonValue)(v.IsDouble ? 0.0 : 0) : v, path); return; }
+						if (old == null) { SetAt(c, k, v, path); return; }
 						if (!old.IsNumeric) throw new CmdError("Cannot apply " + op + " modifier to non-number", 16837);
-						SetAt(c, k, Add(old, v, op == "$mul"), path); return;
+						SetAt(c, k, Add(old, v), path); return;
 					}
 				case "$push": case "$pushAll": case "$addToSet":
 					{
 						var c = Parent(d, path, true, out k);
 						var a = ArrayAt(c, k, path, op, true);
-						IEnumerable<BsonValue> items; BsonDocument mods = null;
+						IEnumerable<BsonValue> items;
 						if (op == "$pushAll") items = v as BsonArray ?? throw new CmdError("$pushAll requires an array of values", 10153);
-						else if (v is BsonDocument vd && vd.Contains("$each")) { mods = vd; items = vd["$each"] as BsonArray ?? throw new CmdError("$each requires an array", 2); }
+						else if (v is BsonDocument vd && vd.Contains("$each")) items = vd["$each"] as BsonArray ?? throw new CmdError("$each requires an array", 2);
 						else items = new[] { v };
-						if (op == "$addToSet") { foreach (var x in items) if (!a.Any(y => Bson.Eq(x, y))) a.Add(x.DeepClone()); return; }
-						var list = items.Select(x => x.DeepClone()).ToList();
-						int pos = mods != null && mods.Contains("$position") ? Math.Min(Math.Max(0, mods["$position"].ToInt32()), a.Count) : a.Count;
-						for (int i = 0; i < list.Count; i++) a.Insert(pos + i, list[i]);
-						if (mods != null && mods.Contains("$sort"))
-						{
-							var s = mods["$sort"];
-							var sorted = s.IsBsonDocument ? Bson.Sort(a.OfType<BsonDocument>(), s.AsBsonDocument).Cast<BsonValue>().ToList()
-								: (s.ToInt32() >= 0 ? a.OrderBy(x => x, Bson.Comparer.I) : a.OrderByDescending(x => x, Bson.Comparer.I)).ToList();
-							a.Clear(); a.AddRange(sorted);
-						}
-						if (mods != null && mods.Contains("$slice"))
-						{
-							int n = mods["$slice"].ToInt32();
-							var kept = (n >= 0 ? a.Take(n) : a.Skip(Math.Max(0, a.Count + n))).ToList();
-							a.Clear(); a.AddRange(kept);
-						}
+						foreach (var x in items) if (op != "$addToSet" || !a.Any(y => Bson.Eq(x, y))) a.Add(x.DeepClone());
 						return;
 					}
 				case "$pop":
@@ -179,14 +162,6 @@ namespace MongoDB.Driver
 						SetAt(c, k, old.IsInt32 ? (BsonValue)(int)x : x, path);
 						return;
 					}
-				case "$min": case "$max":
-					{
-						var c = Parent(d, path, true, out k); var old = GetAt(c, k);
-						int cmp = old == null ? 0 : Bson.Compare(v, old);
-						if (old == null || (op == "$min" ? cmp < 0 : cmp > 0)) SetAt(c, k, v.DeepClone(), path);
-						return;
-					}
-				case "$currentDate": SetAt(Parent(d, path, true, out k), k, new BsonDateTime(DateTime.UtcNow), path); return;
 				default: throw new CmdError("Invalid modifier specified: " + op, 9);
 			}
 		}

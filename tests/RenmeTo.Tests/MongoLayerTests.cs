@@ -219,6 +219,9 @@ namespace RenmeTo.Tests
             Assert.Equal(new BsonTimestamp(7, 2), v);
             Assert.True(new MBsonData(new ObjectId()).AcceptsValue("ObjectId('5f0000000000000000000001')", out v));
             Assert.Equal(BsonType.ObjectId, v.BsonType);
+            var doc = new BsonDocument("d", new BsonDateTime(0));
+            Assert.Contains("ISODate(\"1970-01-01T00:00:00Z\")", doc.ToJson(true));
+            Assert.Equal(0, BsonDocument.Parse(doc.ToJson(false))["d"].ToUniversalTime().Ticks - new DateTime(1970, 1, 1).Ticks);
         }
 
         [Fact]
