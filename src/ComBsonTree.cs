@@ -570,7 +570,36 @@ namespace RenmeTo {
 
         private void kCopyJson_Click(object sender, EventArgs e) {
             // Whether dates are rendered in local time follows the Views_UseLocalTimeZone setting.
-            Clipboard.SetText((this._selNode.Tag as MTreeData).Data.ToJson(RenmeTo.Properties.Settings.Default.Views_UseLocalTimeZone));
+            Clipboard.SetText((this._selNode.Tag as MTreeData).Data.ToJson(MUtil.Settings.DatesInUtc));
+        }
+
+        private void kInsertKey_Click(object sender, EventArgs e) {
+            WinInput2 input = new WinInput2("Insert Child Key", "Name of the new key:");
+            if(input.ShowDialog(this) != DialogResult.OK || input.UserInputTrimmed.Length == 0)
+                return;
+            string key = input.UserInputTrimmed;
+            BsonDocument doc = (this._selNode.Tag as MTreeData).Data.AsBsonDocument;
+            if(doc.Contains(key)) {
+                DialogResult r = new WinMessage("The key already exists").ShowDialog(this);
+                return;
+            }
+            try {
+                BsonDocument[] docs = (this._selNodeRoot.Tag as MTreeData).Find(this.EditSource);
+                if(docs.Length != 1)
+                    throw new Exception("Unable to update a document that is not found exactly once");
+
+                // Children are loaded before the new one is added, so a lazy node is not left
+                // with only that child.
+                this._selNode.Expanded = true;
+                doc.Add(key, "");
+                (this._selNodeRoot.Tag as MTreeData).SaveTo(this.EditSource, docs[0]);
+                this.AddNewNode(new MTreeData(this, key, doc[key]), this._selNode);
+                FireDocumentUpdatedEvt_UpdateTableTextViews();
+            }
+            catch(Exception x) {
+                doc.Remove(key);
+                DialogResult r = new WinMessage("Problem inserting the key", x).ShowDialog(this);
+            }
         }
 
 

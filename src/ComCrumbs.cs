@@ -169,8 +169,7 @@ namespace RenmeTo
                 // path "address :: geo".
                 string text = list2[0];
                 list2.RemoveAt(0);
-                string iq1 = string.Join(" :: ", list2.ToArray());
-                BsonValue subValue = MUtil.Bson.GetSubValue(_bsonDocs[int.Parse(text)], iq1);
+                BsonValue subValue = MUtil.Bson.NavigatePath(_bsonDocs[int.Parse(text)], list2.ToArray());
                 MUI::ComBsonDocuments iw = Renderer2;
                 BsonDocument[] array2 = new BsonDocument[1];
                 // AsBsonDocument throws unless the value at the path is a document.

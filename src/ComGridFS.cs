@@ -304,11 +304,11 @@ namespace RenmeTo
 
 				var BT = new KryptonTaskDialogCommand();
 				BT.Text = "Insert a new file";
-				BT.Tag = GridFileAction.Insert;
+				BT.Tag = GridFileAction.Rename;
 
 				var BL = new KryptonTaskDialogCommand();
 				BL.Text = "Overwrite all files with the same name";
-				BL.Tag = GridFileAction.OverwriteAll;
+				BL.Tag = GridFileAction.Overwrite;
 
 				var BG = new KryptonTaskDialogCommand();
 				BG.Text = "Skip this file";
@@ -659,6 +659,41 @@ namespace RenmeTo
 				}
 				this.EnableDisableGui(null);
 			}
+		}
+
+		private void kGet_Click(object sender, EventArgs e)
+		{
+			FolderBrowserDialog dlg = new FolderBrowserDialog();
+			dlg.Description = "Select the folder to save the selected files in:";
+			if (dlg.ShowDialog(this) == DialogResult.OK) {
+				History.CommandBegin();
+				int c = 0;
+				using(MMongo DB = new MMongo(Connection).Open()) {
+					foreach(ListViewItem F in listFiles.SelectedItems) {
+						try {
+							string outFile = IO.GetUnique(dlg.SelectedPath + "\\" + IO.WinFileName(F.Text, Settings.Default.GridFS_ValidChar)).FullName;
+							StatusBar.Status = string.Format("Saving {0} of {1}, [{2}] ...", c + 1, listFiles.SelectedItems.Count, F.Text);
+							DB.GridFS.SaveFile(Database, Collection, F.Text, outFile);
+							c += 1;
+							History.AddCommand(string.Format("get \"{0}.{1}\" as \"{2}\"", Database, F.Text, outFile));
+						}
+						catch(Exception X) {
+							DialogResult R = new WinMessage("Cannot save " + F.Text, X).ShowDialog(this);
+						}
+					}
+				}
+				StatusBar.Status = string.Format("Successfully saved {0} of {1}.", c, listFiles.SelectedItems.Count);
+				History.CommandEnd();
+			}
+			dlg.Dispose();
+		}
+
+		private void EnableDisableGui(int? fileCount)
+		{
+			kOpen.Enabled = listFiles.SelectedItems.Count == 1;
+			kGet.Enabled = kDelete.Enabled = listFiles.SelectedItems.Count > 0;
+			tPrev.Enabled = SkipValue > 0;
+			if (fileCount != null) tNext.Enabled = SkipValue + CountValue < fileCount;
 		}
 
 		private void listFiles_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)

@@ -153,6 +153,22 @@ namespace RenmeTo
         {
         }
 
+        private void bExecute_Click(object sender, EventArgs e)
+        {
+            _result = null;
+            _error = null;
+            // PerformComputation_ takes 1 for a Bson key, the first format in keyFormat.
+            _kFormat = keyFormat.SelectedIndex + 1;
+            _key = tKey.Text.Trim();
+            _cond = tConditions.Text.Trim();
+            _init = intialVal.LongText;
+            _reduce = reduceEditor.Text;
+            _finalize = finalizeEditor.Text;
+
+            SetCommand();
+            BeginCompute();
+        }
+
         /// <summary>
         /// Store the group command in the history
         /// </summary>

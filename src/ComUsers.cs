@@ -368,7 +368,7 @@ namespace RenmeTo
 
         private void bAdd_Click(object sender, EventArgs e)
         {
-            WinUser win = new WinUser(Mode.Create);
+            WinUser win = new WinUser(Mode.Add);
             win.Connection = this.Connection;
             win.Database = this.Database;
             if ((win.ShowDialog(this) == DialogResult.OK))

@@ -102,7 +102,7 @@ namespace RenmeTo
 
             comFindBase1.Dock = DockStyle.Fill;
             // No top control and no query builder, so the viewer shows only results.
-            comFindBase1.SetTopControl(null, false/*showBuildQuery*/);
+            comFindBase1.SetTopControl(null, 0);
             comFindBase1.MoreMenuVisible = false;
             comFindBase1.ExplainTabVisible = false;
             comFindBase1.CustomizeIt(tm, false/*exportVisible*/, false/*showShellCommand*/);

@@ -222,7 +222,7 @@ namespace RenmeTo
 
         private void BuildGui()
         {
-            if (_mode == Mode.login)
+            if (_mode == Mode.Edit)
             {
                 Text = MWords.USER_CREATE_LOGIN;
                 lblTitle.Text = MWords.USER_CREATE_LOGIN;
@@ -260,7 +260,7 @@ namespace RenmeTo
             MMongo db = new MMongo(Connection);
 
             // Create login
-            if (_mode == Mode.login)
+            if (_mode == Mode.Add)
             {
                 try
                 {
@@ -312,7 +312,7 @@ namespace RenmeTo
             }
 
             // Save login
-            else if (_mode == Mode.loginUpdate)
+            else if (_mode == Mode.Edit)
             {
                 // No name check here because the name belongs to an existing user; only the
                 // password is validated, and before any connection is opened.
