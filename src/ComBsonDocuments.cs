@@ -124,9 +124,9 @@ namespace RenmeTo
             TimeSpan timePassed = _timer1.Stop();
             _initWorkDone = true;
 
-            // In lazy mode the main pass is started here, on the UI thread through Invoke, after
-            // the initial pass.
-            if (ActLazy)
+            // The main pass follows at once, on the UI thread through Invoke, unless the view is
+            // lazy and not shown; WakeUpNow runs it later.
+            if (!ActLazy || Visible)
             {
                 object myObj = Invoke(new MethodInvoker(WakeUpNow));
             }

@@ -110,9 +110,7 @@ namespace RenmeTo {
                     this._selected.Selected = true;
                     var tmp = this.tree.SetFocusedNode(this._selected);
 
-                    // The _sel* fields are refreshed here only while inline editing is off.
-                    if(!this.InlineEdit)
-                        SetSelections(this._selected);
+                    SetSelections(this._selected);
                 }
             }
         }

@@ -131,10 +131,10 @@ namespace RenmeTo {
                     // array or the lookup throws and the exception becomes the table's EditError.
                     doc = _lastResult10[row];
                 } else {
-                    // A trail reads "row > key > key", for example "2 > address > geo": tmp[0] "2"
+                    // A trail reads "row :: key :: key", for example "2 :: address :: geo": tmp[0] "2"
                     // picks the document and the remaining entries, "address" and "geo", become
                     // the path inside it.
-                    string[] tmp = tableCrumbs.Trail.Split(new string[] { " > " }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] tmp = tableCrumbs.Trail.Split(new string[] { " :: " }, StringSplitOptions.RemoveEmptyEntries);
                     doc = _lastResult10[Convert.ToInt32(tmp[0])];
                     path = tmp.Length == 1 ? new string[0] : new string[tmp.Length - 1];
                     for (int i = 1; i < tmp.Length; i++) path[i - 1] = tmp[i];
@@ -196,10 +196,10 @@ namespace RenmeTo {
                 if (string.IsNullOrEmpty(tableCrumbs.Trail)) {
                     // The first drill-in stores the row (the Y of the cell point) and the key;
                     // later drill-ins only append keys, which keeps the format that
-                    // table2_RequestSaveValue splits on " > ".
-                    tableCrumbs.Trail = string.Format("{0} > {1}", ((System.Drawing.Point)item.Value).Y, item.Key);
+                    // table2_RequestSaveValue and ComCrumbs split on " :: ".
+                    tableCrumbs.Trail = string.Format("{0} :: {1}", ((System.Drawing.Point)item.Value).Y, item.Key);
                 } else {
-                    tableCrumbs.Trail += (" > " + item.Key);
+                    tableCrumbs.Trail += (" :: " + item.Key);
                 }
             }
         }

@@ -977,7 +977,8 @@ namespace RenmeTo
 
             // print
             cmd = cmd + "@0})";
-            this.StoreHistory(cmd, p.ToArray());
+            // The @n marks become format items once the literal braces are doubled.
+            this.StoreHistory(System.Text.RegularExpressions.Regex.Replace(cmd.Replace("{", "{{").Replace("}", "}}"), "@([0-9]+)", "{$1}"), p.ToArray());
         }
 
         /// <summary>

@@ -61,10 +61,9 @@ namespace RenmeTo
             // Single quotes are doubled because the names are spliced into a SQL string literal;
             // null passes through unchanged.
             string name = this.Name == null ? null : this.Name.Replace("'", "''");
-            string database = this.Database == null ? null : this.Database.Replace("'", "''");
             // The names are used inside anchored case-insensitive regexes, so "Orders" matches
             // "orders" but not "orders2". Regex metacharacters in a name are not escaped.
-            string query = string.Format("select column_name,data_type,is_nullable,column_default from information_schema.columns where table_name ~* '^{0}$' and table_schema~*'^{1}$' order by ordinal_position", name, database);
+            string query = string.Format("select column_name,data_type,is_nullable,column_default from information_schema.columns where table_name ~* '^{0}$' and table_schema~*'^{1}$' order by ordinal_position", name, "public"); // the schema GetTables lists
             MDatabase mdb = MDatabase.Create(this.Connection);
             DataTable dt = mdb.Query(this.Database, query);
             // Reuses the existing list when present so callers holding a reference see the

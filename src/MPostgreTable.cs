@@ -23,7 +23,7 @@ namespace RenmeTo
             // Query
             string query = String.Format(
                 "select column_name, data_type, is_nullable, column_default from information_schema.columns where table_name = '{0}' and table_schema = '{1}'",
-                Escape(Name), Escape(Database));
+                Escape(Name), "public"); // the schema GetTables lists (the database is not a schema)
             MDatabase db = MDatabase.Create(this.Connection);
             DataTable dset = (DataTable)db.Query(Database, query);
 

@@ -1,0 +1,318 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ComponentFactory.Krypton.Navigator;
+using ComponentFactory.Krypton.Toolkit;
+using DevExpress.XtraTreeList;
+using MongoDB.Bson;
+using RenmeTo;
+using Xunit;
+
+// The document views (J6, J8, J16, J18, J22-J25, J28, J29, J32, J33, J41-J43, J46) as WinTemp opens them, against the in-memory server.
+public class ViewsTests : IDisposable
+{
+	static readonly MConnection Conn = new MConnection(DBServer.Mongo, "views", "views", 27300);
+	readonly string _db = "v" + Guid.NewGuid().ToString("N").Substring(0, 8);
+	readonly Form _host = new Form { Width = 900, Height = 700 };
+	readonly List<string> _errors = new List<string>();
+	readonly System.Windows.Forms.Timer _modal = new System.Windows.Forms.Timer { Interval = 30 };
+	Func<Form, bool> _answer = f => false;
+
+	class Parent : IMParent { public IMMdiChild IMMdiChild { get; set; } }
+	class Coll : IMCollection { public MConnection Connection { get; set; } public string Database { get; set; } public string Collection { get; set; } }
+
+	public ViewsTests()
+	{
+		MGlobal.Get().History = MGlobal.Get().History ?? new MockHistory();
+		MGlobal.Get().Parent = new Parent();
+		using (var m = new MMongo(Conn).Open())
+			for (int i = 1; i <= 6; i++)
+				m.Collections.Insert(_db, "c", new BsonDocument { { "a", i }, { "g", i % 2 } });
+		// Answers the dialogs the views open; anything not answered is closed and kept as an error.
+		_modal.Tick += (s, e) =>
+		{
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+				if (f.Modal && f.Visible && !_answer(f))
+				{
+					_errors.Add(f.GetType().Name + ": " + string.Join(" | ", All<Control>(f).Select(c => c.Text)));
+					f.Close();
+				}
+		};
+		_modal.Start();
+		_host.Show();
+	}
+
+	public void Dispose()
+	{
+		_modal.Dispose();
+		_host.Dispose();
+	}
+
+	static T[] All<T>(Control c) where T : Control
+	{
+		return c.Controls.Cast<Control>().SelectMany(k => (k is T ? new[] { (T)k } : new T[0]).Concat(All<T>(k))).ToArray();
+	}
+
+	static object F(object o, string name)
+	{
+		for (var t = o.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+			if (f != null) return f.GetValue(o);
+		}
+		throw new MissingFieldException(name);
+	}
+
+	static void Click(object o, string handler)
+	{
+		o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, EventArgs.Empty });
+	}
+
+	static bool Pump(Func<bool> done)
+	{
+		var sw = Stopwatch.StartNew();
+		while (!done() && sw.ElapsedMilliseconds < 10000) { Application.DoEvents(); Thread.Sleep(10); }
+		return done();
+	}
+
+	static TreeList Tree(object view, string field = "tree") { return (TreeList)F(F(view, field), "tree"); }
+
+	// As WinTemp.NavTree_TreeNodeCommand: page, active child, then connection, database and collection.
+	T Open<T>(T v, string db = null, string coll = null) where T : ComMDI
+	{
+		v.Tag = new KryptonPage();
+		v.Dock = DockStyle.Fill;
+		_host.Controls.Add(v);
+		MGlobal.Get().Parent.IMMdiChild = v;
+		v.Connection = Conn;
+		if (db != null) v.Database = db;
+		if (coll != null) v.Collection = coll;
+		return v;
+	}
+
+	BsonDocument[] Find(string json)
+	{
+		using (var m = new MMongo(Conn).Open())
+			return m.Collections.Fetch(_db, "c", new MongoDB.Driver.QueryDocument(BsonDocument.Parse(json)));
+	}
+
+	[Fact]
+	public void J18_J25_BrowseShowsDocumentsAndTreeEditsThem()
+	{
+		using (var m = new MMongo(Conn).Open())
+			m.Collections.Insert(_db, "c", BsonDocument.Parse("{ a : 7, d : { s : 1 } }"));
+		var v = Open(new ComBrowseBson(), _db, "c");
+		Assert.True(Pump(() => Tree(v).Nodes.Count == 7), "tree shows the documents");
+
+		// J25: Insert Child Key on the first document, Copy as JSON.
+		var tree = (ComBsonTree)F(v, "tree");
+		tree.InlineEdit = true;
+		tree.EditSource = v;
+		tree.SelectedNode = Tree(v).Nodes[0];
+		_answer = f => { if (!(f is WinInput2)) return false; All<KryptonTextBox>(f)[0].Text = "k"; f.AcceptButton.PerformClick(); return true; };
+		Click(tree, "kInsertKey_Click");
+		Assert.True(Find("{a:1}")[0].Contains("k"));
+		Assert.Contains(Tree(v).Nodes[0].Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>(), n => "k".Equals(n.GetValue(0)));
+		Click(tree, "kCopyJson_Click");
+		Assert.Contains("\"k\" : \"\"", Clipboard.GetText());
+
+		// Table drill-in: a document cell opens that document under a crumb.
+		typeof(ComFindBase).GetMethod("table_CellDoubleClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v, new object[] { null, new MKeyValue("d", new System.Drawing.Point(1, 6), null) { Tag = new BsonDocument() } });
+		Assert.Equal(new BsonDocument("s", 1), ((ComBsonTable)F(v, "table2")).BsonDocuments.Single());
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J22_GroupReturnsGroupedDocuments()
+	{
+		var v = Open(new ComGroup(), _db, "c");
+		((KryptonComboBox)F(v, "keyFormat")).SelectedIndex = 0;
+		((ComEditorWhale)F(v, "tKey")).Text = "{ g : 1 }";
+		((ComTextExp2)F(v, "intialVal")).LongText = "{ count : 0 }";
+		Click(v, "bExecute_Click");
+		Assert.True(Pump(() => Tree(v).Nodes.Count == 2));
+		var r = (BsonDocument[])F(v, "_result");
+		Assert.Equal(new[] { 3.0, 3.0 }, r.Select(d => d["count"].ToDouble()));
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J23_MapReduceInline()
+	{
+		var v = Open(new ComMapReduce(), _db, "c");
+		v.Format = "inline";
+		v.MapCode = "function () { emit(this.g, 1); }";
+		Click(v, "bExecute_Click");
+		Assert.True(Pump(() => Tree(v).Nodes.Count == 2));
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J24_AggregatePipeline()
+	{
+		var v = Open(new ComAggregate(), _db, "c");
+		v.InitArguments(new object[] { "[{ $group : { _id : '$g', n : { $sum : 1 } } }]" });
+		Click(v, "kRemove_Click");
+		Assert.True(Pump(() => Tree(v).Nodes.Count == 2));
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J32_J33_UpdateThenRemove()
+	{
+		var u = Open(new ComUpdate(), _db, "c");
+		u.InitArguments(new object[] { "{ a : { $gt : 4 } }" });
+		((ComEditorWhale)F(u, "editUpdate")).Text = "{ $set : { b : 'y' } }";
+		Click(u, "kUpdateAll_Click");
+		Assert.Equal(2, Find("{b:'y'}").Length);
+
+		var r = Open(new ComRemove(), _db, "c");
+		r.InitArguments(new object[] { "{ b : 'y' }" });
+		((KryptonCheckBox)F(r, "kShow")).Checked = true;
+		_answer = f => { if (!(f is WinDelete)) return false; ((Button)F(f, "kDelete")).PerformClick(); return true; };
+		Click(r, "kRemove_Click");
+		Assert.Equal(2, Tree(r).Nodes.Count);
+		Assert.Equal(4, Find("{}").Length);
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J16_UsersAddChangeRemove()
+	{
+		var v = Open(new ComUsers(), _db);
+		var list = (ListView)F(v, "listView1");
+		_answer = f =>
+		{
+			if (!(f is WinUser)) return false;
+			((TextBox)F(f, "kUsername")).Text = "bob";
+			((TextBox)F(f, "kPassword")).Text = "pw";
+			((CheckBox)F(f, "tReadOnly")).Checked = true;
+			Click(f, "kOk_Click");
+			return true;
+		};
+		Click(v, "bAdd_Click");
+		Assert.True(Pump(() => list.Items.Count == 1));
+		Assert.Equal("True", list.Items[0].SubItems[1].Text);
+
+		list.Items[0].Selected = true;
+		_answer = f =>
+		{
+			if (!(f is WinUser)) return false;
+			Assert.Equal("bob", ((TextBox)F(f, "kUsername")).Text);
+			((TextBox)F(f, "kPassword")).Text = "pw2";
+			((CheckBox)F(f, "tReadOnly")).Checked = false;
+			Click(f, "kOk_Click");
+			return true;
+		};
+		Click(v, "bPassword_Click");
+		using (var m = new MMongo(Conn).Open())
+			Assert.False(m.Users.GetUsers(_db).Single()["readOnly"].AsBoolean);
+
+		_answer = f => { if (f is WinUser || f.GetType().Name != "MessageBoxForm") return false; f.DialogResult = DialogResult.Yes; return true; };
+		list.Items[0].Selected = true;
+		Click(v, "bRemove_Click");
+		Assert.Equal(0, list.Items.Count);
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J6_ServerViewListsDatabasesAndStatus()
+	{
+		var v = Open(new ComServerView());
+		Assert.True(Pump(() => ((TreeList)F(v, "gridDB")).Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Any(n => _db.Equals(n.GetValue(0)))));
+		Assert.True(Pump(() => Tree(v, "treeStatus").Nodes.Count > 0));
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J8_ServerMonitorAddsServer()
+	{
+		var v = Open(new ComServerMonitor());
+		_answer = f =>
+		{
+			if (!(f is WinConnections)) return false;
+			var l = (ListBox)F(f, "lstConnections");
+			l.Items.Add(Conn);
+			l.SelectedIndex = 0;
+			f.DialogResult = DialogResult.OK;
+			return true;
+		};
+		Click(v, "barAddServer_Click");
+		var grid = (TreeList)F(v, "grid");
+		Assert.Contains(grid.Columns.Cast<DevExpress.XtraTreeList.Columns.TreeListColumn>(), c => c.Caption == Conn.Name);
+		v.CloseMe();
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J41_J43_GridFSListsAndGetsFiles()
+	{
+		var src = Path.Combine(Path.GetTempPath(), "views-gfs.txt");
+		File.WriteAllText(src, "hello");
+		using (var m = new MMongo(Conn).Open())
+			m.GridFS.AddFile(_db, "fs", src, "a.txt");
+		var v = Open(new ComGridFS(), _db, "fs");
+		var list = (ListView)F(v, "listFiles");
+		Assert.True(Pump(() => list.Items.Count == 1));
+		Assert.Equal("a.txt", list.Items[0].Text);
+		Assert.False(((ToolStripButton)F(v, "kGet")).Enabled);
+		list.Items[0].Selected = true;
+		Assert.True(((ToolStripButton)F(v, "kGet")).Enabled);
+
+		var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), _db)).FullName;
+		_answer = f => { var d = f.GetType().Name == "DialogForm" ? F(f, "owner") as FolderBrowserDialog : null; if (d == null) return false; d.SelectedPath = dir; f.AcceptButton.PerformClick(); return true; };
+		Click(v, "kGet_Click");
+		Assert.Equal("hello", File.ReadAllText(Path.Combine(dir, "a.txt")));
+
+		_answer = f => { if (f.GetType().Name != "MessageBoxForm") return false; f.DialogResult = DialogResult.OK; return true; };
+		Click(v, "kDelete_Click");
+		Assert.Equal(0, list.Items.Count);
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J28_ExportToClipboard()
+	{
+		using (var w = new WinExportDocs { BsonDocuments = Find("{a:{$lt:3}}") })
+		{
+			w.Show();
+			All<KryptonComboBox>(w)[0].SelectedIndex = 1;
+			Click(w, "kClipboard_Click");
+		}
+		Assert.Contains("\"1\"", Clipboard.GetText());
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J46_SettingsSaved()
+	{
+		var s = RenmeTo.Properties.Settings.Default;
+		bool old = s.App_MDI_RecycleWindows;
+		using (var w = new WinSettings())
+		{
+			w.Show();
+			((CheckBox)F(w, "kRecycleWin")).Checked = !old;
+			Click(w, "kSave_Click");
+		}
+		s.Reload();
+		Assert.Equal(!old, s.App_MDI_RecycleWindows);
+		s.App_MDI_RecycleWindows = old;
+		s.Save();
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J29_SaveAndOpenCommandFile()
+	{
+		var file = Path.Combine(Path.GetTempPath(), _db + ".mvue");
+		Open(new ComAggregate(), _db, "c").SaveTo(file);
+		Assert.True(Open(new ComAggregate(), _db, "c").LoadFrom(file));
+		Assert.False(Open(new ComRemove(), _db, "c").LoadFrom(file));
+		Assert.Single(_errors);
+	}
+}
