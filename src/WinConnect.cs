@@ -305,10 +305,10 @@ namespace RenmeTo
             // 
             // kryptonPanel1
             // 
-            this.kryptonPanel1.Controls.Add(this.tabs);
             this.kryptonPanel1.Controls.Add(this.kbCancel);
             this.kryptonPanel1.Controls.Add(this.kbSave);
             this.kryptonPanel1.Controls.Add(this.kbTest);
+            this.kryptonPanel1.Controls.Add(this.tabs);
             this.kryptonPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.kryptonPanel1.Location = new System.Drawing.Point(0, 0);
             this.kryptonPanel1.Name = "kryptonPanel1";
@@ -621,8 +621,8 @@ namespace RenmeTo
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 16F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(656, 342);
-            this.Controls.Add(this.kryptonPanel1);
             this.Controls.Add(this.panel1);
+            this.Controls.Add(this.kryptonPanel1);
             this.Font = new System.Drawing.Font("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -882,6 +882,7 @@ namespace RenmeTo
                 else
                 {
                     System.Windows.Forms.DialogResult result = ComponentFactory.Krypton.Toolkit.KryptonMessageBox.Show(this, "Connection Test succeeded. Do you want to save this connection?", "MangoDB", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    if (result == System.Windows.Forms.DialogResult.Yes) btnSave_Click(sender, e);
                 }
             }
             catch( Exception x )

@@ -59,10 +59,10 @@ namespace RenmeTo
             this.kryptonPanel.SuspendLayout();
             this.panel1.SuspendLayout();
             base.SuspendLayout();
-            this.kryptonPanel.Controls.Add(this.panel1);
             this.kryptonPanel.Controls.Add(this.kMessage);
             this.kryptonPanel.Controls.Add(this.kBuy);
             this.kryptonPanel.Controls.Add(this.kClose);
+            this.kryptonPanel.Controls.Add(this.panel1);
             this.kryptonPanel.Dock = DockStyle.Fill;
             this.kryptonPanel.Location = new Point(0, 0);
             this.kryptonPanel.Name = "kryptonPanel";
