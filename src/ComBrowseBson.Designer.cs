@@ -190,9 +190,9 @@ namespace RenmeTo
 
                 // Remember the request
                 if (SkipValue != 0)
-                    StoreHistory("DB.{0}.find().skip({1}).limit({2})", SkipValue, CountValue);
+                    StoreHistory("db.CollectionName.find().skip({0}).limit({1})", SkipValue, CountValue);
                 else
-                    StoreHistory("DB.{0}.find().limit({1})", SkipValue, CountValue);
+                    StoreHistory("db.CollectionName.find().limit({1})", SkipValue, CountValue);
             }
             catch (Exception ex)
             {

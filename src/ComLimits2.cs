@@ -36,6 +36,9 @@ namespace RenmeTo
 			}
 			// Send To sets the find box's Text: it becomes the query.
 			tFind.TextChanged += (s, e) => tFind.LongText = tFind.Text;
+			// "c:" tags: the inputs a saved .mvue file keeps (MControlState).
+			tFind.Tag = "c:Find"; _where.Tag = "c:Where"; _fields.Tag = "c:Fields"; _sort.Tag = "c:Sort";
+			_skip.Tag = "c:Skip"; _limit.Tag = "c:Limit"; _use.Tag = "c:UseLimits";
 			Controls.Add(t);
 		}
 

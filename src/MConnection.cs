@@ -129,7 +129,7 @@ namespace RenmeTo
                             extra2 += string.Format("Password={0};", Password);
                     }
     				constr = string.Format(
-                        	"Host={0};Port={1};{2};Pooling=true;CommandTimeout={4};Keepalive=60;ConnectionLifetime={3};",
+                        	"Host={0};Port={1};{2};Pooling=true;CommandTimeout={4};Keepalive=60;",
         				    Server, Port, extra2, life, tout);
 		          	break;
                 case DBServer.SqlServer:

@@ -24,7 +24,6 @@ public class ViewsTests : IDisposable
 	Func<Form, bool> _answer = f => false;
 
 	class Parent : IMParent { public IMMdiChild IMMdiChild { get; set; } }
-	class Coll : IMCollection { public MConnection Connection { get; set; } public string Database { get; set; } public string Collection { get; set; } }
 
 	public ViewsTests()
 	{
@@ -213,7 +212,7 @@ public class ViewsTests : IDisposable
 		using (var m = new MMongo(Conn).Open())
 			Assert.False(m.Users.GetUsers(_db).Single()["readOnly"].AsBoolean);
 
-		_answer = f => { if (f is WinUser || f.GetType().Name != "MessageBoxForm") return false; f.DialogResult = DialogResult.Yes; return true; };
+		_answer = f => { if (f.GetType().Name != "MessageBoxForm") return false; f.DialogResult = DialogResult.Yes; return true; };
 		list.Items[0].Selected = true;
 		Click(v, "bRemove_Click");
 		Assert.Equal(0, list.Items.Count);
@@ -237,15 +236,14 @@ public class ViewsTests : IDisposable
 		{
 			if (!(f is WinConnections)) return false;
 			var l = (ListBox)F(f, "lstConnections");
-			l.Items.Add(Conn);
-			l.SelectedIndex = 0;
+			l.SelectedIndex = l.Items.Add(Conn);
 			f.DialogResult = DialogResult.OK;
 			return true;
 		};
 		Click(v, "barAddServer_Click");
-		var grid = (TreeList)F(v, "grid");
-		Assert.Contains(grid.Columns.Cast<DevExpress.XtraTreeList.Columns.TreeListColumn>(), c => c.Caption == Conn.Name);
-		v.CloseMe();
+		var cols = ((TreeList)F(v, "grid")).Columns.Cast<DevExpress.XtraTreeList.Columns.TreeListColumn>().Select(c => c.Caption).ToArray();
+		v.CloseMe(); // stops the polling threads
+		Assert.Contains(Conn.Name, cols);
 		Assert.Empty(_errors);
 	}
 
@@ -268,6 +266,7 @@ public class ViewsTests : IDisposable
 		_answer = f => { var d = f.GetType().Name == "DialogForm" ? F(f, "owner") as FolderBrowserDialog : null; if (d == null) return false; d.SelectedPath = dir; f.AcceptButton.PerformClick(); return true; };
 		Click(v, "kGet_Click");
 		Assert.Equal("hello", File.ReadAllText(Path.Combine(dir, "a.txt")));
+		Directory.Delete(dir, true);
 
 		_answer = f => { if (f.GetType().Name != "MessageBoxForm") return false; f.DialogResult = DialogResult.OK; return true; };
 		Click(v, "kDelete_Click");
@@ -313,6 +312,7 @@ public class ViewsTests : IDisposable
 		Open(new ComAggregate(), _db, "c").SaveTo(file);
 		Assert.True(Open(new ComAggregate(), _db, "c").LoadFrom(file));
 		Assert.False(Open(new ComRemove(), _db, "c").LoadFrom(file));
+		File.Delete(file);
 		Assert.Single(_errors);
 	}
 }
