@@ -24,16 +24,13 @@ namespace RenmeTo {
         #region TopControl management
 
         public void SetTopControl(Control ctrl, int distance) {
-            int y = 0;
             if (ctrl != null) {
                 ctrl.Location = new System.Drawing.Point(0, 0);
                 ctrl.Width = Width;
                 ctrl.Anchor = (AnchorStyles)((int)AnchorStyles.Left|(int)AnchorStyles.Top|(int)AnchorStyles.Right);
-                y = ctrl.Height;
             }
-            // When ctrl is null the views start at distance from the top; otherwise they start
-            // below ctrl and fill the rest of the height.
-            pnlViews.Top = y + distance;
+            // The views start at distance from the top and fill the rest of the height.
+            pnlViews.Top = distance;
             pnlViews.Height = Height - pnlViews.Top;
             pnlViews.Width = Width;
         }

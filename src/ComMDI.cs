@@ -364,9 +364,7 @@ namespace RenmeTo
                 if (string.IsNullOrEmpty(SaveAsKey))
                     throw new Exception("This window cannot be saved right now");
 
-                // OpenOrCreate does not truncate, so saving shorter content over a longer existing
-                // file leaves the old tail behind, and that tail can make the JSON unparseable.
-                using (System.IO.FileStream fos = new System.IO.FileStream(filepath, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write))
+                using (System.IO.FileStream fos = new System.IO.FileStream(filepath, System.IO.FileMode.Create, System.IO.FileAccess.Write))
                 using (System.IO.StreamWriter sr = new System.IO.StreamWriter(fos, System.Text.Encoding.Unicode))
                 {
                     MControlState state = new MControlState();

@@ -707,7 +707,7 @@ namespace RenmeTo
                 txtPort.Text = "3306";
                 this.tabSSH.Visible = true;
             }
-            else if (DBType == DBServer.Postgre)
+            else if (DBType == DBServer.Postgre || DBType == DBServer.NPostgre)
             {
                 lblTitle.Text = "Connect to PostgreSQL";
                 txtPort.Text = "5432";
@@ -716,7 +716,7 @@ namespace RenmeTo
             else if (DBType == DBServer.SqlServer)
             {
                 lblTitle.Text = "Connect to MS SQL Server";
-                txtPort.Text = "5432";
+                txtPort.Text = "1433";
                 this.tabSSH.Visible = true;
             }
             

@@ -20,7 +20,8 @@ namespace RenmeTo {
         private MKeyValue[] _supported = new []{
             new MKeyValue("MongoDB", DBServer.Mongo),
             new MKeyValue("MySQL Server", DBServer.MySql),
-            new MKeyValue("PostgreSQL Server", DBServer.NPostgre),
+            new MKeyValue("PostgreSQL Server", DBServer.Postgre),
+            new MKeyValue("PostgreSQL Server (alternate driver)", DBServer.NPostgre),
             new MKeyValue("Oracle/SQL Server (Dev)",DBServer.SqlServer)
         };
         private int _typeIndex = 0;                                 // 记录cboType.SelectedIndex的上一个值。

@@ -21,6 +21,14 @@ namespace ComponentFactory.Krypton.Toolkit
 	{
 		public KryptonButton() { Values = new ContentValues(this, i => { Image = i; TextImageRelation = TextImageRelation.ImageBeforeText; }); }
 		public ContentValues Values { get; }
+		// Mono leaves out a text line taller than the button's inner height: draw it then.
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+			if (Text.Length > 0 && Image == null && Font.GetHeight(e.Graphics) > Height - 10)
+				TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText,
+					TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+		}
 	}
 
 	public class KryptonLabel : Label
