@@ -619,9 +619,9 @@ namespace RenmeTo
                 // for the lookup below.
                 if (!mTreeNode.IsExpanded) mTreeNode.Expand();
                 MTreeNode matchingChild = mTreeNode.GetMatchingChild(MongoTreeItem.FolderCollections, null);
-                // A folder that is not expanded gets the new node added by hand, and the node is
-                // reachable without a server round trip.
-                if (!matchingChild.IsExpanded)
+                // A loaded folder that is not expanded gets the new node added by hand; one still
+                // holding its placeholder loads it on expand below.
+                if (!matchingChild.IsExpanded && !matchingChild.HasPlaceholder())
                 {
                     MongoTreeItem type = MongoTreeItem.Collection;
                     string database = mTreeNode.Database;
@@ -637,6 +637,7 @@ namespace RenmeTo
                     {
                         matchingChild.Nodes.Clear();
                         matchingChild.AddPlaceholder();
+                        matchingChild.Collapse(); // Mono keeps a cleared node expanded: Expand alone would not reload
                         matchingChild.Expand();
                     }
                     else
@@ -726,7 +727,7 @@ namespace RenmeTo
                 MTreeNode matchingChild = mTreeNode.GetMatchingChild(MongoTreeItem.FolderJavaScript, null);
                 // Same tree update as for a new collection: add by hand when the folder is closed,
                 // otherwise reload it through its placeholder.
-                if (!matchingChild.IsExpanded)
+                if (!matchingChild.IsExpanded && !matchingChild.HasPlaceholder())
                 {
                     MTreeNode newnode = new MTreeNode(mTreeNode.Connection, functionName, MongoTreeItem.JavaScript, mTreeNode.Database, "system.js");
                     matchingChild.Nodes.Add(newnode);
@@ -737,6 +738,7 @@ namespace RenmeTo
                     {
                         matchingChild.Nodes.Clear();
                         MTreeNode mTreeNode2 = matchingChild.AddPlaceholder();
+                        matchingChild.Collapse();
                         matchingChild.Expand();
                     }
                     else
