@@ -402,8 +402,7 @@ namespace RenmeTo
             // 
             // kPanelButtons
             // 
-            this.kPanelButtons.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
-                        | AnchorStyles.Left)
+            this.kPanelButtons.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
                         | AnchorStyles.Right)));
             this.kPanelButtons.Controls.Add(this.kRefresh2);
             this.kPanelButtons.Controls.Add(this.kCount);
@@ -447,7 +446,7 @@ namespace RenmeTo
             // 
             this.kPlaceholder.Location = new System.Drawing.Point(0, 0);
             this.kPlaceholder.Name = "kPlaceholder";
-            this.kPlaceholder.Size = new System.Drawing.Size(200, 127);
+            this.kPlaceholder.Size = new System.Drawing.Size(200, 27);
             this.kPlaceholder.TabIndex = 21;
             // 
             // ComBrowseBson

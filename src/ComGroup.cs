@@ -93,6 +93,7 @@ namespace RenmeTo
 
                     // process query document
                     QueryDocument query = new QueryDocument(string.IsNullOrEmpty(_cond) ? new BsonDocument() : BsonDocument.Parse(_cond));
+                    BsonDocument init = string.IsNullOrEmpty(_init) ? new BsonDocument() : BsonDocument.Parse(_init);
 
                     // process groupby document
                     if (_kFormat == 1)
@@ -102,7 +103,7 @@ namespace RenmeTo
                         result = inst.Group(
                                 query, 
                                 groupBy, 
-                                BsonDocument.Parse(_init), 
+                                init, 
                                 BsonJavaScript.Create(_reduce), 
                                 BsonJavaScript.Create(_finalize));                       
                     }
@@ -111,7 +112,7 @@ namespace RenmeTo
                         result = inst.Group(
                                 query,
                                 BsonJavaScript.Create(_key),
-                                BsonDocument.Parse(_init),
+                                init,
                                 BsonJavaScript.Create(_reduce),
                                 BsonJavaScript.Create(_finalize));   
                     }
@@ -180,19 +181,17 @@ namespace RenmeTo
             args.Add(Environment.NewLine);
 
             int c = 0;
-            string statement = "db.{0}.group({1}";
+            string statement = "db.CollectionName.group({{";
 
             // may be empty
             if (_kFormat == 1)
             {
-                // The tripled braces format as a literal brace around the value. With c = 1,
-                // "{{{1}}}" renders as "{" + args[1] + "}".
-                statement += ", {{{" + c + "}}}";
+                statement += "{0}    key: {" + (++c) + "}";
                 args.Add(_key);
             }
             else
             {
-                statement += ", {{{" + c + "}}}";
+                statement += "{0}    keyf: {" + (++c) + "}";
                 args.Add(_key);
             }
 
@@ -201,33 +200,33 @@ namespace RenmeTo
             {
                 // c advances only for non-empty parts, so the placeholder numbers stay in step
                 // with the positions in args.
-                statement += ", {{{" + (++c) + "}}}";
+                statement += ",{0}    cond: {" + (++c) + "}";
                 args.Add(_cond);
             }
 
             // may be empty
             if (!string.IsNullOrEmpty(_init))
             {
-                statement += ", {{{" + (++c) + "}}}";
+                statement += ",{0}    initial: {" + (++c) + "}";
                 args.Add(_init);
             }
 
             // may be empty
             if (!string.IsNullOrEmpty(_reduce))
             {
-                statement += ", {{{" + (++c) + "}}}";
+                statement += ",{0}    reduce: {" + (++c) + "}";
                 args.Add(_reduce);
             }
 
             // may be empty
             if (!string.IsNullOrEmpty(_finalize))
             {
-                statement += ", {{{" + (++c) + "}}}";
+                statement += ",{0}    finalize: {" + (++c) + "}";
                 args.Add(_finalize);
             }
 
             // close the statement
-            statement += ")";
+            statement += "{0}}})";
 
             // store history
             base.StoreHistory(statement, args.ToArray());

@@ -298,9 +298,7 @@ namespace RenmeTo
             // Record the beginning of a command
             history.CommandBegin();
 
-            // Covers opening, the update and logging it. FinishExecution runs with
-            // DocumentsAffected before the Ok check, so a failed result reaches the outer catch,
-            // which finishes again with 0.
+            // Covers opening, the update and logging it.
             try
             {
                 // Create a mongo object
@@ -314,9 +312,6 @@ namespace RenmeTo
 
                 // Send the command to update documents and get response
                 WriteConcernResult result = mongo.Collections.UpdateIt(Database, Collection, query, update, multi, kUpsert.Checked, kSafeMode.Checked);
-
-                // Let the user know the operation has completed
-                StatusBar.FinishExecution(this, (int)result.DocumentsAffected);
 
                 // Server swallowed the error?
                 if (!result.Ok) throw new MException(result);

@@ -95,11 +95,11 @@ namespace RenmeTo
       kFilenameOnly.Checked = _useFilenames;
       kPathAsFilename.Checked = _useFilenames == false;
       
-      // With both radios cleared, UseFilename reads false.
+      // Without a folder only the file name can be used.
       if (!kPathAsFilename.Enabled)
       {
         kPathAsFilename.Checked = false;
-        kFilenameOnly.Checked = false;
+        kFilenameOnly.Checked = true;
       }
       switch(_action)
       {

@@ -140,8 +140,8 @@ namespace RenmeTo
          this.kryptonPanel.Controls.Add(this.grp3);
          this.kryptonPanel.Controls.Add(this.grp2);
          this.kryptonPanel.Controls.Add(this.grp1);
-         this.kryptonPanel.Controls.Add(this.kParent);
          this.kryptonPanel.Controls.Add(this.kryptonGroupBox1);
+         this.kryptonPanel.Controls.Add(this.kParent);
          this.kryptonPanel.Controls.Add(this.panel1);
          this.kryptonPanel.Dock = System.Windows.Forms.DockStyle.Fill;
          this.kryptonPanel.Location = new System.Drawing.Point(0, 0);

@@ -115,11 +115,11 @@ namespace ComponentFactory.Krypton.Toolkit
 		}
 	}
 
-	// The path from the root to the selected item as a row of buttons; an arrow after a crumb lists its children.
+	// The path from the root to the selected item as buttons (wrapping when narrow); an arrow after a crumb lists its children.
 	public class KryptonBreadCrumb : FlowLayoutPanel, ISupportInitialize
 	{
 		KryptonBreadCrumbItem _sel;
-		public KryptonBreadCrumb() { WrapContents = false; }
+		public KryptonBreadCrumb() { }
 		public KryptonBreadCrumbItem RootItem { get; } = new KryptonBreadCrumbItem();
 		public bool DropDownNavigation { get; set; }
 		public PaletteBackStyle ControlBackStyle { get; set; }

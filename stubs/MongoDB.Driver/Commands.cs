@@ -100,7 +100,8 @@ namespace MongoDB.Driver
 				case "collstats":
 					lock (_lock)
 					{
-						var cl = GetColl(db, Str(arg, "collstats"), false) ?? throw new CmdError("ns not found", 26);
+						var n = Str(arg, "collstats");
+						var cl = n == "system.indexes" && _dbs.ContainsKey(db) ? new Coll { Docs = Snapshot(db, n) } : GetColl(db, n, false) ?? throw new CmdError("ns not found", 26);
 						return CollStats(db, arg.AsString, cl);
 					}
 				case "profile":
