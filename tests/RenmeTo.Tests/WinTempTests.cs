@@ -88,4 +88,15 @@ public class WinTempTests : IDisposable
 		var editFind = (Control)typeof(ComUpdate).GetField("editFind", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_win.IMMdiChild);
 		Assert.Contains("\"a\"", editFind.Text);
 	}
+
+	[Fact]
+	public void J48_AboutShowsNameVersionAndLicenceState()
+	{
+		using (var about = new WinAbout())
+		{
+			string text = about.Controls[0].Controls[0].Text;
+			Assert.StartsWith("RenmeTo\nVersion ", text);
+			Assert.True(text.Contains("days left") || text.Contains("edition"));
+		}
+	}
 }
