@@ -487,9 +487,8 @@ namespace RenmeTo {
                 // Copy is offered only when the node has a display value.
                 this.kCopy.Enabled = (value == null ? false : true);
                 this.kInsertKey.Enabled = mtreedata.Data.BsonType == BsonType.Document;
-                // A root document cannot be removed from this entry, and among other nodes only
-                // plain items can be removed.
-                this.kRemoveIt.Enabled = this._selIsRoot ? false : (mtreedata.ItemType == TreeItem.Key);
+                // A root document can be removed; among other nodes only plain items can be removed.
+                this.kRemoveIt.Enabled = this._selIsRoot ? true : (mtreedata.ItemType == TreeItem.Key);
             } 
             #endregion
             #endregion
@@ -557,9 +556,8 @@ namespace RenmeTo {
 
 
         private void kCopy_Click(object sender, EventArgs e) {
-            // Copies the BSON type column. A null value is copied as an empty string so that
-            // SetText gets text.
-            object value = this._selNode.GetValue(2);
+            // A null value is copied as an empty string so that SetText gets text.
+            object value = this._selNode.GetValue(1);
             if(value == null)
                 value = "";
             
@@ -656,8 +654,6 @@ namespace RenmeTo {
             try {
                 MTreeData self = _selNode.Tag as MTreeData;
                 MTreeData root = _selNodeRoot.Tag as MTreeData;
-
-                MessageBox.Show(root.Data.ToJson());
 
                 // _id must stay on every document, so it is refused before any database call.
                 if(self.CrumbKey.Equals("_id"))

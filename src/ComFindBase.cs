@@ -12,10 +12,7 @@ namespace RenmeTo {
         public ComFindBase():base() {
             _collection = null;
             _lastResult10 = null;
-            // The field starts true without the handler being attached, so setting
-            // AllowInlineEditing to true at this point does nothing; it has to go false and then
-            // true again to attach table saving.
-            _allowInlineEditing = true;
+            _allowInlineEditing = false;
             InitializeComponent();
             BuildGui();
             InitializeGui(new IMView[] { tree, table2, text2 });

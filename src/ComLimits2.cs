@@ -18,7 +18,7 @@ namespace RenmeTo
 
 		public ComLimits2()
 		{
-			var t = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 5, RowCount = 3 };
+			var t = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 5, RowCount = 4 };
 			for (int i = 0; i < 3; i++)
 				t.RowStyles.Add(new RowStyle(SizeType.Absolute, 25));
 			t.ColumnStyles.Add(new ColumnStyle());

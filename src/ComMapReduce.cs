@@ -339,9 +339,7 @@ namespace RenmeTo
             this.tabMisc.Controls.Add(this.errSort);
             this.tabMisc.Controls.Add(this.errWhere);
             this.tabMisc.Controls.Add(this.errQuery);
-            this.tabMisc.Controls.Add(this.kryptonPanel1);
             this.tabMisc.Controls.Add(this.kryptonLabel7);
-            this.tabMisc.Controls.Add(this.kInputPanel);
             this.tabMisc.Controls.Add(this.kryptonLabel6);
             this.tabMisc.Controls.Add(this.tColName);
             this.tabMisc.Controls.Add(this.kryptonLabel5);
@@ -354,6 +352,8 @@ namespace RenmeTo
             this.tabMisc.Controls.Add(this.kryptonLabel1);
             this.tabMisc.Controls.Add(this.filterQuery);
             this.tabMisc.Controls.Add(this.kQuery);
+            this.tabMisc.Controls.Add(this.kInputPanel);
+            this.tabMisc.Controls.Add(this.kryptonPanel1);
             this.tabMisc.Flags = 65534;
             this.tabMisc.LastVisibleSet = true;
             this.tabMisc.MinimumSize = new System.Drawing.Size(50, 50);

@@ -103,6 +103,8 @@ namespace ComponentFactory.Krypton.Toolkit
 	{
 		public KryptonGroupBox() { Controls.Add(Panel = new KryptonGroupPanel { Dock = DockStyle.Fill }); Values = new ContentValues(this); }
 		public KryptonGroupPanel Panel { get; }
+		// Sizes the panel at once, so children placed while layout is suspended anchor to the right size.
+		protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); if (Panel != null) Panel.Bounds = DisplayRectangle; }
 		public ContentValues Values { get; }
 		public bool CaptionVisible { get { return Text != ""; } set { if (!value) Text = ""; } }
 		public LabelStyle CaptionStyle { get; set; }

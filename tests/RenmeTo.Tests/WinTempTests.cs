@@ -12,6 +12,8 @@ public class WinTempTests : IDisposable
 {
 	static readonly MConnection Conn = new MConnection(DBServer.Mongo, "main", "main", 27400);
 	readonly WinTemp _win;
+	readonly IMHistorical _history = MGlobal.Get().History;
+	readonly IMStatus _status = MGlobal.Get().Status;
 
 	public WinTempTests()
 	{
@@ -23,7 +25,13 @@ public class WinTempTests : IDisposable
 		Application.DoEvents();
 	}
 
-	public void Dispose() { _win.Dispose(); RenmeTo.Properties.Settings.Default.Reload(); }
+	public void Dispose()
+	{
+		_win.Dispose();
+		MGlobal.Get().History = _history;
+		MGlobal.Get().Status = _status;
+		RenmeTo.Properties.Settings.Default.Reload();
+	}
 
 	T F<T>(string name) { return (T)typeof(WinTemp).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_win); }
 
