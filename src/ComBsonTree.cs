@@ -746,7 +746,7 @@ namespace RenmeTo {
                 // Both fields start with the cell's shown text. For anything that is not a
                 // document or array, the editor is given the bare crumb key instead, so what the
                 // user edits is the real key name.
-                this._origEditValue = this._initEditValue = (string)_selNode.GetValue(1);
+                this._origEditValue = this._initEditValue = (string)_selNode.GetValue(0);
 
                 if(mtd.Data.BsonType == BsonType.Array
                     || mtd.Data.BsonType == BsonType.Document
@@ -762,7 +762,7 @@ namespace RenmeTo {
             }
 
             if(tree.FocusedColumn.FieldName.Equals("Column2")) {
-                this._origEditValue = this._initEditValue = (string)_selNode.GetValue(2);
+                this._origEditValue = this._initEditValue = (string)_selNode.GetValue(1);
                 this.tree.ActiveEditor.Text = _initEditValue.ToString();
             }
         }
@@ -780,7 +780,7 @@ namespace RenmeTo {
                     // Text equal to either starting value means nothing changed, so the cell is
                     // just restored from the data.
                     if(e.Value.Equals(this._initEditValue) || e.Value.Equals(this._origEditValue))
-                        RestoreValue(e.Node, 1);
+                        RestoreValue(e.Node, 0);
                     else
                         RenameKey(self, parent, root);
 
@@ -794,7 +794,7 @@ namespace RenmeTo {
                 #region column2CellEditValueChanged
                 if(e.Column.FieldName.Equals("Column2")) {
                     if(e.Value.Equals(this._initEditValue) || e.Value.Equals(this._origEditValue))
-                        RestoreValue(e.Node, 2);
+                        RestoreValue(e.Node, 1);
                     else
                         SetNewValue(self, parent, root);
 
@@ -976,8 +976,7 @@ namespace RenmeTo {
                 DialogResult r = new WinMessage("Unable to set the value", x).ShowDialog();
             }
             finally {
-                // Passing null refreshes every column from index 2 onward, whatever happened
-                // above.
+                // Passing null refreshes the value and type columns, whatever happened above.
                 this.RestoreValue(this._selNode, null);
             }
         }
@@ -985,7 +984,7 @@ namespace RenmeTo {
 
         /// <summary>
         /// With a column index, only that cell is reset from the data. With null, the columns are
-        /// reset from the last one down to index 2, and the first two are left untouched.
+        /// reset from the last one down to index 1; the key is left untouched.
         /// </summary>
         private void RestoreValue(TreeListNode node, int? column) {
             MTreeData data = node.Tag as MTreeData;
@@ -995,7 +994,7 @@ namespace RenmeTo {
                 node.SetValue(column.Value, value[column.Value]);
             }
             else
-                for(int ii = value.Length - 1; ii >= 2; ii--) // start from the end
+                for(int ii = value.Length - 1; ii >= 1; ii--) // start from the end
                     node.SetValue(ii, value[ii]);
         }
 

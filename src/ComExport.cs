@@ -407,7 +407,7 @@ namespace RenmeTo
 		private static object[] _items = null;
 		private static int _selectedIndex;
 		static ComExport() {
-			_items = new object[] { new MKeyValue("Standard CSV",new MExportCSV ("","")), new
+			_items = new object[] { new MKeyValue("Standard CSV",new MExportCSV (",","\"")), new
 				MKeyValue("Command Query",new MExportCSV ()), new MKeyValue("Excel",new MExportExcel
 					()), new MKeyValue("Json",new MExportJson ()) };
 		}

@@ -705,7 +705,7 @@ namespace RenmeTo
 			        this, 
 			        string.Format("Do you really want to kill the current operation\n{0}\nin Collection\n{1} ?", 
 			                      Get(bdoc, "op"), 
-			                      Get(bdoc, "opid")), 
+			                      Get(bdoc, "ns")), 
 			        "Killing", 
 			        MessageBoxButtons.YesNo)) {
 				

@@ -133,7 +133,7 @@ namespace RenmeTo
 			this.kryptonPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.kryptonPanel1.Location = new System.Drawing.Point(0, 0);
 			this.kryptonPanel1.Name = "kryptonPanel1";
-			this.kryptonPanel1.Size = new System.Drawing.Size(360, 180);
+			this.kryptonPanel1.Size = new System.Drawing.Size(360, 207);
 			this.kryptonPanel1.TabIndex = 0;
 			// 
 			// kryptonLabel1
@@ -185,16 +185,16 @@ namespace RenmeTo
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
 			this.comExport1.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			this.comExport1.Location = new System.Drawing.Point(292, 30);
+			this.comExport1.Location = new System.Drawing.Point(12, 12);
 			this.comExport1.Name = "comExport1";
-			this.comExport1.Size = new System.Drawing.Size(56, 106);
+			this.comExport1.Size = new System.Drawing.Size(336, 124);
 			this.comExport1.TabIndex = 0;
 			// 
 			// WinExportDocs
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 15F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size(360, 180);
+			this.ClientSize = new System.Drawing.Size(360, 387);
 			this.Controls.Add(this.kryptonPanel1);
 			this.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Sizable;

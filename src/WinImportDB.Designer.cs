@@ -309,7 +309,7 @@ namespace RenmeTo {
             // kbImport
             // 
             this.kbImport.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.kbImport.Location = new System.Drawing.Point(678, 576);
+            this.kbImport.Location = new System.Drawing.Point(628, 571);
             this.kbImport.Name = "kbImport";
             this.kbImport.Size = new System.Drawing.Size(50, 25);
             this.kbImport.TabIndex = 14;

@@ -175,7 +175,7 @@ namespace MongoDB.Driver
 			IEnumerable<BsonDocument> r = m.Skip(Math.Max(0, skip));
 			return (limit > 0 ? r.Take(limit) : r).ToList();
 		}
-		static Exception QueryError(Exception e) => new MongoQueryException(e is CmdError ? e.Message : Js.Error(e));
+		static Exception QueryError(Exception e) => e is System.Reflection.TargetInvocationException t && t.InnerException != null ? QueryError(t.InnerException) : new MongoQueryException(e is CmdError ? e.Message : Js.Error(e));
 
 		internal List<BsonDocument> Find(MongoServer c, string db, string coll, BsonDocument q, BsonDocument fields, BsonDocument sort, int skip, int limit)
 		{

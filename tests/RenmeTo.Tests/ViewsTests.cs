@@ -14,7 +14,7 @@ using RenmeTo;
 using Xunit;
 
 // The document views (J6, J8, J16, J18, J22-J25, J28, J29, J32, J33, J41-J43, J46) as WinTemp opens them, against the in-memory server.
-public class ViewsTests : IDisposable
+public partial class ViewsTests : IDisposable
 {
 	static readonly MConnection Conn = new MConnection(DBServer.Mongo, "views", "views", 27300);
 	readonly string _db = "v" + Guid.NewGuid().ToString("N").Substring(0, 8);
