@@ -246,7 +246,7 @@ namespace RenmeTo
             // Set skip only if zero skip currently specified
             if (SkipValue == 0)
             {
-                SkipValue = 100;
+                SkipValue = CountValue;
                 occured = true;
             }
 

@@ -207,8 +207,8 @@ namespace RenmeTo
 				ExplainTabVisible = Properties.Settings.Default.FindView_AutoExplain;
 
 				BsonDocuments = _bson;
-				// The More button only appears when over 25 documents came back.
-				kMore.Visible = _bson.Length > 25;
+				// The More button only appears when documents came back.
+				kMore.Visible = _bson.Length > 0;
 				
 				// When no explain was fetched, the explain tree gets an empty array and not null.
 				this.explainTree.BsonDocuments = _explain == null ? new BsonDocument[0] : new BsonDocument[] { _explain };

@@ -330,31 +330,31 @@ namespace RenmeTo
             String command;
             if (!RenmeTo.MUtil.Bson.IsNullOrEmpty(comLimits1.Fields))
             {
-                command = "DB.{0}.find(" + (count++) + ").fields(" + (count++) + ")";
+                command = "db.CollectionName.find({" + (count++) + "}).fields({" + (count++) + "})";
                 query.Add(comLimits1.QueryPlusWhere.ToJson());
                 query.Add(comLimits1.Fields.ToJson());
             }
             else
             {
-                command = "DB.{0}.find(" + (count++) + ")";
+                command = "db.CollectionName.find({" + (count++) + "})";
                 query.Add(comLimits1.QueryPlusWhere.ToJson());
             }
 
             if (comLimits1.Skip != 0)
             {
-                command = command + ".skip(" + (count++) + ")";
+                command = command + ".skip({" + (count++) + "})";
                 query.Add(comLimits1.Skip);
             }
 
             if (comLimits1.UseLimits != false)
             {
-                command = command + ".limit(" + (count++) + ")";
+                command = command + ".limit({" + (count++) + "})";
                 query.Add(comLimits1.Limit);
             }
 
             if (!RenmeTo.MUtil.Bson.IsNullOrEmpty(comLimits1.Sort))
             {
-                command = command + ".sort(" + (count++) + ")";
+                command = command + ".sort({" + (count++) + "})";
                 query.Add(comLimits1.Sort.ToJson());
             }
 

@@ -226,7 +226,7 @@ namespace RenmeTo
             this.kShow.Name = "kShow";
             this.kShow.Size = new System.Drawing.Size(834, 20);
             this.kShow.TabIndex = 3;
-            this.kShow.Tag = "K:Show";
+            this.kShow.Tag = "C:Show";
             this.kShow.Text = "Display documents to be removed";
             this.kShow.Values.Text = "Display documents to be removed";
             this.kShow.CheckedChanged += new System.EventHandler(this.kShow_CheckedChanged);
@@ -256,7 +256,7 @@ namespace RenmeTo
             this.texty.Name = "texty";
             this.texty.Size = new System.Drawing.Size(888, 232);
             this.texty.TabIndex = 0;
-            this.texty.Tag = "K:Text";
+            this.texty.Tag = "C:Text";
             // 
             // splitter
             // 

@@ -41,7 +41,7 @@ namespace RenmeTo
         {
             // Only string tags are handled. The tag must split on ":" into exactly two parts, and
             // the first part must be "c" ignoring case and surrounding spaces. For example, "C:
-            // Name " gives the key "Name". "K:Show" and "c:a:b" give null, so those controls are
+            // Name " gives the key "Name". "x:Show" and "c:a:b" give null, so those controls are
             // skipped, although their children are still walked.
             if (ctl.Tag != null && ctl.Tag is string)
             {

@@ -102,7 +102,7 @@ namespace RenmeTo
             FileStream stream = file.Create();
             workbook.Write(stream);
             stream.Close();
-            workbook.Dispose();
+            workbook.Close();
         }
     }
 }

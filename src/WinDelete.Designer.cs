@@ -121,7 +121,6 @@ namespace RenmeTo {
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(370, 146);
-            this.ControlBox = false;
             this.Controls.Add(this.kryptonPanel);
             this.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
@@ -135,6 +134,8 @@ namespace RenmeTo {
             this.kryptonPanel.ResumeLayout(false);
             this.kryptonPanel.PerformLayout();
             this.ResumeLayout(false);
+            // After the scaling: set before it, Mono leaves the client area a caption short.
+            this.ControlBox = false;
 
         }
         #endregion

@@ -57,14 +57,15 @@ namespace RenmeTo
         }
 
         /// <summary>
-        /// This may be raised off the UI thread. GuiCounted marshals itself back.
+        /// Raised off the UI thread; GuiCounted is posted back to it (Mono's InvokeRequired can
+        /// answer false there).
         /// </summary>
         void counter_CountComputed(object sender, EventArgs e)
         {
             this.Count = this._counter.Count;
             if (this._counter.Error != null)
                 this._error = this._counter.Error;
-            this.GuiCounted();
+            this.BeginInvoke(new MethodInvoker(GuiCounted));
         }
 
         private void GuiCounted()

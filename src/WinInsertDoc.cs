@@ -144,7 +144,7 @@ namespace RenmeTo
                     if (count != count_succ)
                     {
                         DialogResult res = KryptonMessageBox.Show(this,
-                               count_succ.ToString() + "条记录被忽略,分析文档验证失败",
+                               (count - count_succ).ToString() + "条记录被忽略,分析文档验证失败",
                                "成功"); 
                         this.Close();
                         return;

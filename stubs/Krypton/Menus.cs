@@ -86,11 +86,15 @@ namespace ComponentFactory.Krypton.Toolkit
 		public KryptonDropButton() { Padding = new Padding(0, 0, 10, 0); }
 		public KryptonContextMenu KryptonContextMenu { get; set; }
 		public ButtonStyle ButtonStyle { get; set; }
-		public bool Splitter { get; set; }
+		// As a splitter (the default) only the arrow part opens the menu.
+		public bool Splitter { get; set; } = true;
+		int _x;
+		protected override void OnMouseDown(MouseEventArgs e) { _x = e.X; base.OnMouseDown(e); }
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick(e);
-			KryptonContextMenu?.Show(this, PointToScreen(new Point(0, Height)));
+			if (!Splitter || _x >= Width - 16)
+				KryptonContextMenu?.Show(this, PointToScreen(new Point(0, Height)));
 		}
 		protected override void OnPaint(PaintEventArgs e)
 		{

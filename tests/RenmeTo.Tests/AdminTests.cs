@@ -64,7 +64,7 @@ public partial class ViewsTests
 		{
 			var d = f.GetType().Name == "DialogForm" ? F(f, "owner") : null;
 			if (d is FolderBrowserDialog) ((FolderBrowserDialog)d).SelectedPath = dir;
-			if (d is OpenFileDialog) ((OpenFileDialog)d).FileName = Path.Combine(dir, "n.txt");
+			if (d is OpenFileDialog) ((ComboBox)F(d, "fileNameComboBox")).Text = Path.Combine(dir, "n.txt");
 			if (d != null) { f.AcceptButton.PerformClick(); return true; }
 			if (!(f is WinGridOptions)) return false;
 			((KryptonComboBox)F(f, "kSeparator")).SelectedItem = "/";
@@ -73,6 +73,7 @@ public partial class ViewsTests
 			f.DialogResult = DialogResult.OK;
 			return true;
 		};
+		Click(v, "kAddFolder_Click");
 		Click(v, "kAddFolder_Click");
 		File.WriteAllText(Path.Combine(dir, "n.txt"), "n");
 		Click(v, "kAddFiles_Click"); // no conflict: the options go unseen, file name only

@@ -231,6 +231,7 @@ namespace RenmeTo.Tests
             new MExportCSV().ToFile(new[] { D("{a:1, b:'x\"y'}"), D("{a:2}") }, f);
             Assert.Equal("\"a\",\"b\"\n\"1\",\"x\"\"y\"\n\"2\",\"\"", File.ReadAllText(f));
             Assert.Equal(".json", new MExportJson().FileExtn);
+            new MExportExcel().ToFile(new[] { D("{a:1}") }, f);
             var ms = new MemoryStream();
             foreach (var d in new[] { D("{_id:1}"), D("{_id:2}") })
                 MongoDB.Bson.Serialization.BsonSerializer.Serialize(new MongoDB.Bson.IO.BsonBinaryWriter(ms), d);

@@ -24,6 +24,7 @@ public partial class ViewsTests : IDisposable
 	Func<Form, bool> _answer = f => false;
 
 	class Parent : IMParent { public IMMdiChild IMMdiChild { get; set; } }
+	class Hist : IMHistorical { public string Last; public void AddUnitCommand(string c) { Last = c; } public void CommandBegin() { } public void AddCommand(string c) { Last = c; } public void CommandEnd() { } }
 
 	public ViewsTests()
 	{
@@ -129,14 +130,18 @@ public partial class ViewsTests : IDisposable
 	[Fact]
 	public void J22_GroupReturnsGroupedDocuments()
 	{
+		var h = new Hist(); var old = MGlobal.Get().History; MGlobal.Get().History = h;
 		var v = Open(new ComGroup(), _db, "c");
+		MGlobal.Get().History = old;
 		((KryptonComboBox)F(v, "keyFormat")).SelectedIndex = 0;
 		((ComEditorWhale)F(v, "tKey")).Text = "{ g : 1 }";
-		((ComTextExp2)F(v, "intialVal")).LongText = "{ count : 0 }";
-		Click(v, "bExecute_Click");
+		Click(v, "bExecute_Click"); // empty initial value
 		Assert.True(Pump(() => Tree(v).Nodes.Count == 2));
 		var r = (BsonDocument[])F(v, "_result");
 		Assert.Equal(new[] { 3.0, 3.0 }, r.Select(d => d["count"].ToDouble()));
+		var nl = Environment.NewLine;
+		Assert.StartsWith("db.c.group({" + nl + "    key: { g : 1 }," + nl + "    reduce: function", h.Last);
+		Assert.EndsWith(nl + "})", h.Last);
 		Assert.Empty(_errors);
 	}
 
@@ -280,10 +285,32 @@ public partial class ViewsTests : IDisposable
 		using (var w = new WinExportDocs { BsonDocuments = Find("{a:{$lt:3}}") })
 		{
 			w.Show();
-			All<KryptonComboBox>(w)[0].SelectedIndex = 1;
+			All<KryptonComboBox>(w)[0].SelectedIndex = 0;
 			Click(w, "kClipboard_Click");
 		}
-		Assert.Contains("\"1\"", Clipboard.GetText());
+		Assert.StartsWith("\"_id\",\"a\",\"g\"", Clipboard.GetText());
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J30_J31_InsertDocumentAndImportBson()
+	{
+		string msg = null;
+		using (var w = new WinInsertDoc(Conn, _db, "c"))
+		{
+			w.Show();
+			((ComEditorWhale)F(w, "comEditor2")).Text = "{ a : 9 }";
+			Click(w, "kSave_Click");
+			var file = Path.GetTempFileName();
+			File.WriteAllBytes(file, new[] { 1, 1, 2 }.SelectMany(i => new BsonDocument("_id", i).ToBson()).ToArray());
+			w.GetType().GetField("_filepath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(w, file);
+			_answer = f => { if (f.GetType().Name != "MessageBoxForm") return false; msg = (string)F(f, "msgbox_text"); f.Close(); return true; };
+			Click(w, "kImport_Click");
+			File.Delete(file);
+		}
+		Assert.Single(Find("{a:9}"));
+		Assert.Equal(2, Find("{_id:{$in:[1,2]}}").Length);
+		Assert.StartsWith("1", msg); // one of three ignored
 		Assert.Empty(_errors);
 	}
 

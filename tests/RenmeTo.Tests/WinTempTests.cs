@@ -14,6 +14,8 @@ public class WinTempTests : IDisposable
 	readonly WinTemp _win;
 	readonly IMHistorical _history = MGlobal.Get().History;
 	readonly IMStatus _status = MGlobal.Get().Status;
+	readonly IMParent _parent = MGlobal.Get().Parent;
+	readonly IMExplorer _explorer = MGlobal.Get().Explorer;
 
 	public WinTempTests()
 	{
@@ -30,6 +32,8 @@ public class WinTempTests : IDisposable
 		_win.Dispose();
 		MGlobal.Get().History = _history;
 		MGlobal.Get().Status = _status;
+		MGlobal.Get().Parent = _parent;
+		MGlobal.Get().Explorer = _explorer;
 		RenmeTo.Properties.Settings.Default.Reload();
 	}
 

@@ -1,0 +1,81 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using MongoDB.Bson;
+using RenmeTo;
+using Xunit;
+
+// The find views (J18-J21, J25, J29, J33-J35): layout, paging, in-place edits, counts, saved criteria.
+public partial class ViewsTests
+{
+	static void Edit(TreeList t, TreeListNode n, int col, string text)
+	{
+		t.FocusedNode = n;
+		typeof(TreeList).GetField("_focCol", (System.Reflection.BindingFlags)36).SetValue(t, t.Columns[col]);
+		Call(t, "ShowEditor");
+		t.ActiveEditor.Text = text;
+		Call(t, "CloseEditor", false);
+	}
+
+	static void Call(object o, string m, params object[] a) { o.GetType().GetMethod(m, (System.Reflection.BindingFlags)36).Invoke(o, a); }
+
+	[Fact]
+	public void J19_J25_J35_FindViewEditsInPlace()
+	{
+		var v = Open(new ComFinder2Bson(), _db, "c");
+		Click(v, "comLimits1_FindRequested");
+		Assert.True(Pump(() => Tree(v).Nodes.Count == 6));
+		var tree = (ComBsonTree)F(v, "tree");
+		Assert.Same(v, tree.EditSource);
+		var t = Tree(v);
+		t.Nodes[0].Expanded = true;
+		var a = t.Nodes[0].Nodes.Cast<TreeListNode>().First(n => "a".Equals(n.GetValue(0)));
+		Edit(t, a, 1, "41");
+		Assert.Single(Find("{a:41}"));
+		tree.SelectedNode = a;
+		Click(tree, "kCopy_Click");
+		Assert.Equal("41", Clipboard.GetText());
+		Edit(t, a, 0, "b");
+		Assert.Single(Find("{b:41}"));
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J18_J20_ViewsBelowTheirCriteriaAndPaged()
+	{
+		var f = Open(new ComFinderBson(), _db, "c");
+		var p = (Control)F(f, "pnlViews");
+		Assert.Equal(((Control)F(f, "kGroup")).Bottom, p.Top);
+		Assert.True(Pump(() => Tree(f).Nodes.Count == 6));
+		var b = Open(new ComBrowseBson(), _db, "c");
+		Assert.True(((Control)F(b, "pnlViews")).Top < 40);
+		b.CountValue = 2;
+		Click(b, "kNext_Click");
+		Assert.Equal(2, b.SkipValue);
+		Assert.True(Pump(() => Tree(b).Nodes.Count == 2));
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J29_J33_J34_RemoveViewSavedAndRemoveAllCounted()
+	{
+		var file = Path.Combine(Path.GetTempPath(), _db + ".mvue");
+		var r = Open(new ComRemove(), _db, "c");
+		r.InitArguments(new object[] { "{ a : 1 }" });
+		r.SaveTo(file);
+		var r2 = Open(new ComRemove(), _db, "c");
+		Assert.True(r2.LoadFrom(file));
+		File.Delete(file);
+		Assert.Equal("{ a : 1 }", ((ComEditorWhale)F(r2, "texty")).Text);
+		using (var w = new WinDelete { Connection = Conn, Database = _db, Collection = "c", BsonQuery = new BsonDocument() })
+		{
+			w.Show();
+			Assert.True(Pump(() => ((Control)F(w, "kDelete")).Visible));
+			Click(w, "kDelete_Click");
+		}
+		Assert.Empty(Find("{}"));
+		Assert.Empty(_errors);
+	}
+}
