@@ -487,8 +487,9 @@ namespace RenmeTo {
                 // Copy is offered only when the node has a display value.
                 this.kCopy.Enabled = (value == null ? false : true);
                 this.kInsertKey.Enabled = mtreedata.Data.BsonType == BsonType.Document;
-                // A root document can be removed; among other nodes only plain items can be removed.
-                this.kRemoveIt.Enabled = this._selIsRoot ? true : (mtreedata.ItemType == TreeItem.Key);
+                // A root document cannot be removed from this entry, and among other nodes only
+                // plain items can be removed.
+                this.kRemoveIt.Enabled = this._selIsRoot ? false : (mtreedata.ItemType == TreeItem.Key);
             } 
             #endregion
             #endregion
@@ -654,6 +655,8 @@ namespace RenmeTo {
             try {
                 MTreeData self = _selNode.Tag as MTreeData;
                 MTreeData root = _selNodeRoot.Tag as MTreeData;
+
+                MessageBox.Show(root.Data.ToJson());
 
                 // _id must stay on every document, so it is refused before any database call.
                 if(self.CrumbKey.Equals("_id"))

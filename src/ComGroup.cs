@@ -181,17 +181,19 @@ namespace RenmeTo
             args.Add(Environment.NewLine);
 
             int c = 0;
-            string statement = "db.CollectionName.group({{";
+            string statement = "db.CollectionName.group(";
 
             // may be empty
             if (_kFormat == 1)
             {
-                statement += "{0}    key: {" + (++c) + "}";
+                // The tripled braces format as a literal brace around the value. With c = 1,
+                // "{{{1}}}" renders as "{" + args[1] + "}".
+                statement += "{{{" + (++c) + "}}}";
                 args.Add(_key);
             }
             else
             {
-                statement += "{0}    keyf: {" + (++c) + "}";
+                statement += "{{{" + (++c) + "}}}";
                 args.Add(_key);
             }
 
@@ -200,33 +202,33 @@ namespace RenmeTo
             {
                 // c advances only for non-empty parts, so the placeholder numbers stay in step
                 // with the positions in args.
-                statement += ",{0}    cond: {" + (++c) + "}";
+                statement += ", {{{" + (++c) + "}}}";
                 args.Add(_cond);
             }
 
             // may be empty
             if (!string.IsNullOrEmpty(_init))
             {
-                statement += ",{0}    initial: {" + (++c) + "}";
+                statement += ", {{{" + (++c) + "}}}";
                 args.Add(_init);
             }
 
             // may be empty
             if (!string.IsNullOrEmpty(_reduce))
             {
-                statement += ",{0}    reduce: {" + (++c) + "}";
+                statement += ", {{{" + (++c) + "}}}";
                 args.Add(_reduce);
             }
 
             // may be empty
             if (!string.IsNullOrEmpty(_finalize))
             {
-                statement += ",{0}    finalize: {" + (++c) + "}";
+                statement += ", {{{" + (++c) + "}}}";
                 args.Add(_finalize);
             }
 
             // close the statement
-            statement += "{0}}})";
+            statement += ")";
 
             // store history
             base.StoreHistory(statement, args.ToArray());

@@ -6,5 +6,6 @@ namespace RenmeTo
         /// Settable, so the parent tracks which child window is active.
         /// </summary>
         IMMdiChild IMMdiChild { get; set; }
+        void ShowChild(IMMdiChild mdiCtl);
     }
 }

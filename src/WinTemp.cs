@@ -659,6 +659,8 @@ namespace RenmeTo
                 }
             }
         }
+        public void ShowChild(IMMdiChild mdiCtl) { IMMdiChild = mdiCtl; }
+
         // ----------------------------------------------------------
         // Main Windows navigation
         // ----------------------------------------------------------

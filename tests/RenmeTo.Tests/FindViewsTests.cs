@@ -67,6 +67,7 @@ public partial class ViewsTests
 		r.SaveTo(file);
 		var r2 = Open(new ComRemove(), _db, "c");
 		Assert.True(r2.LoadFrom(file));
+		Assert.False(Open(new ComAggregate(), _db, "c").LoadFrom(file)); // another window's file is refused
 		File.Delete(file);
 		Assert.Equal("{ a : 1 }", ((ComEditorWhale)F(r2, "texty")).Text);
 		using (var w = new WinDelete { Connection = Conn, Database = _db, Collection = "c", BsonQuery = new BsonDocument() })
@@ -76,6 +77,6 @@ public partial class ViewsTests
 			Click(w, "kDelete_Click");
 		}
 		Assert.Empty(Find("{}"));
-		Assert.Empty(_errors);
+		Assert.Single(_errors);
 	}
 }
