@@ -228,6 +228,21 @@ namespace DevExpress.XtraEditors
 			_pop.KeyDown += (s, e) => { if (e.KeyCode == Keys.Escape) ClosePopup(); };
 			_pop.Deactivate += (s, e) => BeginInvoke((MethodInvoker)ClosePopup);
 			_pop.Show(FindForm());
+			// A click outside the popup closes it first (Mono does not always deactivate it).
+			Application.AddMessageFilter(_outside = new OutsideClick(this));
+		}
+
+		OutsideClick _outside;
+		class OutsideClick : IMessageFilter
+		{
+			readonly PopupContainerEdit _e;
+			public OutsideClick(PopupContainerEdit e) { _e = e; }
+			public bool PreFilterMessage(ref Message m)
+			{
+				Control c = m.Msg == 0x201 || m.Msg == 0x204 ? Control.FromHandle(m.HWnd) : null;
+				if (c != null && _e._pop != null && c.FindForm() != _e._pop) _e.ClosePopup();
+				return false;
+			}
 		}
 
 		void ClosePopup()
@@ -235,6 +250,7 @@ namespace DevExpress.XtraEditors
 			Form f = _pop;
 			if (f == null) return;
 			_pop = null;
+			Application.RemoveMessageFilter(_outside);
 			Control pc = Properties.PopupControl;
 			pc.Visible = false;
 			pc.Dock = DockStyle.None;
