@@ -6,6 +6,7 @@ namespace RenmeTo
     /// <summary>
     /// The History dock: the commands the views report, newest last. A command is one line with
     /// its time; a group (CommandBegin ... CommandEnd) is one time line with its commands under it.
+    /// A command of several lines shows its first line, the others under it.
     /// </summary>
     public class ComHistory : UserControl, IMHistorical
     {
@@ -26,8 +27,11 @@ namespace RenmeTo
 
         private TreeNode Add(TreeNodeCollection nodes, string text)
         {
-            TreeNode node = nodes.Add(text);
-            node.EnsureVisible();
+            string[] lines = text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+            TreeNode node = nodes.Add(lines[0]);
+            for (int i = 1; i < lines.Length; i++) node.Nodes.Add(lines[i]);
+            node.Expand();
+            (node.LastNode ?? node).EnsureVisible();
             return node;
         }
 
