@@ -114,6 +114,8 @@ namespace DevExpress.Utils
 					case ToolTipLocation.LeftTop: case ToolTipLocation.LeftCenter: case ToolTipLocation.LeftBottom: p = new Point(-s.Width - 12, 0); break;
 					case ToolTipLocation.RightTop: case ToolTipLocation.RightCenter: case ToolTipLocation.RightBottom: p = new Point(c.Width + 2, 0); break;
 					case ToolTipLocation.TopLeft: case ToolTipLocation.TopCenter: case ToolTipLocation.TopRight: p = new Point(0, -s.Height - 24); break;
+					// Fixed: under the control's window, where it covers none of its fields.
+					case ToolTipLocation.Fixed: Control f = c.TopLevelControl ?? c; p = new Point(0, c.PointToClient(f.PointToScreen(new Point(0, f.ClientSize.Height))).Y + 2); break;
 					default: p = new Point(0, c.Height + 2); break;
 				}
 			_tip.Show(text, c, p);

@@ -220,8 +220,9 @@ namespace ComponentFactory.Krypton.Navigator
 				end -= b + 3;
 				l.Add(new KeyValuePair<Rectangle, object>(v ? new Rectangle(s.X + 3, end, b, b) : new Rectangle(end, s.Y + 3, b, b), o));
 			}
-			if (_mode == NavigatorMode.Header) return l;
 			int pos = (v ? s.Y : s.X) + 2;
+			// In Header mode the visible pages' tabs sit at the header's right end, before its buttons.
+			if (_mode == NavigatorMode.Header) { pos = end - 2; foreach (var p in Pages) if (p.Visible) pos -= TabLength(p) + 1; }
 			foreach (var p in Pages)
 			{
 				if (!p.Visible) continue;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using QWhale.Common;
@@ -90,7 +91,28 @@ namespace QWhale.Editor
 
 	public class SyntaxEdit : UserControl
 	{
-		readonly RichTextBox box = new RichTextBox { Dock = DockStyle.Fill, BorderStyle = System.Windows.Forms.BorderStyle.None, WordWrap = false, AcceptsTab = true, DetectUrls = false };
+		// Under Mono a click doesn't give the nested box the keyboard, and a paste is read as RTF
+		// whenever the clipboard offers it (braces dropped): a click focuses, pastes are plain text.
+		class Box : RichTextBox
+		{
+			// Mono's own reader of the X primary selection (middle-click paste); absent elsewhere.
+			static readonly MethodInfo Primary = typeof(Clipboard).GetMethod("GetDataObject", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(bool) }, null);
+			void PastePlain(IDataObject d) { string t = d?.GetData(DataFormats.UnicodeText) as string; if (t != null) SelectedText = t; }
+			protected override void OnKeyDown(KeyEventArgs e)
+			{
+				if (e.KeyData == (Keys.Control | Keys.V) || e.KeyData == (Keys.Shift | Keys.Insert)) { e.Handled = true; PastePlain(Clipboard.GetDataObject()); }
+				else base.OnKeyDown(e);
+			}
+			protected override void OnMouseDown(MouseEventArgs e)
+			{
+				Focus();
+				if (e.Button != MouseButtons.Middle || Primary == null) { base.OnMouseDown(e); return; }
+				Select(GetCharIndexFromPosition(e.Location), 0);
+				PastePlain(Primary.Invoke(null, new object[] { true }) as IDataObject);
+			}
+		}
+
+		readonly RichTextBox box = new Box { Dock = DockStyle.Fill, BorderStyle = System.Windows.Forms.BorderStyle.None, WordWrap = false, AcceptsTab = true, DetectUrls = false };
 		readonly Panel gutter = new Panel { Dock = DockStyle.Left, Visible = false };
 		LanguageParser lexer;
 		bool busy, formatted;
