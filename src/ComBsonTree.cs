@@ -909,7 +909,7 @@ namespace RenmeTo {
             // reverted and nothing is written.
             if(!self.AcceptsValue(this.tree.ActiveEditor.Text, out bson)) {
                 DialogResult r = new WinMessage("The value entered is not accepted and cannot be applied").ShowDialog(this);
-                this.RestoreValue(this._selNode, 2);
+                this.RestoreValue(this._selNode, 1);
                 return;
             }
 

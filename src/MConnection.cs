@@ -234,6 +234,7 @@ namespace RenmeTo
         public bool IsValid {
             get{
                 bool result = false;
+                string firstDb = (Databases != null && Databases.Length > 0) ? Databases[0] : null;
                 switch (DBType) {
                     case DBServer.Mongo:
                         var m = new MMongo(this, Duration.Small).Open();
@@ -251,14 +252,14 @@ namespace RenmeTo
         				mc.Close();
         				break;
                     case DBServer.Postgre:
-                        // Both Postgres checks use the Medium duration and no initial database.
-                        var cnP = new Devart.Data.Universal.UniConnection(GetConnString());
+                        // Both Postgres checks open the first database shown, as listing does.
+                        var cnP = new Devart.Data.Universal.UniConnection(GetConnString(Duration.Long, firstDb));
        				    cnP.Open();
                         result = true;
         				cnP.Close();
         				break;
                     case DBServer.NPostgre:
-                        var cn = new NpgsqlConnection(GetConnString());
+                        var cn = new NpgsqlConnection(GetConnString(Duration.Long, firstDb));
        				    cn.Open();
                         result = true;
         				cn.Close();

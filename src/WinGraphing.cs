@@ -42,7 +42,7 @@ namespace RenmeTo
 			c.Dataset = BsonDocuments ?? new BsonDocument[0];
 			c.XKey = _x.Text;
 			c.YKey = _y.Text;
-			c.Color1 = Color.SteelBlue;
+			c.Color1 = Properties.Settings.Default.Viz_Color1;
 			var f = Path.Combine(MUtil.IO.TempPath(), DateTime.Now.Ticks + ".html");
 			File.WriteAllText(f, c.GetHtml());
 			return f;
