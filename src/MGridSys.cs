@@ -104,9 +104,10 @@ namespace RenmeTo
             {
                 switch (options.FileExistsAction)
                 {
-                        // Overwrite keeps the existing name and falls through to AddFile, which
-                        // adds another file with the same name.
+                        // Overwrite removes every file of that name before the upload.
                         case GridFileAction.Overwrite:
+                            for (int i = 0; i < nameExistsCount; i++)
+                                DeleteFile(db, ns, mongoName);
                             break;
                         case GridFileAction.Rename:
                             mongoName = GetUniqueName(db, ns, mongoName, options.FolderSeparator);

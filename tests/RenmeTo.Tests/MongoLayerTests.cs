@@ -17,7 +17,7 @@ namespace RenmeTo.Tests
 
         class Opt : IMGridFSOptions
         {
-            public GridFileAction FileExistsAction { get { return GridFileAction.Rename; } }
+            public GridFileAction FileExistsAction { get; set; } = GridFileAction.Rename;
             public bool UseFilename { get { return true; } }
             public bool ProcessSubFolders { get { return false; } }
             public string FolderSeparator { get { return "/"; } }
@@ -77,6 +77,21 @@ namespace RenmeTo.Tests
                 Assert.Equal(File.ReadAllBytes(src), File.ReadAllBytes(src + ".out"));
                 m.GridFS.DeleteFile("j41", "fs", "ml-b.bin");
                 Assert.Equal("ml-b1.bin", m.GridFS.GetFiles("j41", "fs").Single()["filename"].AsString);
+            }
+        }
+
+        [Fact]
+        public void J42_OverwriteReplacesTheFileOfThatName()
+        {
+            var src = Path.Combine(Path.GetTempPath(), "ml-o.bin");
+            using (var m = Open())
+            {
+                var opt = new Opt { FileExistsAction = GridFileAction.Overwrite };
+                File.WriteAllBytes(src, new byte[] { 1 });
+                m.GridFS.AddFile2("j42", "fs", src, opt);
+                File.WriteAllBytes(src, new byte[] { 2, 3 });
+                Assert.Equal("ml-o.bin", m.GridFS.AddFile2("j42", "fs", src, opt));
+                Assert.Equal(2, m.GridFS.GetFiles("j42", "fs").Single()["length"].ToInt64());
             }
         }
 
