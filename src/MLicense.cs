@@ -44,7 +44,11 @@ namespace RenmeTo
                 k?.DeleteValue(LicenseValue, false);
         }
 
-        public static Edition GetEdition() => TrialState.GetDaysUsed() < TrialState.Days ? Edition.Unlicensed : Edition.Free;
+        public static Edition GetEdition()
+        {
+            int used = TrialState.GetDaysUsed();
+            return used >= 0 && used < TrialState.Days ? Edition.Unlicensed : Edition.Free;
+        }
 
         /// <summary>The trial (and a licensed edition) has no limits; the free edition has these.</summary>
         public static int GetLimit(Limitation limit)

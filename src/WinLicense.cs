@@ -269,9 +269,9 @@ namespace RenmeTo
          // 
          // kParent
          // 
-         this.kParent.Location = new System.Drawing.Point(1, 66);
+         this.kParent.Location = new System.Drawing.Point(131, 69);
          this.kParent.Name = "kParent";
-         this.kParent.Size = new System.Drawing.Size(127, 236);
+         this.kParent.Size = new System.Drawing.Size(332, 234);
          this.kParent.TabIndex = 30;
          // 
          // kryptonGroupBox1
@@ -494,6 +494,8 @@ namespace RenmeTo
             kParent.Controls.Add(grp3);
             grp3.Dock = DockStyle.Fill;
          }
+         // The pages not yet chosen lie at the same place; the chosen one goes above them.
+         if (kParent.Controls.Count > 0) kParent.BringToFront();
       }
 
       private void kDownload_Click(object sender, EventArgs e)

@@ -44,6 +44,9 @@ public class LicenceTests : IDisposable
         Assert.Equal(Edition.Free, MLicense.GetEdition());
         Assert.Equal(0, MLicense.GetLimit(Limitation.Servers));
         Assert.Equal(1, MLicense.GetLimit(Limitation.Num_server_connections));
+        using (var k = Registry.CurrentUser.CreateSubKey(MLicense.Key))
+            k.SetValue(TrialState.StartValue, DateTime.UtcNow.AddDays(99).ToString("o"));
+        Assert.Equal(Edition.Free, MLicense.GetEdition());
         using (var dlg = new WinPleasePay(4))
         {
             dlg.Message += string.Format("Only {0} windows allowed", MLicense.GetLimit(Limitation.Num_mdi_views));
