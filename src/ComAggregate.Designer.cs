@@ -114,7 +114,7 @@ namespace RenmeTo {
             this.texty.Name = "texty";
             this.texty.Size = new System.Drawing.Size(244, 63);
             this.texty.TabIndex = 3;
-            this.texty.Tag = "FULL,SELECTED";
+            this.texty.Tag = "c:Text";
             // 
             // splitter
             // 

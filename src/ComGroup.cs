@@ -367,7 +367,7 @@ namespace RenmeTo
             this.reduceEditor.Name = "mEditorQry1";
             this.reduceEditor.Size = new System.Drawing.Size(516, 240);
             this.reduceEditor.TabIndex = 7;
-            this.reduceEditor.Tag = "Database";
+            this.reduceEditor.Tag = "c:Reduce";
             // 
             // kSplitter
             // 
@@ -469,7 +469,7 @@ namespace RenmeTo
             this.tKey.Name = "ComEditorWhaleKey";
             this.tKey.Size = new System.Drawing.Size(412, 38);
             this.tKey.TabIndex = 3;
-            this.tKey.Tag = "Database";
+            this.tKey.Tag = "c:Key";
             // 
             // syntaxEdit2
             // 
@@ -522,7 +522,7 @@ namespace RenmeTo
             this.keyFormat.Name = "keyFormat";
             this.keyFormat.Size = new System.Drawing.Size(320, 21);
             this.keyFormat.TabIndex = 7;
-            this.keyFormat.Tag = "Database";
+            this.keyFormat.Tag = "c:Format";
             this.keyFormat.SelectedIndexChanged += new System.EventHandler(this.keyFormat_SelectedIndexChanged);
             // 
             // tConditions
@@ -539,7 +539,7 @@ namespace RenmeTo
             this.tConditions.Name = "ComEditorWhaleQry";
             this.tConditions.Size = new System.Drawing.Size(412, 36);
             this.tConditions.TabIndex = 3;
-            this.tConditions.Tag = "Database";
+            this.tConditions.Tag = "c:Conditions";
             // 
             // syntaxEdit1
             // 
@@ -658,7 +658,7 @@ namespace RenmeTo
             this.intialVal.ShowIntErrorIcon = false;
             this.intialVal.Size = new System.Drawing.Size(165, 60);
             this.intialVal.TabIndex = 9;
-            this.intialVal.Tag = "Json";
+            this.intialVal.Tag = "c:Initial";
             // 
             // kryptonLabel11
             // 
@@ -696,7 +696,7 @@ namespace RenmeTo
             this.finalizeEditor.Name = "mEditorJsn";
             this.finalizeEditor.Size = new System.Drawing.Size(432, 239);
             this.finalizeEditor.TabIndex = 10;
-            this.finalizeEditor.Tag = "Javascript";
+            this.finalizeEditor.Tag = "c:Finalize";
             // 
             // textEdit
             // 

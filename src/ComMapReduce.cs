@@ -174,7 +174,7 @@ namespace RenmeTo
             this.mapEditor.Name = "mapEditor";
             this.mapEditor.Size = new System.Drawing.Size(365, 240);
             this.mapEditor.TabIndex = 1;
-            this.mapEditor.Tag = "#document";
+            this.mapEditor.Tag = "c:Map";
             // 
             // reduceEditor
             // 
@@ -188,7 +188,7 @@ namespace RenmeTo
             this.reduceEditor.Name = "reduceEditor";
             this.reduceEditor.Size = new System.Drawing.Size(365, 240);
             this.reduceEditor.TabIndex = 2;
-            this.reduceEditor.Tag = "tabEditorReduce";
+            this.reduceEditor.Tag = "c:Reduce";
             // 
             // finalizeEditor
             // 
@@ -202,7 +202,7 @@ namespace RenmeTo
             this.finalizeEditor.Name = "finalizeEditor";
             this.finalizeEditor.Size = new System.Drawing.Size(365, 240);
             this.finalizeEditor.TabIndex = 3;
-            this.finalizeEditor.Tag = "tabEditorFinalize";
+            this.finalizeEditor.Tag = "c:Finalize";
             // 
             // kSplitter
             // 
@@ -386,7 +386,7 @@ namespace RenmeTo
             this.kJsMode.Name = "kJsMode";
             this.kJsMode.Size = new System.Drawing.Size(123, 20);
             this.kJsMode.TabIndex = 29;
-            this.kJsMode.Tag = "chkExpectJson";
+            this.kJsMode.Tag = "c:JsMode";
             this.kJsMode.Text = "Execute in plain JS";
             this.kJsMode.Values.Text = "Execute in plain JS";
             // 
@@ -396,7 +396,7 @@ namespace RenmeTo
             this.tDbName.Name = "tDbName";
             this.tDbName.Size = new System.Drawing.Size(155, 24);
             this.tDbName.TabIndex = 28;
-            this.tDbName.Tag = "filterDbName";
+            this.tDbName.Tag = "c:DbName";
             // 
             // kryptonLabel4
             // 
@@ -413,7 +413,7 @@ namespace RenmeTo
             this.kShardOut.Name = "kShardOut";
             this.kShardOut.Size = new System.Drawing.Size(161, 20);
             this.kShardOut.TabIndex = 25;
-            this.kShardOut.Tag = "chkKeepTemp";
+            this.kShardOut.Tag = "c:ShardOut";
             this.kShardOut.Text = "Output sharded collection";
             this.kShardOut.Values.Text = "Output sharded collection";
             // 
@@ -424,7 +424,7 @@ namespace RenmeTo
             this.kKeepTemp.Name = "kKeepTemp";
             this.kKeepTemp.Size = new System.Drawing.Size(163, 20);
             this.kKeepTemp.TabIndex = 24;
-            this.kKeepTemp.Tag = "chkExpectJavaScript";
+            this.kKeepTemp.Tag = "c:KeepTemp";
             this.kKeepTemp.Text = "Retain temporary collection";
             this.kKeepTemp.Values.Text = "Retain temporary collection";
             // 
@@ -436,7 +436,7 @@ namespace RenmeTo
             this.kFormat.Name = "kFormat";
             this.kFormat.Size = new System.Drawing.Size(174, 24);
             this.kFormat.TabIndex = 22;
-            this.kFormat.Tag = "filterFormat";
+            this.kFormat.Tag = "c:Format";
             this.kFormat.SelectedIndexChanged += new System.EventHandler(this.kFormat_SelectedIndexChanged);
             // 
             // kryptonLabel8
@@ -539,7 +539,7 @@ namespace RenmeTo
             this.tColName.Name = "tColName";
             this.tColName.Size = new System.Drawing.Size(262, 24);
             this.tColName.TabIndex = 7;
-            this.tColName.Tag = "filterCollection";
+            this.tColName.Tag = "c:Collection";
             // 
             // kryptonLabel5
             // 
@@ -557,7 +557,7 @@ namespace RenmeTo
             this.chkLimit.Name = "chkLimit";
             this.chkLimit.Size = new System.Drawing.Size(54, 21);
             this.chkLimit.TabIndex = 4;
-            this.chkLimit.Tag = "chkLimit";
+            this.chkLimit.Tag = "c:UseLimit";
             this.chkLimit.UseVisualStyleBackColor = true;
             this.chkLimit.CheckedChanged += new System.EventHandler(this.chkLimit_CheckedChanged);
             // 
@@ -572,7 +572,7 @@ namespace RenmeTo
             this.filterLimit.Name = "filterLimit";
             this.filterLimit.Size = new System.Drawing.Size(85, 24);
             this.filterLimit.TabIndex = 5;
-            this.filterLimit.Tag = "filterLimit";
+            this.filterLimit.Tag = "c:Limit";
             // 
             // kryptonLabel3
             // 
@@ -595,7 +595,7 @@ namespace RenmeTo
             this.filterSort.ShowIntErrorIcon = false;
             this.filterSort.Size = new System.Drawing.Size(219, 21);
             this.filterSort.TabIndex = 17;
-            this.filterSort.Tag = "filterSort";
+            this.filterSort.Tag = "c:Sort";
             // 
             // kryptonLabel2
             // 
@@ -618,7 +618,7 @@ namespace RenmeTo
             this.filterWhere.ShowIntErrorIcon = false;
             this.filterWhere.Size = new System.Drawing.Size(219, 21);
             this.filterWhere.TabIndex = 3;
-            this.filterWhere.Tag = "filterWhere";
+            this.filterWhere.Tag = "c:Where";
             // 
             // kryptonLabel1
             // 
@@ -641,7 +641,7 @@ namespace RenmeTo
             this.filterQuery.ShowIntErrorIcon = false;
             this.filterQuery.Size = new System.Drawing.Size(219, 21);
             this.filterQuery.TabIndex = 2;
-            this.filterQuery.Tag = "filterQuery";
+            this.filterQuery.Tag = "c:Query";
             // 
             // kQuery
             // 

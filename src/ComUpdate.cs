@@ -578,7 +578,7 @@ namespace RenmeTo
             this.editFind.Name = "editFind";
             this.editFind.Size = new System.Drawing.Size(155, 62);
             this.editFind.TabIndex = 0;
-            this.editFind.Tag = "CURLY_BRACE";
+            this.editFind.Tag = "c:Find";
             // 
             // kryptonPanel2
             // 
@@ -637,7 +637,7 @@ namespace RenmeTo
             this.editUpdate.Name = "editUpdate";
             this.editUpdate.Size = new System.Drawing.Size(156, 62);
             this.editUpdate.TabIndex = 1;
-            this.editUpdate.Tag = "CURLY_BRACE";
+            this.editUpdate.Tag = "c:Update";
             // 
             // kryptonPanel1
             // 
@@ -667,7 +667,7 @@ namespace RenmeTo
             this.kUpsert.Name = "kUpsert";
             this.kUpsert.Size = new System.Drawing.Size(63, 20);
             this.kUpsert.TabIndex = 0;
-            this.kUpsert.Tag = "To CHECK";
+            this.kUpsert.Tag = "c:Upsert";
             this.kUpsert.Values.Text = "Upsert";
             // 
             // kSafeMode
@@ -678,7 +678,7 @@ namespace RenmeTo
             this.kSafeMode.Name = "kSafeMode";
             this.kSafeMode.Size = new System.Drawing.Size(70, 20);
             this.kSafeMode.TabIndex = 0;
-            this.kSafeMode.Tag = "REQUIRED_FOR_UPDATE";
+            this.kSafeMode.Tag = "c:SafeMode";
             this.kSafeMode.Values.Text = "Safe Mode";
             // 
             // kUpdateAll
@@ -731,7 +731,7 @@ namespace RenmeTo
             this.kLastError.Name = "kLastError";
             this.kLastError.Size = new System.Drawing.Size(101, 20);
             this.kLastError.TabIndex = 3;
-            this.kLastError.Tag = "LAST_ERR_RESPONSE";
+            this.kLastError.Tag = "c:LastError";
             this.kLastError.Values.Text = "Last Error (Auto)";
             // 
             // kryptonLabel1
@@ -750,7 +750,7 @@ namespace RenmeTo
             this.kUpdatedDocs.Name = "kUpdatedDocs";
             this.kUpdatedDocs.Size = new System.Drawing.Size(131, 20);
             this.kUpdatedDocs.TabIndex = 1;
-            this.kUpdatedDocs.Tag = "FETCH_ALL_UPDATED_DOCS";
+            this.kUpdatedDocs.Tag = "c:UpdatedDocs";
             this.kUpdatedDocs.Values.Text = "Updated Documents";
             // 
             // ctxHelp

@@ -13,7 +13,7 @@ using MongoDB.Bson;
 using RenmeTo;
 using Xunit;
 
-// The document views (J6, J8, J16, J18, J22-J25, J28, J32, J33, J41-J43, J46) as WinTemp opens them, against the in-memory server.
+// The document views (J6, J8, J16, J18, J22-J25, J28, J29, J32, J33, J41-J43, J46) as WinTemp opens them, against the in-memory server.
 public partial class ViewsTests : IDisposable
 {
 	static readonly MConnection Conn = new MConnection(DBServer.Mongo, "views", "views", 27300);
@@ -180,6 +180,22 @@ public partial class ViewsTests : IDisposable
 		Click(r, "kRemove_Click");
 		Assert.Equal(2, Tree(r).Nodes.Count);
 		Assert.Equal(4, Find("{}").Length);
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J29_UpdateViewSavedAndOpened()
+	{
+		var file = Path.Combine(Path.GetTempPath(), _db + "-u.mvue");
+		var u = Open(new ComUpdate(), _db, "c");
+		((ComEditorWhale)F(u, "editUpdate")).Text = "{ $set : { b : 1 } }";
+		((KryptonCheckBox)F(u, "kUpsert")).Checked = true;
+		u.SaveTo(file);
+		var u2 = Open(new ComUpdate(), _db, "c");
+		Assert.True(u2.LoadFrom(file));
+		File.Delete(file);
+		Assert.Equal("{ $set : { b : 1 } }", ((ComEditorWhale)F(u2, "editUpdate")).Text);
+		Assert.True(((KryptonCheckBox)F(u2, "kUpsert")).Checked);
 		Assert.Empty(_errors);
 	}
 
