@@ -36,11 +36,12 @@ namespace RenmeTo
 
 		/// <summary>
 		/// Returns one column of every row as strings, for example the name column of a table
-		/// listing.
+		/// listing; none when Query has already shown its error and returned null.
 		/// </summary>
 		protected List<string> GetColumn(System.Data.DataTable table, int column)
 		{
 			List<string> tables = new List<string>();
+			if (table == null) return (tables);
 			foreach (System.Data.DataRow row in table.Rows)
 				tables.Add(row[column].ToString());
 			return (tables);

@@ -599,7 +599,6 @@ namespace RenmeTo
             // 
             // kbSave
             // 
-            this.kbSave.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.kbSave.Location = new System.Drawing.Point(462, 290);
             this.kbSave.Name = "kbSave";
             this.kbSave.Size = new System.Drawing.Size(92, 31);
@@ -945,10 +944,8 @@ namespace RenmeTo
         {
             if( !ValidateFields() )
             {
-                // kbSave has DialogResult OK set in the designer, so clicking it would close the
-                // form. Resetting the result to None keeps the dialog open and lets the user
-                // correct the fields.
-                this.DialogResult = DialogResult.None;
+                // kbSave sets no DialogResult of its own (Mono closes a modal form as soon as a
+                // button sets one), so the dialog stays open and the user can correct the fields.
                 return;
             }
             else

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using MongoDB.Bson;
@@ -93,6 +94,54 @@ public class ImportTests
 			"CREATE TABLE import_rows (id INT, name VARCHAR(20), price NUMERIC(10,2), ratio DOUBLE PRECISION, born DATE, seen TIMESTAMP, note VARCHAR(20))");
 		Import(Src(DBServer.Postgre, 5432), "frompg");
 		Import(Src(DBServer.NPostgre, 5432), "fromnpg");
+	}
+
+	[Fact]
+	public void J17_WrongPasswordShowsErrorAndImportStays()
+	{
+		int errors = 0;
+		using (var closer = new Timer { Interval = 30 })
+		using (var win = new WinImportDB(DBServer.MySql))
+		{
+			closer.Tick += (s, e) => { foreach (var f in Application.OpenForms.OfType<WinMessage>().ToArray()) { errors++; f.Close(); } };
+			closer.Start();
+			win.Show();
+			foreach (var bad in new[] { Src(DBServer.MySql, 3306), Src(DBServer.Postgre, 5432) })
+			{
+				bad.Password = "wrong";
+				typeof(WinImportDB).GetField("_srcConn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(win, bad);
+				typeof(WinImportDB).GetMethod("LoadDatabases", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(win, null);
+				Assert.Empty(MDatabase.Create(bad).GetTables("renmeto_test"));
+			}
+			Assert.Equal(4, errors);
+			Assert.True(win.Visible);
+		}
+	}
+
+	[Fact]
+	public void J3_BadPortWarnsAndKeepsWhatWasTyped()
+	{
+		using (var dlg = new WinConnect { DBType = DBServer.Mongo })
+		using (var timer = new Timer { Interval = 50 })
+		{
+			int step = 0, warnings = 0; bool kept = false;
+			Func<string, Control> c = name => dlg.Controls.Find(name, true)[0];
+			timer.Tick += (s, e) =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != dlg && f.Modal && f.Visible);
+				if (box != null) { warnings++; box.Close(); return; }
+				if (step == 0) { c("txtName").Text = "local"; c("txtServer").Text = "localhost"; c("txtPort").Text = "27x17"; }
+				else if (step == 1) { kept = dlg.Visible && c("txtName").Text == "local" && c("txtPort").Text == "27x17"; c("txtPort").Text = "27017"; }
+				else { dlg.Close(); return; }
+				step++;
+				dlg.BeginInvoke((Action)(() => ((Button)c("kbSave")).PerformClick()));
+			};
+			timer.Start();
+			Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+			Assert.True(kept);
+			Assert.Equal(1, warnings);
+			Assert.Equal(27017, dlg.Connection.Port);
+		}
 	}
 
 	[Fact]

@@ -206,6 +206,14 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
+        public void UnclosedRegexEndsInError()
+        {
+            // The find and update boxes parse their text here; this one ends inside a /regex.
+            var parse = System.Threading.Tasks.Task.Run(() => Assert.ThrowsAny<Exception>(() => MJavaScript.ParseJsonDocument("{\"name\": /da")));
+            Assert.True(parse.Wait(10000), "parsing hangs");
+        }
+
+        [Fact]
         public void JsonAndJavaScript()
         {
             string err;
