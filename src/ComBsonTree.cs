@@ -912,6 +912,12 @@ namespace RenmeTo {
                 this.RestoreValue(this._selNode, 1);
                 return;
             }
+            // Blank input is accepted with bson left null: the old value is kept and shown again,
+            // and nothing is written.
+            if(bson == null) {
+                this.RestoreValue(this._selNode, 1);
+                return;
+            }
 
             try {
                 // The current value is kept so the in-memory data can be rolled back if the write

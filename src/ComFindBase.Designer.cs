@@ -169,7 +169,7 @@ namespace RenmeTo {
             this.tree.BsonDocuments = null;
             this.tree.EditSource = null;
             this.tree.Font = new System.Drawing.Font("Verdana", 9.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.tree.InlineEdit = true;
+            this.tree.InlineEdit = false;
             this.tree.JsonHints = false;
             this.tree.Location = new System.Drawing.Point(16, 201);
             this.tree.LongRunning = false;

@@ -11,7 +11,7 @@ namespace RenmeTo
 	{
 		public ComTextExp2 tFind = new ComTextExp2 { ExpectJson = true };
 		KryptonTextBox _where = new KryptonTextBox(), _fields = new KryptonTextBox(), _sort = new KryptonTextBox();
-		NumericUpDown _skip = new NumericUpDown { Maximum = int.MaxValue }, _limit = new NumericUpDown { Maximum = int.MaxValue };
+		ComNumericUpDown _skip = new ComNumericUpDown { Maximum = int.MaxValue }, _limit = new ComNumericUpDown { Maximum = int.MaxValue };
 		KryptonCheckBox _use = new KryptonCheckBox { Text = "Limit" };
 
 		public event EventHandler FindRequested, CountRequested, RemoveRequested;

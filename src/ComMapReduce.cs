@@ -29,7 +29,7 @@ namespace RenmeTo
         private KryptonLabel kryptonLabel1;
         private ComTextExp2 filterQuery;
         private KryptonLabel kQuery;
-        private System.Windows.Forms.NumericUpDown filterLimit;
+        private ComNumericUpDown filterLimit;
         private KryptonLabel kryptonLabel3;
         private ComTextExp2 filterSort;
         private KryptonLabel kryptonLabel2;
@@ -132,7 +132,7 @@ namespace RenmeTo
             this.tColName = new System.Windows.Forms.TextBox();
             this.kryptonLabel5 = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
             this.chkLimit = new System.Windows.Forms.CheckBox();
-            this.filterLimit = new System.Windows.Forms.NumericUpDown();
+            this.filterLimit = new ComNumericUpDown();
             this.kryptonLabel3 = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
             this.filterSort = new RenmeTo.ComTextExp2();
             this.kryptonLabel2 = new ComponentFactory.Krypton.Toolkit.KryptonLabel();

@@ -644,8 +644,9 @@ namespace RenmeTo
                         matchingChild.Expand();
                 }
                 MTreeNode matchingChild2 = matchingChild.GetMatchingChild(MongoTreeItem.Collection, collName);
+                // A name the folder hides (GridFS .files/.chunks) has no node: nothing is selected.
                 this.tree.SelectedNode = matchingChild2;
-                matchingChild2.EnsureVisible();
+                matchingChild2?.EnsureVisible();
             }
             catch (Exception ex)
             {

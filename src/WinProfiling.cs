@@ -8,7 +8,7 @@ namespace RenmeTo
 	public class WinProfiling : WinDialog
 	{
 		KryptonComboBox _level = new KryptonComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
-		NumericUpDown _slow = new NumericUpDown { Maximum = int.MaxValue };
+		ComNumericUpDown _slow = new ComNumericUpDown { Maximum = int.MaxValue };
 
 		public WinProfiling() : base("Profiling")
 		{

@@ -34,6 +34,9 @@ public partial class ViewsTests
 		var a = t.Nodes[0].Nodes.Cast<TreeListNode>().First(n => "a".Equals(n.GetValue(0)));
 		Edit(t, a, 1, "41");
 		Assert.Single(Find("{a:41}"));
+		Edit(t, a, 1, ""); // a blank value keeps the old one
+		Assert.Single(Find("{a:41}"));
+		Assert.Equal("41", a.GetValue(1));
 		tree.SelectedNode = a;
 		Click(tree, "kCopy_Click");
 		Assert.Equal("41", Clipboard.GetText());

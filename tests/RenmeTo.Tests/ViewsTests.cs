@@ -111,6 +111,7 @@ public partial class ViewsTests : IDisposable
 
 		// J25: Insert Child Key on the first document, Copy as JSON.
 		var tree = (ComBsonTree)F(v, "tree");
+		Assert.False(tree.InlineEdit); // the View is read-only
 		tree.InlineEdit = true;
 		tree.EditSource = v;
 		tree.SelectedNode = Tree(v).Nodes[0];
