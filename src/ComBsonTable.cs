@@ -543,6 +543,14 @@ namespace RenmeTo
 				BsonValue outVal = null;
 				if (mVal.AcceptsValue(sAttempted, out outVal))
 				{
+					// Blank input is accepted with outVal null: the edit is cancelled and the old
+					// value stays.
+					if (outVal == null)
+					{
+						e.ThrowException = false;
+						kTable.CancelEdit();
+						return;
+					}
 					// Read in CellValueChanged in place of the converted cell value.
 					_dataErrorValue = sAttempted;
 					///Acceptable changes for UI :(

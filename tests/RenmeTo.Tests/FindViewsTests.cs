@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -42,6 +43,22 @@ public partial class ViewsTests
 		Assert.Equal("41", Clipboard.GetText());
 		Edit(t, a, 0, "b");
 		Assert.Single(Find("{b:41}"));
+		Assert.Empty(_errors);
+	}
+
+	[Fact]
+	public void J35_TableEditsInPlace()
+	{
+		var v = Open(new ComFinder2Bson(), _db, "c");
+		Click(v, "comLimits1_FindRequested");
+		Assert.True(Pump(() => Tree(v).Nodes.Count == 6));
+		((ComBsonTable)F(v, "table2")).WakeUpNow(); // the Table tab shown
+		var g = (DataGridView)F(F(v, "table2"), "kTable");
+		Action<string> edit = text => { g.CurrentCell = g.Rows[0].Cells["a"]; g.BeginEdit(true); g.EditingControl.Text = text; g.EndEdit(); };
+		edit(""); // a blank value keeps the old one
+		Assert.Single(Find("{a:1}"));
+		edit("42");
+		Assert.Single(Find("{a:42}"));
 		Assert.Empty(_errors);
 	}
 
