@@ -333,10 +333,10 @@ namespace RenmeTo
 		                tickFormat: isPrimary? (function(y) {{ return MyAxisFormatter(y, 'LEFT'); }}) : (function(y) {{ return MyAxisFormatter(y, 'RIGHT'); }}),
 	                }} );
 		                
-	                axis.setAttribute('_is_primary', isPrimary);
+	                axis._is_primary = isPrimary;
 	                axis.render();
 	                var series = {{}};
-	                var color = ( isPrimary? colors.primary : colors.secondary).color();
+	                var color = seriesObj.hasOwnProperty('color')? seriesObj.color : ( isPrimary? colors.primary : colors.secondary).color();
 
 	                series.color = color;
 	                series.data  = seriesObj.hasOwnProperty('data')? seriesObj.data : [];
