@@ -591,6 +591,7 @@ namespace RenmeTo
 					if (!mVal.AcceptsValue(sAttempted, out outVal))
 					{
 						new WinMessage("String value was not valid for Bson Type: " + bVal.BsonType.ToString()).ShowDialog(this);
+						_editing = false;
 						kTable.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = _origEditValue;
 					}
 					else
@@ -605,6 +606,7 @@ namespace RenmeTo
 						if (EditError != null)
 						{
 							new WinMessage("Save Failed: ", EditError).ShowDialog(this);
+							_editing = false;
 							// On a failed save the cell returns to its old value, and _data keeps
 							// the old BsonValue.
 							kTable.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = _origEditValue;
