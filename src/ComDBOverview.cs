@@ -346,7 +346,7 @@ namespace RenmeTo {
         #region Properties
         public override string Database {
             get { return _db; }
-            set { _db = value; Refresh(); RenderGui(); }
+            set { _db = value; Refresh(); gridInfo.Nodes.Clear(); RenderGui(); }
         }
         #endregion
 
@@ -490,6 +490,7 @@ namespace RenmeTo {
                 if (value.AsDouble == -1) return -1;
                 res = ((double)value.AsDouble * 100) / sum;
             }
+            if (Double.IsNaN(res)) return 0;
             return Convert.ToInt32(Math.Round(res));
         }
 
@@ -554,6 +555,7 @@ namespace RenmeTo {
         /// </summary>
         private void gridInfo_GetCustomSummaryValue(object sender, DevExpress.XtraTreeList.GetCustomSummaryValueEventArgs e) {
             if (!e.IsSummaryFooter) return;
+            if (e.Column.FieldName.Equals(colName.FieldName)) return;
             if (e.Column.FieldName.Equals(colAvgObj.FieldName) || e.Column.FieldName.Equals(colPadding.FieldName))
                 e.CustomValue = _avg == null ? "" : String.Format("{0:n2}", _avg[e.Column.FieldName]);
             else
