@@ -83,8 +83,8 @@ namespace RenmeTo
         {
             // Min, max and size are all pinned so layout cannot stretch the icon.
             this.MinimumSize = this.MaximumSize = this.Size = new System.Drawing.Size(25, 25);
-            //Test excep
-            Error = new Exception("This test has resulted in an error, see the log file for details");
+            //Start with no error
+            Error = null;
         }
 
         #region Properties
