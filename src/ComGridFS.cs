@@ -509,7 +509,7 @@ namespace RenmeTo
 				_lastPath = dlg.SelectedPath;
 
 				DirectoryInfo options = new DirectoryInfo(dlg.SelectedPath);
-				int fileCount = options.GetFiles("*.*", SearchOption.TopDirectoryOnly).Length;
+				int fileCount = options.GetFiles("*.*", SearchOption.AllDirectories).Length;
 
 				if (fileCount <= 0) {
 					KryptonMessageBox.Show("The folder is empty.");
