@@ -417,6 +417,7 @@ namespace RenmeTo
             // catch below reports it.
             foreach (ControlNode cnode in sModel.Nodes)
             {
+               combined = new BsonDocument();
                // The box position and size go under "node", and the hosted control's State is
                // combined in after it.
                combined["node"] = new BsonDocument { { "x",     cnode.PinPoint.X         },
