@@ -528,13 +528,14 @@ void Job(object index)
     while (true)
     {
         interval = TimeSpan.FromSeconds(0.0);
-        // The wait is made of 1 ms sleeps and reads _interval again on each pass, so a new
-        // interval chosen in the combo box applies to the next wait. Five seconds takes about 5000
-        // iterations.
+        DateTime waitStart = DateTime.Now;
+        // The wait sleeps for the time still remaining, measured by the clock, and reads _interval
+        // again on each pass, so a new interval chosen in the combo box applies to the next wait.
         while (interval.TotalSeconds < _interval.TotalSeconds)
         {
-            Thread.Sleep(soTinyWait);
-            interval = interval.Add(soTinyWait);
+            TimeSpan remaining = _interval.Subtract(interval);
+            Thread.Sleep(remaining > soTinyWait ? remaining : soTinyWait);
+            interval = DateTime.Now.Subtract(waitStart);
         }
 
         BsonDocument doc;
