@@ -693,7 +693,7 @@ namespace RenmeTo
 
             // Column 9 is the "query" button and column 10 the "Kill" button, by their position in
             // gridOps.Columns; reordering those columns means changing these indexes.
-            if (e.ColumnIndex == 9)
+            if (e.ColumnIndex == 9 && bdoc.Contains("query"))
             {
                 // View query
                 DialogResult dr = ComponentFactory.Krypton.Toolkit.KryptonMessageBox.Show(
