@@ -91,8 +91,7 @@ namespace RenmeTo
             if (ExtErrorIcon != null)
                 ExtErrorIcon.Errors = null;
 
-            if (ShowIntErrorIcon == false)
-                intError.Errors = null;
+            intError.Errors = null;
 
             // Empty or whitespace-only text skips validation and shows an empty box with no error.
             if (tmp.Length > 0)
