@@ -419,8 +419,10 @@ namespace RenmeTo
             win.Database = this.Database;
             win.Username = username;
             win.ReadOnly = isReadOnly;
-            // The result is not used, so the list is not reloaded after an edit.
+            // The list is reloaded after a confirmed edit.
             DialogResult result = win.ShowDialog(this);
+            if (result == DialogResult.OK)
+                LoadUsers();
             win.Dispose();
 
             return;
