@@ -182,7 +182,7 @@ namespace RenmeTo
                     }
 
                     // Final failure attempt
-                    if (!selected)
+                    if (!selected && index < cob.Items.Count)
                         cob.SelectedIndex = index;
                 }
 
