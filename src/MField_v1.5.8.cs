@@ -92,15 +92,16 @@ namespace RenmeTo
             else if (val is uint)
             {
                 int _int;
-                // Values above int.MaxValue fail the parse and are stored as 0, e.g. 3000000000
-                // becomes 0.
-                doc[dbname] = BsonValue.Create(int.TryParse(val.ToString(), out _int) ? _int : 0);
+                // Values above int.MaxValue are stored as a 64-bit long, e.g. 3000000000 exactly.
+                doc[dbname] = int.TryParse(val.ToString(), out _int) ? BsonValue.Create(_int) : BsonValue.Create(Convert.ToInt64(val));
             }
             else if (val is ulong)
             {
                 long _long;
-                // Values above long.MaxValue fail the parse and are stored as 0.
-                doc[dbname] = BsonValue.Create(long.TryParse(val.ToString(), out _long) ? _long : 0);
+                // Values above long.MaxValue have no exact BSON integer form and stop the row.
+                if (!long.TryParse(val.ToString(), out _long))
+                    throw new Exception(String.Format("Value out of range {0}: {1}.{2}", val, Table, Name));
+                doc[dbname] = BsonValue.Create(_long);
             }
             // DateTime
             else if (val is System.DateTime)
