@@ -87,7 +87,7 @@ namespace RenmeTo
                 var options = new MongoGridFSCreateOptions();
                 // The content type is taken from the local file's extension, not from mongoName.
                 options.ContentType = MUtil.IO.GetMimeType(MUtil.IO.GetExtension(filepath));
-                using (var stream = new FileStream(filepath, FileMode.Open))
+                using (var stream = new FileStream(filepath, FileMode.Open, FileAccess.Read))
                 {
                     fs.Upload(stream, mongoName, options);   
                 }
