@@ -69,7 +69,7 @@ namespace RenmeTo
 		public bool IsEqual(MKeyValue another)
 		{
 			if (another == null) return false;
-			if (this.Key == another.Key && this.Tag == another.Tag && this.Value == another.Value)
+			if (this.Key == another.Key && object.Equals(this.Tag, another.Tag) && object.Equals(this.Value, another.Value))
 				return true;
 			return false;
 		}
