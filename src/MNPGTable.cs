@@ -72,6 +72,7 @@ namespace RenmeTo
                 this.Fields = new List<MField>();
             else
                 this.Fields.Clear();
+            if (dt == null) return;
 
 
             foreach (DataRow r in dt.Rows)

@@ -30,6 +30,7 @@ namespace RenmeTo
             // Create Each Field
             if (Fields == null) Fields = new List<MField>();
             else Fields.Clear();
+            if (dset == null) return;
             foreach (DataRow row in dset.Rows)
             {
                 string yes = row[2].ToString();
