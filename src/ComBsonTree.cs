@@ -870,6 +870,10 @@ namespace RenmeTo {
                 if(this.tree.ActiveEditor.Text.IndexOf(".") >= 0)
                     throw new Exception("New key name cannot contain $ characters");
 
+                // Checked before the update, as $rename would overwrite an existing key.
+                if(parent.Data.AsBsonDocument.Contains(this.tree.ActiveEditor.Text))
+                    throw new Exception("Element '" + this.tree.ActiveEditor.Text + "' already exists in document");
+
                 #region rename the key without working with the cursor; this reduces roundtrips
 
                 // The rename works on dotted paths. Example: crumbs "a","b" and new name "c" give
