@@ -105,7 +105,11 @@ namespace RenmeTo
                         // fields in little-endian order.
                         if (Properties.Settings.Default.Views_Binary2Guid && (bsonBinaryData.SubType == BsonBinarySubType.UuidStandard) && (asByteArray.Length == 0x10))
                         {
-                            return string.Format("{0}", new Guid(asByteArray).ToString());
+                            byte[] guidBytes = (byte[]) asByteArray.Clone();
+                            Array.Reverse(guidBytes, 0, 4);
+                            Array.Reverse(guidBytes, 4, 2);
+                            Array.Reverse(guidBytes, 6, 2);
+                            return string.Format("{0}", new Guid(guidBytes).ToString());
                         }
                         // Up to 40 bytes are shown in full, as in "4 byte{01-02-03-04}"; the
                         // doubled braces are literal braces in the format string.
@@ -571,7 +575,7 @@ namespace RenmeTo
 
             public static string WinFilePath(string filepath, string validchar)
             {
-                filepath = CleanPath(filepath);
+                filepath = CleanPath(filepath).Replace('/', '\\');
                 filepath = filepath.Replace(@":\", ":!/").Replace(@"\\", "!!");
                 string[] strArray = filepath.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < strArray.Length; i++)
@@ -585,7 +589,7 @@ namespace RenmeTo
 
             public static void CreateFolders(string filepath)
             {
-                filepath = CleanPath(filepath);
+                filepath = CleanPath(filepath).Replace('/', '\\');
                 filepath = filepath.Replace(@":\", ":!/").Replace(@"\\", "!!");
                 string[] strArray = filepath.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < (strArray.Length - 1); i++)
