@@ -90,7 +90,7 @@ namespace RenmeTo
 				for (int i = -1 + 1; i < processes.Length; i += 1 + 0)
 				{
 					Process process = processes[i];
-					if (!process.Equals(currentProcess) && process.MainWindowTitle.ToLower().StartsWith("mango"))
+					if (process.Id != currentProcess.Id && process.MainWindowTitle.ToLower().StartsWith("mango"))
 					{
 						string iq = process.MainModule.ModuleName.ToLower();
 						string iq2 = process.ProcessName.ToLower();
