@@ -308,6 +308,7 @@ namespace RenmeTo
                 catch (Exception ex)
                 {
                         new WinMessage(MWords.ERROR_LOGIN_EDIT, ex).ShowDialog(this);
+                        return;
                 }
             }
 
@@ -347,14 +348,15 @@ namespace RenmeTo
                 catch (Exception ex)
                 {
                     new WinMessage(MWords.ERROR_LOGIN_UPDATE, ex).ShowDialog(this);
+                    return;
                 }
             }
 
             // End
             DialogResult = DialogResult.OK;
 
-            // This is also reached after an error dialog, so the form closes with OK in that case
-            // too.
+            // This is not reached after an error dialog, so the form closes with OK only on
+            // success.
             Close();
         }
         public string Database
