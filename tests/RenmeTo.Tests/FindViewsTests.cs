@@ -41,6 +41,9 @@ public partial class ViewsTests
 		tree.SelectedNode = a;
 		Click(tree, "kCopy_Click");
 		Assert.Equal("41", Clipboard.GetText());
+		Edit(t, a, 0, "g"); // onto an existing key: refused, nothing written
+		Assert.Single(Find("{a:41}"));
+		Assert.Single(_errors); _errors.Clear();
 		Edit(t, a, 0, "b");
 		Assert.Single(Find("{b:41}"));
 		Assert.Empty(_errors);
@@ -60,6 +63,12 @@ public partial class ViewsTests
 		edit("42");
 		Assert.Single(Find("{a:42}"));
 		Assert.Empty(_errors);
+		using (var m = new MMongo(Conn).Open())
+			m.Collections.Remove(_db, "c", new BsonDocument("a", 42), true);
+		edit("43"); // the save fails once, and the old value is shown again
+		Assert.Single(_errors);
+		Assert.Equal("42", g.Rows[0].Cells["a"].Value.ToString());
+		_errors.Clear();
 	}
 
 	[Fact]

@@ -85,6 +85,18 @@ public class ImportTests
 		Make(new MySqlConnection("Server=127.0.0.1;Uid=renmeto;Pwd=renmeto;Database=renmeto_test"),
 			"CREATE TABLE import_rows (id INT, name VARCHAR(20), price DECIMAL(10,2), ratio DOUBLE, born DATE, seen DATETIME, note VARCHAR(20) NULL)");
 		Import(Src(DBServer.MySql, 3306), "frommysql");
+		using (var c = new MySqlConnection("Server=127.0.0.1;Uid=renmeto;Pwd=renmeto;Database=renmeto_test"))
+		{
+			c.Open();
+			new MySqlCommand("DROP TABLE IF EXISTS big_rows; CREATE TABLE big_rows (n INT UNSIGNED); INSERT INTO big_rows VALUES (3000000000)", c).ExecuteNonQuery();
+		}
+		MTable t = MDatabase.Create(Src(DBServer.MySql, 3306)).GetTableObj("renmeto_test").Single(x => x.Name == "big_rows");
+		t.LoadFields();
+		t.Checked = true;
+		t.Fields.ForEach(f => f.Checked = true);
+		t.ImportTo(Mongo, "bigmysql");
+		using (var m = new MMongo(Mongo).Open())
+			Assert.Equal(3000000000L, m.Collections.Fetch("bigmysql", "big_rows", new QueryDocument()).Single()["n"].AsInt64);
 	}
 
 	[Fact]

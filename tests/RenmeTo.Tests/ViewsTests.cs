@@ -231,6 +231,7 @@ public partial class ViewsTests : IDisposable
 		Click(v, "bPassword_Click");
 		using (var m = new MMongo(Conn).Open())
 			Assert.False(m.Users.GetUsers(_db).Single()["readOnly"].AsBoolean);
+		Assert.Equal("False", list.Items[0].SubItems[1].Text);
 
 		_answer = f => { if (f.GetType().Name != "MessageBoxForm") return false; f.DialogResult = DialogResult.Yes; return true; };
 		list.Items[0].Selected = true;
