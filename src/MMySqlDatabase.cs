@@ -53,7 +53,7 @@ namespace RenmeTo
         {
             // Get Tables
             string query = "SHOW DATABASES;";
-            DataTable dset = (DataTable)Query("information_schema", query);
+            DataTable dset = Query("information_schema", query);
             // Column 0 is the only column SHOW DATABASES returns.
             List<string> dbs = base.GetColumn(dset, 0);
             
@@ -72,7 +72,7 @@ namespace RenmeTo
                 (db ?? "").Replace("\\", "\\\\").Replace("'", "''"));
             // Backslashes are doubled before quotes, as MySQL treats backslash as an escape inside
             // string literals.
-            DataTable dset = (DataTable)Query("information_schema", query);
+            DataTable dset = Query("information_schema", query);
             return base.GetColumn(dset, 0).ToArray();
         }
 

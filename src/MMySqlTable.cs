@@ -25,7 +25,7 @@ namespace RenmeTo
                 "Select column_name, data_type, is_nullable, column_default from information_schema.columns where table_name = '{0}' and table_schema = '{1}'",
                 Escape(Name), Escape(Database));
             MDatabase db = MDatabase.Create(this.Connection);
-            DataTable dset = (DataTable)db.Query("information_schema", query);
+            DataTable dset = db.Query("information_schema", query);
 
             // Create Each Field
             if (Fields == null) Fields = new List<MField>();

@@ -51,7 +51,7 @@ namespace RenmeTo
             string query = "select datname from pg_database";
             // PostgreSQL needs a database to connect to, so the first configured one is used, or
             // null if none is set.
-            DataTable dset = (DataTable)Query((_conn.Databases != null && _conn.Databases.Length > 0) ? _conn.Databases[0] : null, query);
+            DataTable dset = Query((_conn.Databases != null && _conn.Databases.Length > 0) ? _conn.Databases[0] : null, query);
 
             List<string> dbs = base.GetColumn(dset, 0);
             return dbs.ToArray();
@@ -62,7 +62,7 @@ namespace RenmeTo
         {
             // Query
             string query = "SELECT table_name from information_schema.tables WHERE table_schema = 'public' and table_type = 'BASE TABLE';";
-            DataTable dset = (DataTable)Query(db, query);
+            DataTable dset = Query(db, query);
             return base.GetColumn(dset, 0).ToArray();
         }
 

@@ -25,7 +25,7 @@ namespace RenmeTo
                 "select column_name, data_type, is_nullable, column_default from information_schema.columns where table_name = '{0}' and table_schema = '{1}'",
                 Escape(Name), "public"); // the schema GetTables lists (the database is not a schema)
             MDatabase db = MDatabase.Create(this.Connection);
-            DataTable dset = (DataTable)db.Query(Database, query);
+            DataTable dset = db.Query(Database, query);
 
             // Create Each Field
             if (Fields == null) Fields = new List<MField>();
