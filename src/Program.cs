@@ -71,7 +71,7 @@ namespace RenmeTo
 				// Any startup or run-time exception ends here: it is logged with its stack trace
 				// and shown in a dialog.
 				MLog.Write.Info("Mango failed." + Environment.NewLine + ex.Message + Environment.NewLine + ex.StackTrace);
-				DialogResult iq = new WinMessage("Mango failed", ex).ShowDialog();
+				new WinMessage("Mango failed", ex).ShowDialog();
 			}
 		}
 
@@ -82,84 +82,83 @@ namespace RenmeTo
 		/// </summary>
 		private static int CountApps()
 		{
-			int num = -1 + 1;
+			int count = 0;
 			try
 			{
 				Process currentProcess = Process.GetCurrentProcess();
 				Process[] processes = Process.GetProcesses();
-				for (int i = -1 + 1; i < processes.Length; i += 1 + 0)
+				for (int i = 0; i < processes.Length; i += 1)
 				{
 					Process process = processes[i];
 					if (process.Id != currentProcess.Id && process.MainWindowTitle.ToLower().StartsWith("mango"))
 					{
-						string iq = process.MainModule.ModuleName.ToLower();
-						string iq2 = process.ProcessName.ToLower();
-						string iq3 = process.MainModule.FileName.ToLower();
+						string moduleName = process.MainModule.ModuleName.ToLower();
+						string processName = process.ProcessName.ToLower();
+						string fileName = process.MainModule.FileName.ToLower();
 						
-						if (!iq.Contains("mango"))
+						if (!moduleName.Contains("mango"))
 						{
-							if (!iq2.Contains("mango"))
+							if (!processName.Contains("mango"))
 							{
-								if (!iq3.Contains("mango"))
+								if (!fileName.Contains("mango"))
 								{
 									continue;
 								}
 							}
 						}
-						num += 1 + 0;
+						count += 1;
 					}
 				}
 			}
 			catch (Exception)
 			{
 			}
-			return num;
+			return count;
 		}
 
 		public void UseSettings()
 		{
 			try
 			{
-				var iq = new KryptonManager();
+				var manager = new KryptonManager();
 				int app_Skin = Properties.Settings.Default.App_Skin;
 				switch (app_Skin)
 				{
 				// Any unknown skin number falls back to Office 2007 Blue.
 				default:
-					iq.GlobalPalette = KryptonManager.PaletteOffice2007Blue;
+					manager.GlobalPalette = KryptonManager.PaletteOffice2007Blue;
 					break;
 				
 				case 0:
-					iq.GlobalPalette =  KryptonManager.PaletteOffice2010Blue;
+					manager.GlobalPalette =  KryptonManager.PaletteOffice2010Blue;
 					break;
 				
 				case 1:
-					iq.GlobalPalette =  KryptonManager.PaletteOffice2007Silver;
+					manager.GlobalPalette =  KryptonManager.PaletteOffice2007Silver;
 					break;
 				
 				case 2:
-					iq.GlobalPalette = KryptonManager.PaletteOffice2010Silver;
+					manager.GlobalPalette = KryptonManager.PaletteOffice2010Silver;
 					break;
 				}
 			}
 			catch (Exception ex)
 			{
-				DialogResult iq = new WinMessage("Failed to apply user skin, done.", ex).ShowDialog();
+				new WinMessage("Failed to apply user skin, done.", ex).ShowDialog();
 			}
 		}
 
         private static void CopyFile(string dllName)
         {
-            string text = "\\Ext";
-            FileInfo fileInfo = new FileInfo(Assembly.GetExecutingAssembly().Location);
-            DirectoryInfo directory = fileInfo.Directory;
+            string extFolder = "\\Ext";
+            DirectoryInfo directory = new FileInfo(Assembly.GetExecutingAssembly().Location).Directory;
             // Copies dllName from the Ext subfolder beside the executable into the executable's
             // folder, only when it is not already there.
-            FileInfo fileInfo2 = new FileInfo(directory.FullName + text + "\\" + dllName);
-            FileInfo fileInfo3 = new FileInfo(directory.FullName + "\\" + dllName);
-            if (!fileInfo3.Exists)
+            FileInfo source = new FileInfo(directory.FullName + extFolder + "\\" + dllName);
+            FileInfo target = new FileInfo(directory.FullName + "\\" + dllName);
+            if (!target.Exists)
             {
-                FileInfo iq = fileInfo2.CopyTo(fileInfo3.FullName);
+                source.CopyTo(target.FullName);
             }
         }
 	}
