@@ -120,13 +120,13 @@ namespace RenmeTo
             MKeyValue value = new MKeyValue("", null);
 			// Crumb 0 label: "Nothing" when null, "Document" when the array is empty, otherwise
 			// "Collection (n)", e.g. "Collection (3)"; a non-empty MainText replaces all three.
-			if (!((_bsonDocs == null ? 1 : 0) == 0))
+			if (_bsonDocs == null)
             {
                 value.Key = "Nothing";
             }
 			else
 			{
-            	if (!((_bsonDocs.Length == -1 + 1 ? 1 : 0) == 0))
+            	if (_bsonDocs.Length == 0)
 				{
                 	value.Key = "Document";
 				}
@@ -142,39 +142,29 @@ namespace RenmeTo
 			list.Add(value);
 			if (!string.IsNullOrEmpty(Trail))
             {
-				string[] z = Trail.Split(new string[]{" :: "}, StringSplitOptions.None);
- 				foreach(string d in z)
-                    list.Add(new MKeyValue(d, null));
+				string[] parts = Trail.Split(new string[]{" :: "}, StringSplitOptions.None);
+ 				foreach(string part in parts)
+                    list.Add(new MKeyValue(part, null));
             }
             comCrumbNav1.Crumbs = list.ToArray();
             if (Renderer2 != null)
             {
                 // Only the root crumb, so Renderer2 shows the whole set unchanged.
-                if (!((list.Count == 1 ? 1 : 0) == 0))
+                if (list.Count == 1)
                 {
                     Renderer2.BsonDocuments = _bsonDocs;
                     return;
                 }
 
-                List<string> list2 = new List<string>();
-                List<string> synthetic_0 = list2;
-                string iq = Trail;
-                string[] array = new string[]
-                {
-                    " :: "
-                };
-                synthetic_0.AddRange(iq.Split(array, StringSplitOptions.None));
+                List<string> path = new List<string>(Trail.Split(new string[] { " :: " }, StringSplitOptions.None));
                 // The first trail part must be a decimal index into _bsonDocs; the rest is the
                 // path inside that document. Trail "2 :: address :: geo" picks _bsonDocs[2] with
                 // path "address :: geo".
-                string text = list2[0];
-                list2.RemoveAt(0);
-                BsonValue subValue = MUtil.Bson.NavigatePath(_bsonDocs[int.Parse(text)], list2.ToArray());
-                MUI::ComBsonDocuments iw = Renderer2;
-                BsonDocument[] array2 = new BsonDocument[1];
+                string index = path[0];
+                path.RemoveAt(0);
+                BsonValue subValue = MUtil.Bson.NavigatePath(_bsonDocs[int.Parse(index)], path.ToArray());
                 // AsBsonDocument throws unless the value at the path is a document.
-                array2[0] = subValue.AsBsonDocument;
-                iw.BsonDocuments = array2;
+                Renderer2.BsonDocuments = new BsonDocument[] { subValue.AsBsonDocument };
             }
         }
 
@@ -185,15 +175,14 @@ namespace RenmeTo
             // Tag is the index of the picked crumb; crumbs 1 to Tag rebuild the trail, so picking
             // crumb 0 gives an empty trail and shows the root.
             int i = (int)(e as MEventArgs).Tag;
-            int num = 1;
-            while ((num > i ? 1 : 0) == 0)
+            int crumb = 1;
+            while (crumb <= i)
             {
-                list.Add(crumbs[num].Key);
-                num += 1 + 0;
+                list.Add(crumbs[crumb].Key);
+                crumb += 1;
             }
 
-            string iq = string.Join(" :: ", list.ToArray());
-            Trail = iq;
+            Trail = string.Join(" :: ", list.ToArray());
         }
 	}
 
