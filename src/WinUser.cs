@@ -45,8 +45,8 @@ namespace RenmeTo
         private const string PasswordMask = "********";
 
         private Mode _mode;
-        private string fv;
-		private MConnection fw;
+        private string _database;
+		private MConnection _connection;
 
 		#endregion
 
@@ -361,13 +361,13 @@ namespace RenmeTo
         }
         public string Database
         {
-            get { return fv; }
-            set { fv = value; }
+            get { return _database; }
+            set { _database = value; }
         }
 
         public MConnection Connection {
-			get { return fw; }
-			set { fw = value; }
+			get { return _connection; }
+			set { _connection = value; }
 		}
     }
 }
