@@ -129,7 +129,7 @@ namespace RenmeTo {
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Count";
-            this.Load += new System.EventHandler(this.WinCount_Load_1);
+            this.Load += new System.EventHandler(this.WinDelete_Load);
             ((System.ComponentModel.ISupportInitialize)(this.kryptonPanel)).EndInit();
             this.kryptonPanel.ResumeLayout(false);
             this.kryptonPanel.PerformLayout();

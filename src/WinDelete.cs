@@ -34,7 +34,7 @@ namespace RenmeTo
 
         #region Loading
 
-        private void WinCount_Load_1(object sender, EventArgs e)
+        private void WinDelete_Load(object sender, EventArgs e)
         {
             // A zero count means the number is not known yet, so it is computed in the background.
             // A count passed to the constructor shows the confirmation at once.
