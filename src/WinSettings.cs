@@ -44,7 +44,7 @@ namespace RenmeTo
 		private KryptonTextBox kGridAdditionalKeys;
 		private KryptonWrapLabel kryptonWrapLabel1;
 		private KryptonCheckBox kExposeGridColl;
-		private KryptonCheckBox kryptonCheckBox_0;
+		private KryptonCheckBox kBin2Guid;
 		private KryptonComboBox kDefView;
 		private KryptonLabel kryptonLabel4;
 		private KryptonCheckBox kAutoExplain;
@@ -103,7 +103,7 @@ namespace RenmeTo
 			// The checkbox is the inverse of the setting, so checked means no initial find.
 			kFindInitDisabled.Checked = Properties.Settings.Default.FindView_DoIntialFind == false;
 			kAutoExplain.Checked=Properties.Settings.Default.FindView_AutoExplain;
-			kryptonCheckBox_0.Checked= Properties.Settings.Default.Views_Binary2Guid;
+			kBin2Guid.Checked= Properties.Settings.Default.Views_Binary2Guid;
 			vizColor1.BackColor=Properties.Settings.Default.Viz_Color1;
 
 			// Both combos share these two item objects. FindByValue maps the stored bool back to
@@ -161,7 +161,7 @@ namespace RenmeTo
 
 		private void kBin2Guid_CheckedChanged(object sender, EventArgs e)
 		{
-			Properties.Settings.Default.Views_Binary2Guid = kryptonCheckBox_0.Checked;
+			Properties.Settings.Default.Views_Binary2Guid = kBin2Guid.Checked;
 		}
 
 		private void kchkShowConnections_CheckedChanged(object sender, EventArgs e)
@@ -268,7 +268,7 @@ namespace RenmeTo
 		    this.kAutoExplain = new ComponentFactory.Krypton.Toolkit.KryptonCheckBox();
 		    this.kDefView = new ComponentFactory.Krypton.Toolkit.KryptonComboBox();
 		    this.kryptonLabel4 = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
-		    this.kryptonCheckBox_0 = new ComponentFactory.Krypton.Toolkit.KryptonCheckBox();
+		    this.kBin2Guid = new ComponentFactory.Krypton.Toolkit.KryptonCheckBox();
 		    this.kFindInitDisabled = new ComponentFactory.Krypton.Toolkit.KryptonCheckBox();
 		    this.kTableColumnSize = new ComponentFactory.Krypton.Toolkit.KryptonComboBox();
 		    this.kryptonLabel3 = new ComponentFactory.Krypton.Toolkit.KryptonLabel();
@@ -433,7 +433,7 @@ namespace RenmeTo
 		    this.kryptonPanel2.Controls.Add(this.kAutoExplain);
 		    this.kryptonPanel2.Controls.Add(this.kDefView);
 		    this.kryptonPanel2.Controls.Add(this.kryptonLabel4);
-		    this.kryptonPanel2.Controls.Add(this.kryptonCheckBox_0);
+		    this.kryptonPanel2.Controls.Add(this.kBin2Guid);
 		    this.kryptonPanel2.Controls.Add(this.kFindInitDisabled);
 		    this.kryptonPanel2.Controls.Add(this.kTableColumnSize);
 		    this.kryptonPanel2.Controls.Add(this.kryptonLabel3);
@@ -479,16 +479,16 @@ namespace RenmeTo
 		    this.kryptonLabel4.TabIndex = 15;
 		    this.kryptonLabel4.Values.Text = "Default View:";
 		    // 
-		    // kryptonCheckBox_0
+		    // kBin2Guid
 		    // 
-		    this.kryptonCheckBox_0.LabelStyle = ComponentFactory.Krypton.Toolkit.LabelStyle.NormalControl;
-		    this.kryptonCheckBox_0.Location = new System.Drawing.Point(19, 162);
-		    this.kryptonCheckBox_0.Name = "kryptonCheckBox_0";
-		    this.kryptonCheckBox_0.Size = new System.Drawing.Size(215, 16);
-		    this.kryptonCheckBox_0.TabIndex = 14;
-		    this.kryptonCheckBox_0.Text = "Automatically Convert to Guid";
-		    this.kryptonCheckBox_0.Values.Text = "Automatically Convert to Guid";
-		    this.kryptonCheckBox_0.CheckedChanged += new System.EventHandler(this.kBin2Guid_CheckedChanged);
+		    this.kBin2Guid.LabelStyle = ComponentFactory.Krypton.Toolkit.LabelStyle.NormalControl;
+		    this.kBin2Guid.Location = new System.Drawing.Point(19, 162);
+		    this.kBin2Guid.Name = "kBin2Guid";
+		    this.kBin2Guid.Size = new System.Drawing.Size(215, 16);
+		    this.kBin2Guid.TabIndex = 14;
+		    this.kBin2Guid.Text = "Automatically Convert to Guid";
+		    this.kBin2Guid.Values.Text = "Automatically Convert to Guid";
+		    this.kBin2Guid.CheckedChanged += new System.EventHandler(this.kBin2Guid_CheckedChanged);
 		    // 
 		    // kFindInitDisabled
 		    // 
