@@ -11,11 +11,11 @@ using DevExpress.XtraTreeList.Nodes;
 using RenmeTo;
 using Xunit;
 
-// J6 kill, J10 and J42 through the views, as in ViewsTests.
+// Killing an operation, the database overview and GridFS uploads through the views, as in ViewsTests.
 public partial class ViewsTests
 {
 	[Fact]
-	public void J6_ShowsAndKillsCurrentOperation()
+	public void ShowsAndKillsCurrentOperation()
 	{
 		Exception err = null;
 		var t = new Thread(() => { try { Find("{$where: 'sleep(20000) || true'}"); } catch (Exception e) { err = e; } });
@@ -38,7 +38,7 @@ public partial class ViewsTests
 	}
 
 	[Fact]
-	public void J10_DBOverviewListsCollectionsAndTotals()
+	public void DBOverviewListsCollectionsAndTotals()
 	{
 		var v = Open(new ComDBOverview(), _db);
 		var grid = (TreeList)F(v, "gridInfo");
@@ -53,7 +53,7 @@ public partial class ViewsTests
 	}
 
 	[Fact]
-	public void J42_GridFSAddFolderAndFiles()
+	public void GridFSAddFolderAndFiles()
 	{
 		var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), _db, "sub")).Parent.FullName;
 		File.WriteAllText(Path.Combine(dir, "a.txt"), "a");

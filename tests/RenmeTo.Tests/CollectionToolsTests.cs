@@ -10,7 +10,7 @@ using ComponentFactory.Krypton.Toolkit;
 using RenmeTo;
 using Xunit;
 
-// Collection tools (J11, J14/J38, J19-J21, J27, J37, J39, J40, J44) against the in-memory server.
+// Collection tools against the in-memory server.
 public class CollectionToolsTests
 {
 	static readonly MConnection Src = new MConnection(DBServer.Mongo, "tools", "colltools", 27017);
@@ -41,7 +41,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J19_J20_LimitsBuildQueryAndCursor()
+	public void LimitsBuildQueryAndCursor()
 	{
 		var l = new ComLimits();
 		Assert.Same(l.tFind, l.txtFind);
@@ -64,7 +64,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J21_CountShowsMatches()
+	public void CountShowsMatches()
 	{
 		using (var w = new WinCount { Connection = Src, Database = _db, Collection = "c", BsonQuery = BsonDocument.Parse("{ a : { $gt : 3 } }") })
 		{
@@ -75,7 +75,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J37_DuplicateCopiesUnderNewName()
+	public void DuplicateCopiesUnderNewName()
 	{
 		using (var w = new WinDuplicate { Connection = Src, Database = _db, Collection = "c" })
 		{
@@ -87,7 +87,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J14_J38_CopyToSecondServer()
+	public void CopyToSecondServer()
 	{
 		var dst = new MConnection(DBServer.Mongo, "tools2", "colltools2", 27018);
 		using (var w = new WinCopy(new[] { Src, dst }) { Connection = Src, Database = _db })
@@ -106,7 +106,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J39_CompactShowsResult()
+	public void CompactShowsResult()
 	{
 		using (var w = new WinCompact { Connection = Src, Database = _db, Collection = "c" })
 		{
@@ -117,7 +117,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J11_ProfilingSetsLevel()
+	public void ProfilingSetsLevel()
 	{
 		using (var w = new WinProfiling { Connection = Src, Database = _db })
 		{
@@ -130,7 +130,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J40_IndexNewAddsIndex()
+	public void IndexNewAddsIndex()
 	{
 		using (var w = new WinIndexNew(Src, _db, "c"))
 		{
@@ -144,7 +144,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J27_GraphingWritesChartPage()
+	public void GraphingWritesChartPage()
 	{
 		using (var m = new MMongo(Src).Open())
 		using (var w = new WinGraphing { BsonDocuments = m.Collections.Fetch(_db, "c", null) })
@@ -159,7 +159,7 @@ public class CollectionToolsTests
 	}
 
 	[Fact]
-	public void J44_JavaScriptLoadsAndSaves()
+	public void JavaScriptLoadsAndSaves()
 	{
 		using (var m = new MMongo(Src).Open())
 			m.Collections.Insert(_db, "system.js", new BsonDocument { { "_id", "f" }, { "value", new BsonJavaScript("function() { return 1; }") } });

@@ -8,7 +8,7 @@ using MongoDB.Bson;
 using RenmeTo;
 using Xunit;
 
-// The find views (J18-J21, J25, J29, J33-J35): layout, paging, in-place edits, counts, saved criteria.
+// The find views: layout, paging, in-place edits, counts, saved criteria.
 public partial class ViewsTests
 {
 	static void Edit(TreeList t, TreeListNode n, int col, string text)
@@ -23,7 +23,7 @@ public partial class ViewsTests
 	static void Call(object o, string m, params object[] a) { o.GetType().GetMethod(m, (System.Reflection.BindingFlags)36).Invoke(o, a); }
 
 	[Fact]
-	public void J19_J25_J35_FindViewEditsInPlace()
+	public void FindViewEditsInPlace()
 	{
 		var v = Open(new ComFinder2Bson(), _db, "c");
 		Click(v, "comLimits1_FindRequested");
@@ -50,7 +50,7 @@ public partial class ViewsTests
 	}
 
 	[Fact]
-	public void J35_TableEditsInPlace()
+	public void TableEditsInPlace()
 	{
 		var v = Open(new ComFinder2Bson(), _db, "c");
 		Click(v, "comLimits1_FindRequested");
@@ -72,7 +72,7 @@ public partial class ViewsTests
 	}
 
 	[Fact]
-	public void J18_J20_ViewsBelowTheirCriteriaAndPaged()
+	public void ViewsBelowTheirCriteriaAndPaged()
 	{
 		var f = Open(new ComFinderBson(), _db, "c");
 		var p = (Control)F(f, "pnlViews");
@@ -88,7 +88,7 @@ public partial class ViewsTests
 	}
 
 	[Fact]
-	public void J29_J33_J34_RemoveViewSavedAndRemoveAllCounted()
+	public void RemoveViewSavedAndRemoveAllCounted()
 	{
 		var file = Path.Combine(Path.GetTempPath(), _db + ".mvue");
 		var r = Open(new ComRemove(), _db, "c");

@@ -13,7 +13,7 @@ using Npgsql;
 using RenmeTo;
 using Xunit;
 
-// J17 import of MariaDB / PostgreSQL tables into the in-memory server; J3/J4 a connection dialog.
+// Import of MariaDB / PostgreSQL tables into the in-memory server; the connection dialog.
 public class ImportTests
 {
 	static readonly MConnection Mongo = new MConnection(DBServer.Mongo, "import", "importsrv", 27017);
@@ -80,7 +80,7 @@ public class ImportTests
 	}
 
 	[Fact]
-	public void J17_ImportMySql()
+	public void ImportMySql()
 	{
 		Make(new MySqlConnection("Server=127.0.0.1;Uid=renmeto;Pwd=renmeto;Database=renmeto_test"),
 			"CREATE TABLE import_rows (id INT, name VARCHAR(20), price DECIMAL(10,2), ratio DOUBLE, born DATE, seen DATETIME, note VARCHAR(20) NULL)");
@@ -100,7 +100,7 @@ public class ImportTests
 	}
 
 	[Fact]
-	public void J17_ImportPostgreSql_BothDrivers()
+	public void ImportPostgreSql_BothDrivers()
 	{
 		Make(new NpgsqlConnection("Host=127.0.0.1;Username=renmeto;Password=renmeto;Database=renmeto_test"),
 			"CREATE TABLE import_rows (id INT, name VARCHAR(20), price NUMERIC(10,2), ratio DOUBLE PRECISION, born DATE, seen TIMESTAMP, note VARCHAR(20))");
@@ -109,7 +109,7 @@ public class ImportTests
 	}
 
 	[Fact]
-	public void J17_WrongPasswordShowsErrorAndImportStays()
+	public void WrongPasswordShowsErrorAndImportStays()
 	{
 		int errors = 0;
 		using (var closer = new Timer { Interval = 30 })
@@ -131,7 +131,7 @@ public class ImportTests
 	}
 
 	[Fact]
-	public void J3_BadPortWarnsAndKeepsWhatWasTyped()
+	public void BadPortWarnsAndKeepsWhatWasTyped()
 	{
 		using (var dlg = new WinConnect { DBType = DBServer.Mongo })
 		using (var timer = new Timer { Interval = 50 })
@@ -157,7 +157,7 @@ public class ImportTests
 	}
 
 	[Fact]
-	public void J3_J4_ConnectionSavedAndTested()
+	public void ConnectionSavedAndTested()
 	{
 		MConnection conn;
 		using (var dlg = new WinConnect())

@@ -4,7 +4,7 @@ using Microsoft.Win32;
 using RenmeTo;
 using Xunit;
 
-// J47 / J49: licence and trial, through the program's own per-user registry state (restored afterwards).
+// Licence and trial, through the program's own per-user registry state (restored afterwards).
 public class LicenceTests : IDisposable
 {
     readonly object _start, _lic;
@@ -30,7 +30,7 @@ public class LicenceTests : IDisposable
     }
 
     [Fact]
-    public void J49_FreshTrialAllowsViews_AfterTrialLimitsApply()
+    public void FreshTrialAllowsViews_AfterTrialLimitsApply()
     {
         Assert.False(MLicense.DevelopmentMode);
         Assert.Equal(0, TrialState.GetDaysUsed());
@@ -57,7 +57,7 @@ public class LicenceTests : IDisposable
     }
 
     [Fact]
-    public void J47_LicenceFileRefused_UninstallClears()
+    public void LicenceFileRefused_UninstallClears()
     {
         string path = Path.GetTempFileName();
         try

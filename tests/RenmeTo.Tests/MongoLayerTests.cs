@@ -25,7 +25,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J9_J15_AddAndDropDatabase()
+        public void AddAndDropDatabase()
         {
             using (var m = Open())
             {
@@ -37,7 +37,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J12_J36_AddAndDropCollection()
+        public void AddAndDropCollection()
         {
             using (var m = Open())
             {
@@ -49,7 +49,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J13_J44_J45_StoredJavaScript()
+        public void StoredJavaScript()
         {
             using (var m = Open())
             {
@@ -63,7 +63,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J41_J42_J43_GridFS()
+        public void GridFS()
         {
             var src = Path.Combine(Path.GetTempPath(), "ml-b.bin");
             File.WriteAllBytes(src, Enumerable.Range(0, 300000).Select(i => (byte)i).ToArray());
@@ -81,7 +81,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J42_OverwriteReplacesTheFileOfThatName()
+        public void OverwriteReplacesTheFileOfThatName()
         {
             var src = Path.Combine(Path.GetTempPath(), "ml-o.bin");
             using (var m = Open())
@@ -96,7 +96,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J32_UpdateOperatorsAndLastError()
+        public void UpdateOperatorsAndLastError()
         {
             using (var m = Open())
             {
@@ -117,7 +117,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J33_J21_CountAndRemove()
+        public void CountAndRemove()
         {
             using (var m = Open())
             {
@@ -136,7 +136,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J19_QueryOperatorsThroughLimits()
+        public void QueryOperatorsThroughLimits()
         {
             using (var m = Open())
             {
@@ -152,7 +152,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J40_Indexes()
+        public void Indexes()
         {
             using (var m = Open())
             {
@@ -165,7 +165,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J16_Users()
+        public void Users()
         {
             using (var m = Open())
             {
@@ -178,7 +178,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J24_AggregationPipelineText()
+        public void AggregationPipelineText()
         {
             using (var m = Open())
             {
@@ -248,7 +248,7 @@ namespace RenmeTo.Tests
         }
 
         [Fact]
-        public void J28_J31_ExportAndImport()
+        public void ExportAndImport()
         {
             var f = Path.Combine(Path.GetTempPath(), "ml-export");
             new MExportCSV().ToFile(new[] { D("{a:1, b:'x\"y'}"), D("{a:2}") }, f);

@@ -13,7 +13,7 @@ using MongoDB.Bson;
 using RenmeTo;
 using Xunit;
 
-// The document views (J6, J8, J16, J18, J22-J25, J28, J29, J32, J33, J41-J43, J46) as WinTemp opens them, against the in-memory server.
+// The document views as WinTemp opens them, against the in-memory server.
 public partial class ViewsTests : IDisposable
 {
 	static readonly MConnection Conn = new MConnection(DBServer.Mongo, "views", "views", 27300);
@@ -102,14 +102,14 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J18_J25_BrowseShowsDocumentsAndTreeEditsThem()
+	public void BrowseShowsDocumentsAndTreeEditsThem()
 	{
 		using (var m = new MMongo(Conn).Open())
 			m.Collections.Insert(_db, "c", BsonDocument.Parse("{ a : 7, d : { s : 1 } }"));
 		var v = Open(new ComBrowseBson(), _db, "c");
 		Assert.True(Pump(() => Tree(v).Nodes.Count == 7), "tree shows the documents");
 
-		// J25: Insert Child Key on the first document, Copy as JSON.
+		// Insert Child Key on the first document, Copy as JSON.
 		var tree = (ComBsonTree)F(v, "tree");
 		Assert.False(tree.InlineEdit); // the View is read-only
 		tree.InlineEdit = true;
@@ -129,7 +129,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J22_GroupReturnsGroupedDocuments()
+	public void GroupReturnsGroupedDocuments()
 	{
 		var h = new Hist(); var old = MGlobal.Get().History; MGlobal.Get().History = h;
 		var v = Open(new ComGroup(), _db, "c");
@@ -145,7 +145,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J23_MapReduceInline()
+	public void MapReduceInline()
 	{
 		var v = Open(new ComMapReduce(), _db, "c");
 		v.Format = "inline";
@@ -156,7 +156,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J24_AggregatePipeline()
+	public void AggregatePipeline()
 	{
 		var v = Open(new ComAggregate(), _db, "c");
 		v.InitArguments(new object[] { "[{ $group : { _id : '$g', n : { $sum : 1 } } }]" });
@@ -166,7 +166,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J32_J33_UpdateThenRemove()
+	public void UpdateThenRemove()
 	{
 		var u = Open(new ComUpdate(), _db, "c");
 		u.InitArguments(new object[] { "{ a : { $gt : 4 } }" });
@@ -185,7 +185,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J29_UpdateViewSavedAndOpened()
+	public void UpdateViewSavedAndOpened()
 	{
 		var file = Path.Combine(Path.GetTempPath(), _db + "-u.mvue");
 		var u = Open(new ComUpdate(), _db, "c");
@@ -201,7 +201,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J16_UsersAddChangeRemove()
+	public void UsersAddChangeRemove()
 	{
 		var v = Open(new ComUsers(), _db);
 		var list = (ListView)F(v, "listView1");
@@ -241,7 +241,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J6_ServerViewListsDatabasesAndStatus()
+	public void ServerViewListsDatabasesAndStatus()
 	{
 		var v = Open(new ComServerView());
 		Assert.True(Pump(() => ((TreeList)F(v, "gridDB")).Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Any(n => _db.Equals(n.GetValue(0)))));
@@ -250,7 +250,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J8_ServerMonitorAddsServer()
+	public void ServerMonitorAddsServer()
 	{
 		var v = Open(new ComServerMonitor());
 		_answer = f =>
@@ -269,7 +269,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J41_J43_GridFSListsAndGetsFiles()
+	public void GridFSListsAndGetsFiles()
 	{
 		var src = Path.Combine(Path.GetTempPath(), "views-gfs.txt");
 		File.WriteAllText(src, "hello");
@@ -296,7 +296,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J28_ExportToClipboard()
+	public void ExportToClipboard()
 	{
 		using (var w = new WinExportDocs { BsonDocuments = Find("{a:{$lt:3}}") })
 		{
@@ -309,7 +309,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J30_J31_InsertDocumentAndImportBson()
+	public void InsertDocumentAndImportBson()
 	{
 		string msg = null;
 		using (var w = new WinInsertDoc(Conn, _db, "c"))
@@ -331,7 +331,7 @@ public partial class ViewsTests : IDisposable
 	}
 
 	[Fact]
-	public void J46_SettingsSaved()
+	public void SettingsSaved()
 	{
 		var s = RenmeTo.Properties.Settings.Default;
 		bool old = s.App_MDI_RecycleWindows;

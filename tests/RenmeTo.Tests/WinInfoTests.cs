@@ -5,14 +5,14 @@ using MongoDB.Bson;
 using RenmeTo;
 using Xunit;
 
-// J7: the properties window shows a node's statistics from the in-memory server.
+// The properties window shows a node's statistics from the in-memory server.
 public class WinInfoTests
 {
     static System.Collections.Generic.Dictionary<string, string> Rows(KryptonPage page) =>
         ((DataGridView)page.Controls[0]).Rows.Cast<DataGridViewRow>().ToDictionary(r => (string)r.Cells[0].Value, r => (string)r.Cells[1].Value);
 
     [Fact]
-    public void J7_CollectionStatisticsAndIndexDetails()
+    public void CollectionStatisticsAndIndexDetails()
     {
         var conn = new MConnection(DBServer.Mongo, "info", "wininfo-test", 27017);
         using (MMongo m = new MMongo(conn).Open())

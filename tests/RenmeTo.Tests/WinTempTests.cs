@@ -7,7 +7,7 @@ using MongoDB.Bson;
 using RenmeTo;
 using Xunit;
 
-// The main window as Program starts it (J1), its tabs (J2), the explorer tree (J5) and tree commands.
+// The main window as Program starts it, its tabs, the explorer tree and tree commands.
 public class WinTempTests : IDisposable
 {
 	static readonly MConnection Conn = new MConnection(DBServer.Mongo, "main", "main", 27400);
@@ -52,7 +52,7 @@ public class WinTempTests : IDisposable
 	}
 
 	[Fact]
-	public void J1_StartShowsTreeHistoryAndWelcome()
+	public void StartShowsTreeHistoryAndWelcome()
 	{
 		Assert.Same(Tree, MGlobal.Get().Explorer);
 		Assert.IsType<ComHistory>(MGlobal.Get().History);
@@ -61,7 +61,7 @@ public class WinTempTests : IDisposable
 	}
 
 	[Fact]
-	public void J5_TreeListsServerDatabaseCollectionAndDisconnectClosesTabs()
+	public void TreeListsServerDatabaseCollectionAndDisconnectClosesTabs()
 	{
 		MTreeNode coll = Collection();
 		Assert.NotNull(coll);
@@ -74,7 +74,7 @@ public class WinTempTests : IDisposable
 	}
 
 	[Fact]
-	public void J2_WindowsOpenRecycleAndClose()
+	public void WindowsOpenRecycleAndClose()
 	{
 		MTreeNode coll = Collection();
 		Call("NavTree_TreeNodeCommand", coll, Commands.Collection_View, null);
@@ -91,7 +91,7 @@ public class WinTempTests : IDisposable
 	}
 
 	[Fact]
-	public void J26_SendToOpensTheTargetWithTheDocument()
+	public void SendToOpensTheTargetWithTheDocument()
 	{
 		MTreeNode coll = Collection();
 		Tree.SelectedNode = coll;
@@ -102,7 +102,7 @@ public class WinTempTests : IDisposable
 	}
 
 	[Fact]
-	public void J48_AboutShowsNameVersionAndLicenceState()
+	public void AboutShowsNameVersionAndLicenceState()
 	{
 		using (var about = new WinAbout())
 		{
