@@ -45,8 +45,8 @@ namespace RenmeTo
         private const string PasswordMask = "********";
 
         private Mode _mode;
-        private string fv;
-		private MConnection fw;
+        private string _database;
+		private MConnection _connection;
 
 		#endregion
 
@@ -308,6 +308,7 @@ namespace RenmeTo
                 catch (Exception ex)
                 {
                         new WinMessage(MWords.ERROR_LOGIN_EDIT, ex).ShowDialog(this);
+                        return;
                 }
             }
 
@@ -347,25 +348,26 @@ namespace RenmeTo
                 catch (Exception ex)
                 {
                     new WinMessage(MWords.ERROR_LOGIN_UPDATE, ex).ShowDialog(this);
+                    return;
                 }
             }
 
             // End
             DialogResult = DialogResult.OK;
 
-            // This is also reached after an error dialog, so the form closes with OK in that case
-            // too.
+            // This is not reached after an error dialog, so the form closes with OK only on
+            // success.
             Close();
         }
         public string Database
         {
-            get { return fv; }
-            set { fv = value; }
+            get { return _database; }
+            set { _database = value; }
         }
 
         public MConnection Connection {
-			get { return fw; }
-			set { fw = value; }
+			get { return _connection; }
+			set { _connection = value; }
 		}
     }
 }
