@@ -101,15 +101,10 @@ namespace RenmeTo
                         BsonBinaryData bsonBinaryData = value.AsBsonBinaryData;
                         byte[] asByteArray = bsonBinaryData.AsByteArray;
                         // Shown as a GUID only when the setting is on, the subtype is UuidStandard
-                        // and there are exactly 16 bytes. Guid(byte[]) reads the first three
-                        // fields in little-endian order.
+                        // and there are exactly 16 bytes, read in the standard (big-endian) order.
                         if (Properties.Settings.Default.Views_Binary2Guid && (bsonBinaryData.SubType == BsonBinarySubType.UuidStandard) && (asByteArray.Length == 0x10))
                         {
-                            byte[] guidBytes = (byte[]) asByteArray.Clone();
-                            Array.Reverse(guidBytes, 0, 4);
-                            Array.Reverse(guidBytes, 4, 2);
-                            Array.Reverse(guidBytes, 6, 2);
-                            return string.Format("{0}", new Guid(guidBytes).ToString());
+                            return string.Format("{0}", bsonBinaryData.ToGuid(GuidRepresentation.Standard).ToString());
                         }
                         // Up to 40 bytes are shown in full, as in "4 byte{01-02-03-04}"; the
                         // doubled braces are literal braces in the format string.
