@@ -90,19 +90,21 @@ namespace RenmeTo
         {
             MLog.Write.Info("WinTemp:BuildGui()");
             
-            // Restore enabled state of buttons
-            barSaveAs.Enabled = true;
-            barSave.Enabled = true;
-            barOpen.Enabled = true;
+            // No window is open yet, so the file buttons start off; LoadMDIControls sets them for
+            // each window shown.
+            barSaveAs.Enabled = false;
+            barSave.Enabled = false;
+            barOpen.Enabled = false;
 
-            // Restore enabled state of buttons
-            barView.Enabled = true;
-            barFind.Enabled = true;
-            barFind2.Enabled = true;
-            barUpdate.Enabled = true;
-            barRemove.Enabled = true;
-            barMapReduce.Enabled = true;
-            barJS.Enabled = true;
+            // No tree node is selected yet, so the node buttons start off; NavTree_TreeNodeSelected
+            // enables those that fit the node once one is selected.
+            barView.Enabled = false;
+            barFind.Enabled = false;
+            barFind2.Enabled = false;
+            barUpdate.Enabled = false;
+            barRemove.Enabled = false;
+            barMapReduce.Enabled = false;
+            barJS.Enabled = false;
 
             MLog.Write.Info("WinTemp:BuildGui() docks");
 

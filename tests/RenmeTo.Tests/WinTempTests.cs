@@ -58,6 +58,10 @@ public class WinTempTests : IDisposable
 		Assert.IsType<ComHistory>(MGlobal.Get().History);
 		Assert.IsType<ComWelcome>(F<Panel>("pnlMain").Controls[0]);
 		Assert.Null(_win.IMMdiChild);
+		// Nothing selected and no window open: the toolbar has nothing to act on yet.
+		Assert.DoesNotContain(new[] { "barView", "barFind", "barRemove", "barJS", "barSave", "barOpen" }, b => F<ToolStripItem>(b).Enabled);
+		Tree.SelectedNode = Collection();
+		Assert.True(F<ToolStripItem>("barFind").Enabled);
 	}
 
 	[Fact]
