@@ -607,7 +607,7 @@ namespace RenmeTo
 					try {
 						i += 1;
 						StatusBar.Status = string.Format("Deleting {0} of {1}, [{2}] ...", i, listFiles.SelectedItems.Count, F.Text);
-						DB.GridFS.DeleteFile(Database, Collection, F.Text);
+						DB.GridFS.DeleteFile(Database, Collection, F.Text, F.Tag as BsonValue);
 						c += 1;
 						History.AddCommand(string.Format("{0}.fs.files._id=\"{1}\"", Database, F.Text));
 					}
@@ -648,7 +648,7 @@ namespace RenmeTo
 
 					using(MMongo DB = new MMongo(Connection).Open()) {
 						StatusBar.Status = "Downloading the file from server ...";
-						DB.GridFS.SaveFile(Database, Collection, listFiles.SelectedItems[0].Text, outFile);
+						DB.GridFS.SaveFile(Database, Collection, listFiles.SelectedItems[0].Text, outFile, listFiles.SelectedItems[0].Tag as BsonValue);
 						History.AddUnitCommand(string.Format("open \"{0}.{1}\" as \"{2}\"", Database, listFiles.SelectedItems[0].Text, outFile));
 					}
 					StatusBar.Status = string.Format("Opening the file {0} ...", outFile);
@@ -673,7 +673,7 @@ namespace RenmeTo
 						try {
 							string outFile = IO.GetUnique(dlg.SelectedPath + "\\" + IO.WinFileName(F.Text, Settings.Default.GridFS_ValidChar)).FullName;
 							StatusBar.Status = string.Format("Saving {0} of {1}, [{2}] ...", c + 1, listFiles.SelectedItems.Count, F.Text);
-							DB.GridFS.SaveFile(Database, Collection, F.Text, outFile);
+							DB.GridFS.SaveFile(Database, Collection, F.Text, outFile, F.Tag as BsonValue);
 							c += 1;
 							History.AddCommand(string.Format("get \"{0}.{1}\" as \"{2}\"", Database, F.Text, outFile));
 						}

@@ -122,20 +122,23 @@ namespace RenmeTo
                 AddFile(db, ns, filepath, mongoName);
             return mongoName;
         }
-        public void DeleteFile(string db, string ns, string filename)
+        /// <summary>
+        /// With an id, that one file is meant; by name alone, the newest file of that name.
+        /// </summary>
+        public void DeleteFile(string db, string ns, string filename, BsonValue id = null)
         {
             var settings = new MongoGridFSSettings();
             settings.Root = ns;
             var fs = new MongoGridFS(_mongo10.GetDatabase(db), settings);
-            var info = new MongoGridFSFileInfo(fs, filename);
+            var info = id == null ? new MongoGridFSFileInfo(fs, filename) : fs.FindOneById(id);
             info.Delete();
         }
-        public void SaveFile(string db, string ns, string filename, string pathOnLocalDisk)
+        public void SaveFile(string db, string ns, string filename, string pathOnLocalDisk, BsonValue id = null)
         {
             var settings = new MongoGridFSSettings();
             settings.Root = ns;
             var fs = new MongoGridFS(_mongo10.GetDatabase(db), settings);
-            var info = new MongoGridFSFileInfo(fs, filename);
+            var info = id == null ? new MongoGridFSFileInfo(fs, filename) : fs.FindOneById(id);
             // Copies in 1 KB blocks and flushes after each block.
             var buf = new Byte[1024];
             long total = 0;

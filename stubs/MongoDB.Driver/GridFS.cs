@@ -53,6 +53,10 @@ namespace MongoDB.Driver.GridFS
 				Files.Insert(f, SafeMode.True);
 			}
 		}
+		public MongoGridFSFileInfo FindOneById(BsonValue id)
+		{
+			return new MongoGridFSFileInfo(this, Files.FindOne(new QueryDocument("_id", id)) ?? throw new FileNotFoundException("GridFS file not found: " + id));
+		}
 	}
 
 	public class MongoGridFSFileInfo
@@ -65,6 +69,10 @@ namespace MongoDB.Driver.GridFS
 			_fs = fs;
 			_d = fs.Files.Find(new QueryDocument("filename", remoteFileName)).SetSortOrder(new SortByDocument("uploadDate", -1)).SetLimit(1).FirstOrDefault()
 				?? throw new FileNotFoundException("GridFS file not found: " + remoteFileName);
+		}
+		internal MongoGridFSFileInfo(MongoGridFS fs, BsonDocument d)
+		{
+			_fs = fs; _d = d;
 		}
 		public void Delete()
 		{

@@ -79,6 +79,16 @@ public partial class ViewsTests
 		Click(v, "kAddFiles_Click"); // no conflict: the options go unseen, file name only
 		var names = ((ListView)F(v, "listFiles")).Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(s => s);
 		Assert.Equal(new[] { "a.txt", "a1.txt", "n.txt", "sub/c.txt", "sub/c1.txt" }, names);
+		// Two files of one name: the selected one is deleted, not the other.
+		using (var m = new MMongo(Conn).Open()) m.GridFS.AddFile(_db, "fs", Path.Combine(dir, "a.txt"), "n.txt");
+		Click(v, "kRefresh_Click");
+		var list = (ListView)F(v, "listFiles");
+		var older = list.Items.Cast<ListViewItem>().First(i => i.Text == "n.txt");
+		older.Selected = true;
+		_answer = f => { if (f.GetType().Name != "MessageBoxForm") return false; f.DialogResult = DialogResult.OK; return true; };
+		Click(v, "kDelete_Click");
+		using (var m = new MMongo(Conn).Open())
+			Assert.NotEqual(older.Tag, m.GridFS.GetFiles(_db, "fs").Single(d => d["filename"] == "n.txt")["_id"]);
 		Directory.Delete(dir, true);
 		Assert.Empty(_errors);
 	}
