@@ -122,8 +122,10 @@ namespace RenmeTo
             MDatabase database = MDatabase.Create(this.Connection);
 
             string query = String.Format("select count(*) from {0}", QuoteName(this.Name));
-            // COUNT is narrowed to int, so more than int.MaxValue rows throws here.
-            return Convert.ToInt32(database.Query(this.Database, query).Rows[0][0]);
+            // COUNT is narrowed to int, so more than int.MaxValue rows throws here. A failed query
+            // has shown its error already and counts 0.
+            DataTable result = database.Query(this.Database, query);
+            return result == null ? 0 : Convert.ToInt32(result.Rows[0][0]);
         }
 
         // --------------------------------------------------

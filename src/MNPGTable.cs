@@ -95,9 +95,8 @@ namespace RenmeTo
         {
             MNPGDatabase mdb = new MNPGDatabase(this.Connection);
             NpgsqlConnection npgconn = new NpgsqlConnection(this.Connection.GetConnString(Duration.Small, this.Database));
-            // The table name is inserted unquoted, so PostgreSQL folds it to lower case unless the
-            // name carries its own quotes.
-            NpgsqlCommand cmd = new NpgsqlCommand(string.Format("select * from {0}", this.Name), npgconn);
+            // The table name is quoted, so PostgreSQL keeps its case and any spaces.
+            NpgsqlCommand cmd = new NpgsqlCommand(string.Format("select * from {0}", MPostgreTable.QuoteName(this.Name)), npgconn);
             NpgsqlDataReader reader = null;
 
             long retval = 0;

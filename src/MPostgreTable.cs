@@ -115,7 +115,7 @@ namespace RenmeTo
             return (value ?? "").Replace("'", "''");
         }
 
-        private static string QuoteName(string value)
+        internal static string QuoteName(string value)
         {
             // Double quotes in the name are doubled so the quoted identifier stays whole.
             return "\"" + (value ?? "").Replace("\"", "\"\"") + "\"";

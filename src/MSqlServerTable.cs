@@ -56,7 +56,9 @@ namespace RenmeTo
 
             // Schema and table are quoted separately so the dot between them stays a separator.
             string query = String.Format("SELECT COUNT(*) FROM {0}.{1}", QuoteName(schema), QuoteName(table));
-            return Convert.ToInt32(database.Query(this.Database, query).Rows[0][0]);
+            // A failed query has shown its error already and counts 0.
+            DataTable result = database.Query(this.Database, query);
+            return result == null ? 0 : Convert.ToInt32(result.Rows[0][0]);
         }
 
         // --------------------------------------------------

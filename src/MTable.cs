@@ -27,9 +27,10 @@ namespace RenmeTo
 		public virtual int GetNumRecords()
 		{
 			MDatabase db = MDatabase.Create(Connection);
-			// The table name goes into the SQL as it is, with no quoting, so names that need
-			// quoting for the target database fail.
-			return (Convert.ToInt32(db.Query(Database, string.Format("select count(*) as cnt from {0}", Name)).Rows[0][0]));
+			// Only the PostgreSQL tables use this count, so the name is quoted as PostgreSQL does. A
+			// failed query has shown its error already and counts 0.
+			System.Data.DataTable result = db.Query(Database, string.Format("select count(*) as cnt from {0}", MPostgreTable.QuoteName(Name)));
+			return result == null ? 0 : Convert.ToInt32(result.Rows[0][0]);
 		}
 		public bool FieldsChecked
 		{

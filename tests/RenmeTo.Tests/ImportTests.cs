@@ -48,6 +48,19 @@ public class ImportTests
 		}
 	}
 
+	// Runs a step, closing and counting the error boxes it shows.
+	static int Errors(Action step)
+	{
+		int errors = 0;
+		using (var closer = new Timer { Interval = 30 })
+		{
+			closer.Tick += (s, e) => { foreach (var f in Application.OpenForms.OfType<WinMessage>().ToArray()) { errors++; f.Close(); } };
+			closer.Start();
+			step();
+		}
+		return errors;
+	}
+
 	static void Import(MConnection src, string db)
 	{
 		MTable t = MDatabase.Create(src).GetTableObj("renmeto_test").Single(x => x.Name == "import_rows");
@@ -97,6 +110,13 @@ public class ImportTests
 		t.ImportTo(Mongo, "bigmysql");
 		using (var m = new MMongo(Mongo).Open())
 			Assert.Equal(3000000000L, m.Collections.Fetch("bigmysql", "big_rows", new QueryDocument()).Single()["n"].AsInt64);
+		// A table gone since it was listed: its count shows the error once and counts 0.
+		using (var c = new MySqlConnection("Server=127.0.0.1;Uid=renmeto;Pwd=renmeto;Database=renmeto_test"))
+		{
+			c.Open();
+			new MySqlCommand("DROP TABLE big_rows", c).ExecuteNonQuery();
+		}
+		Assert.Equal(1, Errors(() => Assert.Equal(0, t.GetNumRecords())));
 	}
 
 	[Fact]
@@ -106,6 +126,21 @@ public class ImportTests
 			"CREATE TABLE import_rows (id INT, name VARCHAR(20), price NUMERIC(10,2), ratio DOUBLE PRECISION, born DATE, seen TIMESTAMP, note VARCHAR(20))");
 		Import(Src(DBServer.Postgre, 5432), "frompg");
 		Import(Src(DBServer.NPostgre, 5432), "fromnpg");
+		// A table name with capitals and a space is counted and read as it is.
+		using (var c = new NpgsqlConnection("Host=127.0.0.1;Username=renmeto;Password=renmeto;Database=renmeto_test"))
+		{
+			c.Open();
+			new NpgsqlCommand("DROP TABLE IF EXISTS \"Mixed Rows\"; CREATE TABLE \"Mixed Rows\" (n INT); INSERT INTO \"Mixed Rows\" VALUES (7)", c).ExecuteNonQuery();
+		}
+		foreach (var type in new[] { DBServer.Postgre, DBServer.NPostgre })
+		{
+			MTable t = MDatabase.Create(Src(type, 5432)).GetTableObj("renmeto_test").Single(x => x.Name == "Mixed Rows");
+			t.LoadFields();
+			t.Checked = true;
+			t.Fields.ForEach(f => f.Checked = true);
+			Assert.Equal(0, Errors(() => Assert.Equal(1, t.GetNumRecords())));
+			Assert.Equal(1, t.ImportTo(Mongo, "mixed" + type));
+		}
 	}
 
 	[Fact]
