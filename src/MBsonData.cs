@@ -245,7 +245,8 @@ namespace RenmeTo
 					accepts = strVal != null;
 					if (accepts)
 					{
-						newVal = BsonJavaScriptWithScope.Create((object)strVal);
+						// The text is the code, as the tree shows it; the scope stays as it was.
+						newVal = new BsonJavaScriptWithScope(strVal, _data.AsBsonJavaScriptWithScope.Scope);
 					}
 					break;
 

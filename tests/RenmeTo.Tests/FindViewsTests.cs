@@ -25,11 +25,16 @@ public partial class ViewsTests
 	[Fact]
 	public void FindViewEditsInPlace()
 	{
+		using (var m = new MMongo(Conn).Open())
+			m.Collections.Update(_db, "c", new BsonDocument("a", 2), new BsonDocument("$set", new BsonDocument("js", new BsonJavaScriptWithScope("x", new BsonDocument("k", 1)))));
 		var v = Open(new ComFinder2Bson(), _db, "c");
 		Click(v, "comLimits1_FindRequested");
 		Assert.True(Pump(() => Tree(v).Nodes.Count == 6));
 		var tree = (ComBsonTree)F(v, "tree");
 		Assert.Same(v, tree.EditSource);
+		Tree(v).Nodes[1].Expanded = true;
+		Edit(Tree(v), Tree(v).Nodes[1].Nodes.Cast<TreeListNode>().First(n => "js".Equals(n.GetValue(0))), 1, "y"); // code with scope: the code changes, the scope stays
+		Assert.Equal(new BsonJavaScriptWithScope("y", new BsonDocument("k", 1)), Find("{a:2}").Single()["js"]);
 		var t = Tree(v);
 		t.Nodes[0].Expanded = true;
 		var a = t.Nodes[0].Nodes.Cast<TreeListNode>().First(n => "a".Equals(n.GetValue(0)));
