@@ -104,7 +104,7 @@ namespace RenmeTo.Schema
         {
             // The root row is created first. Other methods compare against _root to protect it
             // from editing, moving and deleting.
-            _root = tree.AppendNode(new object[] {"document", rpTypes.Items[0], ""}, null);
+            _root = tree.AppendNode(new object[] {"document", rpTypes.Items[2], ""}, null);
             DevExpress.XtraTreeList.Nodes.TreeListNode nParent = AddNodeToDocument("root",
                 global::MongoDB.Bson.BsonType.Document, _root);
             
@@ -424,10 +424,12 @@ namespace RenmeTo.Schema
         {
             DevExpress.XtraTreeList.Nodes.TreeListNode me = null;
             string typeName = "";
-            if (type == global::MongoDB.Bson.BsonType.Binary)
+            if (type == global::MongoDB.Bson.BsonType.String)
                 typeName = rpTypes.Items[0].ToString();
             else if (type == global::MongoDB.Bson.BsonType.DateTime)
                 typeName = rpTypes.Items[1].ToString();
+            else if (type == global::MongoDB.Bson.BsonType.Document)
+                typeName = rpTypes.Items[2].ToString();
             else
                 typeName = string.Format("**{0} not supported", type);
 
