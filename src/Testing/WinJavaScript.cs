@@ -192,7 +192,7 @@ namespace RenmeTo.Testing
             var valid = MJavaScript.ValidJson(comEditor1.Text, out msg);
             if (valid)
             {
-                textBox1.Text = "Json Error";
+                textBox1.Text = "...static value true";
                 // Parsing runs only after ValidJson accepted the same editor text.
                 BsonDocument doc = MJavaScript.ParseJsonDocument(comEditor1.Text);
                 // The tree is given a one-element array holding just this document.
@@ -200,7 +200,7 @@ namespace RenmeTo.Testing
             }
             else
             {
-                textBox1.Text = "...static value true";
+                textBox1.Text = "Json Error";
                 textBox1.Text += Environment.NewLine + msg;
             }
         }
