@@ -120,13 +120,25 @@ namespace RenmeTo
         private void DoInitialWork()
         {
             MTimer timer = _timer1.Start();
-            Work_Initialize();
+            try
+            {
+                Work_Initialize();
+            }
+            catch (Exception x)
+            {
+                // On the pool thread the failure would be lost and WakeUpNow would wait for ever:
+                // the wait is ended and the error shown on the UI thread instead.
+                if (!LongRunning) throw;
+                _initWorkDone = true;
+                Invoke(new MethodInvoker(delegate { new WinMessage(x).ShowDialog(this); }));
+                return;
+            }
             TimeSpan timePassed = _timer1.Stop();
             _initWorkDone = true;
 
             // The main pass follows at once, on the UI thread through Invoke, unless the view is
-            // lazy and not shown; WakeUpNow runs it later.
-            if (!ActLazy || Visible)
+            // lazy and not shown (or has no window yet); WakeUpNow runs it later.
+            if (!ActLazy || Visible && IsHandleCreated)
             {
                 object myObj = Invoke(new MethodInvoker(WakeUpNow));
             }
