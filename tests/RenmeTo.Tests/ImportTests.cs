@@ -146,21 +146,19 @@ public class ImportTests
 	[Fact]
 	public void WrongPasswordShowsErrorAndImportStays()
 	{
-		int errors = 0;
-		using (var closer = new Timer { Interval = 30 })
 		using (var win = new WinImportDB(DBServer.MySql))
 		{
-			closer.Tick += (s, e) => { foreach (var f in Application.OpenForms.OfType<WinMessage>().ToArray()) { errors++; f.Close(); } };
-			closer.Start();
 			win.Show();
-			foreach (var bad in new[] { Src(DBServer.MySql, 3306), Src(DBServer.Postgre, 5432) })
+			Assert.Equal(4, Errors(() =>
 			{
-				bad.Password = "wrong";
-				typeof(WinImportDB).GetField("_srcConn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(win, bad);
-				typeof(WinImportDB).GetMethod("LoadDatabases", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(win, null);
-				Assert.Empty(MDatabase.Create(bad).GetTables("renmeto_test"));
-			}
-			Assert.Equal(4, errors);
+				foreach (var bad in new[] { Src(DBServer.MySql, 3306), Src(DBServer.Postgre, 5432) })
+				{
+					bad.Password = "wrong";
+					typeof(WinImportDB).GetField("_srcConn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(win, bad);
+					typeof(WinImportDB).GetMethod("LoadDatabases", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(win, null);
+					Assert.Empty(MDatabase.Create(bad).GetTables("renmeto_test"));
+				}
+			}));
 			Assert.True(win.Visible);
 		}
 	}
